@@ -1,0 +1,110 @@
+using System;
+using System.Text;
+using System.IO;
+using Microsoft.CSharp;
+using System.Collections.Generic;
+using System.Security;
+using System.Security.Policy;
+using System.Reflection;
+using System.CodeDom.Compiler;
+using ClientUtil.StrUtil;
+using System.Security.Cryptography;
+
+namespace ClientUtil.Comm
+{
+	public class ScriptHelper
+	{
+		public static string BASE_PATH = "";
+
+        public static string[] ReferenceAssemblies = new string[] { "System", "System.Core",
+			    "System.Data", "System.Xml" };
+		private static readonly string TempDir = Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, "TEMP");
+		static ScriptHelper()
+		{
+			BASE_PATH = AppDomain.CurrentDomain.BaseDirectory;
+			DirectoryInfo TempInfo = new DirectoryInfo(TempDir);
+			if (TempInfo.Exists)
+			{
+				Directory.Delete(TempDir, true);
+			}
+			Directory.CreateDirectory(TempDir);
+		}
+		private static string[] LoadRefrences(string[] refrences)
+		{
+			List<string> refList = new List<string>();
+
+			string temp;
+			foreach (string item in refrences)
+			{
+				temp = item.ToLower();
+				if (!refList.Contains(temp))
+					refList.Add(temp);
+			}
+
+			string[] dlls = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll");
+			foreach (string item in dlls)
+			{
+				temp = item.ToLower();
+				if (!refList.Contains(temp))
+					refList.Add(temp);
+			}
+			string[] DevDlls = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.exe");
+			foreach (string item in DevDlls)
+			{
+				temp = item.ToLower();
+				if (!refList.Contains(temp))
+					refList.Add(temp);
+			}
+
+			return refList.ToArray();
+		}
+		public static Type LoadScript(string sourcePath, string typeName)
+		{
+			return LoadScript(BASE_PATH + "\\" + sourcePath, typeName, new string[0]);
+		}
+
+		public static Type LoadScript(string sourcePath, string typeName , string[] References)
+		{
+            return LoadScript(References, sourcePath).GetType(typeName);
+		}
+
+        public static Assembly LoadScript(string[] References, params string[] sources)
+        {
+            CompilerParameters parametres = new CompilerParameters();
+            parametres.ReferencedAssemblies.AddRange(LoadRefrences(References));
+            parametres.GenerateInMemory = true;
+
+            CodeDomProvider provider = new CSharpCodeProvider(new Dictionary<string, string>() { { "CompilerVersion", "v3.5" } });
+            CompilerResults results = provider.CompileAssemblyFromFile(parametres, sources);
+            if (results.Errors.HasErrors)
+            {
+                StringBuilder errors = new StringBuilder();
+                foreach (CompilerError error in results.Errors)
+                {
+                    errors.Append(error.ToString());
+                    errors.Append("\r\n");
+                }
+                throw new Exception(errors.ToString());
+            }
+            return results.CompiledAssembly;
+        }
+
+        public static Type LoadScript(string typeName, string library, string sourcePath, string[] References)
+        {
+            if (typeName == null || "".Equals(typeName))
+                return null;
+
+            Assembly assm = null;
+            if (sourcePath != null && !"".Equals(sourcePath))
+            {
+                assm = ScriptHelper.LoadScript(References, sourcePath);
+            }
+            else if (library != null && !"".Equals(library))
+            {
+                assm = AppDomain.CurrentDomain.Load(library);
+            }
+
+            return assm == null ? Type.GetType(typeName) : assm.GetType(typeName);
+        }
+	}
+}
