@@ -11,6 +11,10 @@ namespace ClientUtil.Comm
     {
         public static string CONNSTR_2007 = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0};Persist Security Info=False;";
         public static string CONNSTR_2003 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Persist Security Info=False;";
+        /// <summary>
+        /// 系统配置的Access版本，库配置没有version时使用
+        /// </summary>
+        public static string AccessVersion;
 
         public AccessDatabase()
         {
@@ -40,10 +44,10 @@ namespace ClientUtil.Comm
                 CreateAccessFile(file);
             }
 
-            // version defaults to "2003"; any other value selects the ACE 12.0 provider. If
+            // version defaults to AccessVersion, else "2003"; any other value selects the ACE 12.0 provider. If
             // opening fails the other provider is tried, and Init returns false only when both
             // fail.
-            string version = Args.ContainsKey("version") ? Args["version"] : "2003";
+            string version = Args.ContainsKey("version") ? Args["version"] : (string.IsNullOrEmpty(AccessVersion) ? "2003" : AccessVersion);
             string connstr = version == "2003" ? CONNSTR_2003 : CONNSTR_2007;
             string connbak = version == "2003" ? CONNSTR_2007 : CONNSTR_2003;
             try

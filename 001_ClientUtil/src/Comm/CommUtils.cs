@@ -1007,4 +1007,14 @@ namespace ClientUtil.Comm
             }
         }
     }//CommUtils
+
+    /// <summary>
+    /// CommUtils方法的扩展方法调用形式
+    /// </summary>
+    public static class CommUtilsExt
+    {
+        public static string FormatSQL(this string sql, object[] param) { return CommUtils.FormatSQL(sql, param); }
+        public static string GetNodeAttr(this XmlNode n, string attrName) { return CommUtils.GetNodeAttr(n, attrName); }
+        public static int GetIntNodeAttr(this XmlNode n, string attrName, int defaultvalue) { return CommUtils.GetIntNodeAttr(n, attrName, defaultvalue); }
+    }
 }

@@ -15,6 +15,17 @@ namespace ClientUtil.Comm
     public class ExcelFunction
     {
         /// <summary>
+        /// 释放Excel对象：只对COM对象调用ReleaseComObject(Excel替代件的对象不是COM对象)
+        /// </summary>
+        static class Marshal
+        {
+            public static int ReleaseComObject(object o)
+            {
+                return o != null && System.Runtime.InteropServices.Marshal.IsComObject(o) ? System.Runtime.InteropServices.Marshal.ReleaseComObject(o) : 0;
+            }
+        }
+
+        /// <summary>
         /// Turns the Excel main window handle into its process id, so the process can be killed
         /// outright rather than left to COM reference counting.
         /// </summary>

@@ -4,8 +4,6 @@ using System.IO;
 using System.Data.OleDb;
 using System.Security.Cryptography;
 using System.Xml;
-using ADOX;
-using ClientUtil.EntityUtil;
 using ClientUtil.LogUtil;
 using System.Security.Policy;
 

@@ -7,7 +7,6 @@ using System.Security;
 using System.Security.Policy;
 using System.Reflection;
 using System.CodeDom.Compiler;
-using ClientUtil.StrUtil;
 using System.Security.Cryptography;
 
 namespace ClientUtil.Comm

@@ -279,7 +279,7 @@ namespace AppData.Config
             this.Name = name;
             this.PLC = plc;
             this.StartAddr = Addr;
-            if (!this.PLC.ParseAddr(this.StartAddr, ref this.Register, ref this.AddrValBlock, ref this.WordMode))
+            if (!this.PLC.ParseAddr(this.StartAddr, out this.Register, out this.AddrValBlock, out this.WordMode))
             {
             }
         }

@@ -7,7 +7,6 @@ using AppData.Config;
 using System.Reflection;
 using AppData.Line;
 using ClientUtil.LogUtil;
-using Plating.DrawComponent.FormServer.Command;
 
 namespace AppData.Dev
 {

@@ -3,9 +3,6 @@ using System;
 using AppData.Dev;
 using AppData.Comm;
 
-using ClientUtil.CommUtil;
-using ClientUtil.ConfigUtil;
-using ClientUtil.CtrlUtil;
 using System.Threading;
 using ClientUtil.LogUtil;
 

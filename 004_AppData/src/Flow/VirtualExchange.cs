@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using AppData.Dev;
 using AppData.Comm;
 
-using ClientUtil.CommUtil;
-using ClientUtil.ConfigUtil;
-using ClientUtil.CtrlUtil;
 using System.Threading;
 using ClientUtil.LogUtil;
 

@@ -4,10 +4,6 @@ using AppData.Dev;
 using AppData.Line;
 using AppData.Comm;
 
-using ClientUtil.DtUtil;
-using ClientUtil.CommUtil;
-using ClientUtil.ConfigUtil;
-using ClientUtil.CtrlUtil;
 using ClientUtil.LogUtil;
 
 namespace AppData.Flow

@@ -7,7 +7,6 @@ using AppData.Comm;
 using AppData.Part;
 using AppData.Config;
 using System.Data.SqlClient;
-using ClientUtil.DataAccess;
 using AppData.Dev;
 using System.Threading;
 using System.Linq;

@@ -275,7 +275,7 @@ namespace AppData.Part
                 vars1[pd.Config.ParamName.ToLower()] = pd.LocalValue;
             }
             double d;
-            if (CalcExpression.Calculate(param.Config.Formula, vars1, ref param.UsedParamNames, out d, out exception))
+            if (CalcExpression.Calculate(param.Config.Formula, vars1, out param.UsedParamNames, out d, out exception))
             {
                 param.LocalValue = d;
                 return true;

@@ -166,7 +166,7 @@ namespace AppComm.Config
 
                 XmlNode node_db = root.SelectSingleNode("database");
 
-                AccessDB.AccessVersion = node_db.GetNodeAttr("accessversion");
+                AccessDatabase.AccessVersion = node_db.GetNodeAttr("accessversion");
 
 
                 #endregion

@@ -14,7 +14,7 @@ namespace AppComm.DB
         public static BaseDB SysCfgDB;
         public static BaseDB SysLogDB;
         public static BaseDB ExpDB;
-        public static AccessDB ThermostatDB;
+        public static AccessDatabase ThermostatDB;
 
         private static PlatingLog logger;
 
