@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.Common;
+using System.Text.RegularExpressions;
 using MySql.Data.MySqlClient;
 
 namespace ClientUtil.Comm
@@ -45,7 +46,7 @@ namespace ClientUtil.Comm
         public override DataTable Query(string sql, params object[] args)
         {
             MySqlCommand com = (connection as MySqlConnection).CreateCommand();
-            com.CommandText = sql;
+            com.CommandText = ToMySQL(sql);
             if (args != null)
             {
                 for (int i = 0; i < args.Length; ++i)
@@ -64,6 +65,21 @@ namespace ClientUtil.Comm
             DataTable dt = new DataTable();
             sda.Fill(dt);
             return dt;
+        }
+
+        public override int Update(string sql, params object[] args)
+        {
+            return base.Update(ToMySQL(sql), args);
+        }
+
+        /// <summary>
+        /// The program's SQL marks values :1..:n; MySQL knows only @name markers, so every :n
+        /// outside a quoted literal becomes @n, e.g. "a=:1 and b=':2'" gives "a=@1 and b=':2'"; the
+        /// connector binds the parameter named "n" to the marker @n.
+        /// </summary>
+        static string ToMySQL(string sql)
+        {
+            return Regex.Replace(sql, @"('(?:[^'\\]|\\.)*'|""(?:[^""\\]|\\.)*"")|:(\d+)", m => m.Groups[2].Success ? "@" + m.Groups[2].Value : m.Value);
         }
     }
 }

@@ -17,8 +17,7 @@ namespace AppComm.Comm
         #region 提取消息
         public static void ShowMessage(string title, string Msg)
         {
-            FormMsg msg = new FormMsg();
-            msg.ShowMessage(title, Msg);
+            ClientUtil.Frm.FormMsg.ShowMessage(title, Msg);
         }
         public static DialogResult ShowYesNo(string title, string Msg)
         {

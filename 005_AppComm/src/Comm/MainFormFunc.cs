@@ -10,6 +10,11 @@ using AppComm.Frm;
 namespace AppComm.Comm
 {
     /// <summary>
+    /// 主菜单功能处理
+    /// </summary>
+    public delegate void MainMenuEventHandler(MenuFuncConfig cfg, DictionaryEx<string, object> args);
+
+    /// <summary>
     /// Static hub that turns menu function configs into opened windows. Everything is static, so
     /// there is one set of window caches per process.
     /// </summary>

@@ -27,8 +27,19 @@ namespace AppComm.Comm
     /// <summary>
     /// 公用通讯类
     /// </summary>
-    public class PlatingComm
+    public static class PlatingComm
     {
+        /// <summary>
+        /// 释放Excel对象：只对COM对象调用ReleaseComObject(Excel替代件的对象不是COM对象)
+        /// </summary>
+        static class Marshal
+        {
+            public static int ReleaseComObject(object o)
+            {
+                return o != null && System.Runtime.InteropServices.Marshal.IsComObject(o) ? System.Runtime.InteropServices.Marshal.ReleaseComObject(o) : 0;
+            }
+        }
+
         /// <summary>
         /// 导出GridView中的数据
         /// </summary>
@@ -605,7 +616,7 @@ namespace AppComm.Comm
             if (tv != null) tv.Nodes.Add(new TreeNode(header));
         }
 
-        public static void AddLinkColumn(DataGridView grid, TreeView tv, string colname, string header, int width)
+        public static void AddLinkColumn(this DataGridView grid, TreeView tv, string colname, string header, int width)
         {
             DataGridViewLinkColumn col = new DataGridViewLinkColumn();
             col.HeaderText = header;

@@ -50,8 +50,8 @@ namespace AppComm.Config
                     item.IsComm = string.IsNullOrEmpty(ip);
                     if (item.IsComm)
                     {
-                        CommUtils.ReadComConfig(xnode2, ref item.ComName, ref item.CommBaudRate,
-                            ref item.ComParity, ref item.ComDataBits, ref item.ComStopBits);
+                        CommUtils.ReadComConfig(xnode2, out item.ComName, out item.CommBaudRate,
+                            out item.ComParity, out item.ComDataBits, out item.ComStopBits);
                     }
                     else
                     {

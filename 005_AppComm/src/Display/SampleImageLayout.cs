@@ -7,6 +7,15 @@ using PlatingComponent;
 namespace AppComm.Display
 {
     /// <summary>
+    /// 布局图片项点击(双击)事件
+    /// </summary>
+    public delegate void ClickImageItemHandler(object sender, ImageLayoutItem item);
+    /// <summary>
+    /// 热区点击事件
+    /// </summary>
+    public delegate void ClickHotItemHandler(object sender, ImageHotItem item);
+
+    /// <summary>
     /// Draws the layout on a double-buffered RootPanel inside Parent. Config coordinates are in
     /// background image pixels, and ImageRate maps them to panel pixels.
     /// </summary>
@@ -202,11 +211,11 @@ namespace AppComm.Display
 
             foreach (var item in this.HotItems)
             {
-                if (item.State == TestState.COMM_ERR)
+                if (item.State == VCPState.ERROR)
                 {
                     img = item.GetErrImage();
                 }
-                else if (item.State == TestState.RUNNING)
+                else if (item.State == VCPState.RUN)
                 {
                     img = item.RunImg;
                 }

@@ -7,6 +7,11 @@ using System.Threading;
 namespace AppComm.PLC
 {
     /// <summary>
+    /// 连接状态变化通知
+    /// </summary>
+    public delegate void ConnectHandle();
+
+    /// <summary>
     /// Base for PLC drivers. Subclasses supply the transport, address parsing and raw byte I/O. The
     /// typed helpers here put the high byte first within each 16-bit word.
     /// </summary>

@@ -4,11 +4,11 @@ using System.Text;
 using System.Net.Sockets;
 using System.IO;
 
-using Comm = ClientUtil.Comm;
 using LogUtil = ClientUtil.LogUtil;
 
 namespace AppComm.PLC
 {
+    using Comm = ClientUtil.Comm;
     /// <summary>
     /// Client for one controller reached over TCP with binary frames. One socket is shared by every
     /// caller, and v_lock makes each request and its reply a single exchange.
