@@ -41,7 +41,7 @@ namespace ABSApp
             _frmtip.Update();
             System.Threading.Thread.Sleep(1000);
             string msg = null;
-            if (!DataMgr.Init(ref msg))
+            if (!DataMgr.Init(out msg))
             {
                 MessageBox.Show(msg);
                 System.Environment.Exit(0);
@@ -110,7 +110,7 @@ namespace ABSApp
                 }
                 this.MainHelpInfo1 = SysConfig.GetExtArg("company", "mainhelp", "helptitle");
                 this.MainHelpInfo2 = SysConfig.GetExtArg("company", "mainhelp", "helpcontent");
-                this.labelPLCParam.Text = Line.PLCMgr.PLC.GetPLCParam();
+                this.labelPLCParam.Text = AppData.Line.PLCMgr.PLC.GetPLCParam();
                 this.tmMain.Enabled = true;
             }
             finally
@@ -325,7 +325,7 @@ namespace ABSApp
             if (helpinterval >= 3) helpinterval = 0;
             helpLeft += 2;
             if (helpLeft + helpWidth1 + helpWidth2 >= labelMain.Width) helpLeft = 0;
-            bool connected = Line.PLCMgr.PLC != null && Line.PLCMgr.PLC.Connected;
+            bool connected = AppData.Line.PLCMgr.PLC != null && AppData.Line.PLCMgr.PLC.Connected;
             // isfirst forces the label to be set on the first call, because oldConneced already
             // starts out equal to a disconnected state.
             if (isfirst || oldConneced != connected)

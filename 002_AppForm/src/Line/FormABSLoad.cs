@@ -295,7 +295,7 @@ namespace AppForm.Line
                 txtPart.Text = string.Format("{0}-{1}", tank.Fiebar.PartIndex, tank.Fiebar.PartNo);
                 // An empty rack shows a count of 1 and leaves the empty-bar box as it is. A loaded
                 // rack unticks the box and shows its stored count.
-                if (tank.Fiebar.Status == FiebarStats.Empty) {
+                if (tank.Fiebar.Status == FiebarStats.EmptyBar) {
                     SetQtyText(cmbQty, "1");
                 } else {
                     chbEmptyBar.Checked = false;

@@ -180,10 +180,10 @@ namespace AppForm.Line
             else
             {
                 FiebarData fb = td.Fiebar;
-                // True when a carrier is present and it is Waiting, has Qty 0, or has PartIndex 0.
+                // True when a carrier is present and it has no part (EmptyTank), has Qty 0, or has PartIndex 0.
                 // It turns the row yellow, blanks the actual soak time and marks the part as an
                 // empty bar.
-                bool cannotCal = fb != null && (!(fb.Status != FiebarStats.Waiting && fb.Qty != 0) || fb.PartIndex == 0);
+                bool cannotCal = fb != null && (!(fb.Status != FiebarStats.EmptyTank && fb.Qty != 0) || fb.PartIndex == 0);
 
                 Color rowBackColor;
                 // Colour priority: red when the current cycle has an exception, then yellow or
@@ -445,7 +445,7 @@ namespace AppForm.Line
                 {
                     case TrolleyNextAction.Up: cell.Value = Resources.arrow1_up; cell.ToolTipText = "上升"; break;
                     case TrolleyNextAction.Down: cell.Value = Resources.arrow1_down; cell.ToolTipText = "下降"; break;
-                    case TrolleyNextAction.MoveToDest: cell.Value = Resources.move; cell.ToolTipText = "移动"; break;
+                    case TrolleyNextAction.Move: cell.Value = Resources.move; cell.ToolTipText = "移动"; break;
                     case TrolleyNextAction.Wait: cell.Value = Resources.wait; cell.ToolTipText = "等待"; break;
                     default:
                         cell.Value = Resources.stop; cell.ToolTipText = "结束";

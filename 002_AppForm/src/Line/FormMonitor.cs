@@ -163,15 +163,15 @@ namespace AppForm.Line
                 {
                     item.SetVariable(var, td.GetVariable(var));
                 }
-                // Hanging maps to "emptyfiebar" and UnHanging to "nullfiebar". Any other status
+                // EmptyBar maps to "emptyfiebar" and NullBar to "nullfiebar". Any other status
                 // maps to "fiebar", and no bar at all maps to "ok".
                 if (fd != null)
                 {
-                  if (fd.Status == FiebarStats.Hanging)
+                  if (fd.Status == FiebarStats.EmptyBar)
                     {
                         item.State = "emptyfiebar";
                     }
-                  else if(fd.Status == FiebarStats.UnHanging)
+                  else if(fd.Status == FiebarStats.NullBar)
                     {
                       item.State = "nullfiebar";
                     }
@@ -194,8 +194,8 @@ namespace AppForm.Line
                     if (sub2 != null)
                     {
 
-                        if (td.Trolley.CurrAction == AppData.Dev.TrolleyAction.StartRun) sub2.State = "auto";
-                        else if (td.Trolley.CurrAction == AppData.Dev.TrolleyAction.Action) sub2.State = "manual";
+                        if (td.Trolley.CurrAction == AppData.Dev.TrolleyAction.Auto) sub2.State = "auto";
+                        else if (td.Trolley.CurrAction == AppData.Dev.TrolleyAction.Manual) sub2.State = "manual";
                         else if (td.Trolley.CurrAction == AppData.Dev.TrolleyAction.Error) sub2.State = "err";
                         else sub2.State = "";
 

@@ -7,10 +7,7 @@ using System.IO;
 using ClientUtil.Comm;
 using AppData.Flow;
 using AppData.Part;
-using AppData.Db;
-using AppData.Spc.Data;
 using AppData.Line;
-using AppData.Spc.Data.CpkData;
 using AppData.Dev;
 
 namespace AppForm.Line
@@ -32,8 +29,8 @@ namespace AppForm.Line
         /// <summary>加载事件</summary>
         private void FormTest2_Load(object sender, EventArgs e)
         {
-            _imgOK = Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Img\IconGreen.png")) as Bitmap;
-            _imgNotOK = Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Img\IconRed.png")) as Bitmap;
+            _imgOK = Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Img", "IconGreen.png")) as Bitmap;
+            _imgNotOK = Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Img", "IconRed.png")) as Bitmap;
 
             foreach (PLCPartNo part in PartNoMgr.PLCPartNos)
             {

@@ -98,7 +98,7 @@ namespace AppForm.Line
                 this.cmbDestTank2.Items.Add(vTank);
             }
             // These strings must match the cases in GetAction exactly. Any other text maps to
-            // TrolleyAction.None.
+            // TrolleyAction.NoAction.
             this.cmbTrolleyAction.Items.AddRange(new object[] { "手动", "故障", "自动", "上升", "下降", "前进", "后退", "停止" });
         }
 
@@ -307,7 +307,7 @@ namespace AppForm.Line
             }
             // Text that was typed in or left empty gives None, which is rejected below.
             TrolleyAction action = this.GetAction(this.cmbTrolleyAction.Text);
-            if (action == TrolleyAction.None)
+            if (action == TrolleyAction.NoAction)
             {
                 MessageBox.Show("请选择天车动作状态");
                 return;
@@ -329,14 +329,14 @@ namespace AppForm.Line
             switch (status)
             {
                 case "手动": return TrolleyAction.Manual;
-                case "故障": return TrolleyAction.Fault;
+                case "故障": return TrolleyAction.Error;
                 case "自动": return TrolleyAction.Auto;
                 case "上升": return TrolleyAction.Up;
                 case "下降": return TrolleyAction.Down;
                 case "前进": return TrolleyAction.Forward;
-                case "后退": return TrolleyAction.Backward;
+                case "后退": return TrolleyAction.Back;
                 case "停止": return TrolleyAction.Stop;
-                default: return TrolleyAction.None;
+                default: return TrolleyAction.NoAction;
             }
         }
 

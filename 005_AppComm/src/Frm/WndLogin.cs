@@ -33,7 +33,7 @@ namespace AppComm.Frm
         {
             laTitle.ForeColor = SysConfig.GetColorExtArg("company", "loginwindow", "fontcolor", Color.Blue);
             string imgid = SysConfig.GetExtArg("company", "loginwindow", "image");
-            Img = Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, string.Format(@"Img\{0}.png", imgid)));
+            Img = Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Img", imgid + ".png"));
             picLogo.Image = Img;
             BorderColor = SysConfig.GetColorExtArg("company", "loginwindow", "bordercolor", Color.Transparent);
             BorderWidth = SysConfig.GetIntExtArg("company", "loginwindow", "borderwidth", 0);

@@ -176,7 +176,7 @@ namespace AppForm.Config.Line
             int bitOffset = 0;
             // The bit is addressed by the device index of the clicked row. If no address resolves,
             // nothing is triggered and no message appears.
-            if (!block.GetBitAddr(dev.Index, ref addr, ref bitOffset))
+            if (!block.GetBitAddr(dev.Index, out addr, out bitOffset))
                 return;
 
             bool succ = block.PLC.TrigBit("Reset", addr, bitOffset, true, 1000);

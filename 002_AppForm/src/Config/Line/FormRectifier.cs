@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing.Imaging;
 
 using AppData;
-using AppForm.Comm;
 using ClientUtil;
 using ClientUtil.Comm;
 using PlatingComponent;
@@ -108,7 +107,7 @@ namespace AppForm.Config.Line
             if (block == null) return;
             string addr = null;
             int bit = 0;
-            if (!block.GetBitAddr(dev.Index, ref addr, ref bit)) return;
+            if (!block.GetBitAddr(dev.Index, out addr, out bit)) return;
             // 复位信号
             bool succ = block.PLC.TrigBit("Reset", addr, bit, true, 1000);
             ShowMsg(succ, succ ? "复位成功" : "复位失败", 1);

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing.Imaging;
 
 using AppData;
-using AppForm.Comm;
 using ClientUtil;
 using PlatingComponent;
 using AppComm.Comm;

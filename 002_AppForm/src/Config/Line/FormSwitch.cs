@@ -120,7 +120,7 @@ namespace AppForm.Config.Line
             int Nbit = 0;
             // The PLC bit comes from the device index; if no address can be resolved, the click is
             // ignored and no message is shown.
-            if (!configStatus.BlockSubItem.GetBitAddr(dev.Index, ref LplcBlk, ref Nbit)) return;
+            if (!configStatus.BlockSubItem.GetBitAddr(dev.Index, out LplcBlk, out Nbit)) return;
             bool isSucc = _devType.PLCBlock.PLC.TrigBit(configStatus.Name, LplcBlk, Nbit, false, 1000);
 
             // Shown for 1 second, but it is only hidden on a timer tick, so with the 300 ms

@@ -142,8 +142,8 @@ namespace AppForm.Config.Line
             InitActionParamCell(row, step);
             switch (step.ActionType)
             {
-                case StepActionType.提钯:
-                case StepActionType.放钯:
+                case StepActionType.Up:
+                case StepActionType.Down:
                     // Only '8' and '9' map to the A and B bar. Any other flag is shown as the
                     // default entry.
                     if (step.ABBarFlag == '8')
@@ -153,10 +153,10 @@ namespace AppForm.Config.Line
                     else
                         row.Cells["colParam"].Value = "0-默认";
                     break;
-                case StepActionType.横移:
+                case StepActionType.Move:
                     row.Cells["colParam"].Value = step.MoveTank == null ? "" : step.MoveTank.ToString();
                     break;
-                case StepActionType.闪车:
+                case StepActionType.Wait:
                     row.Cells["colParam"].Value = step.WaitTrolley == null ? "" : step.WaitTrolley.ToString();
                     break;
                 default:
@@ -180,10 +180,10 @@ namespace AppForm.Config.Line
         {
             switch (action)
             {
-                case StepActionType.提钯: return "1-提钯";
-                case StepActionType.放钯: return "2-放钯";
-                case StepActionType.横移: return "3-横移";
-                case StepActionType.闪车: return "4-闪车";
+                case StepActionType.Up: return "1-提钯";
+                case StepActionType.Down: return "2-放钯";
+                case StepActionType.Move: return "3-横移";
+                case StepActionType.Wait: return "4-闪车";
                 default: return "";
             }
         }
@@ -191,10 +191,10 @@ namespace AppForm.Config.Line
         {
             switch (text)
             {
-                case "1-提钯": return StepActionType.提钯;
-                case "2-放钯": return StepActionType.放钯;
-                case "3-横移": return StepActionType.横移;
-                case "4-闪车": return StepActionType.闪车;
+                case "1-提钯": return StepActionType.Up;
+                case "2-放钯": return StepActionType.Down;
+                case "3-横移": return StepActionType.Move;
+                case "4-闪车": return StepActionType.Wait;
                 default: return 0;
             }
         }
@@ -238,22 +238,22 @@ namespace AppForm.Config.Line
             cmb.Items.Clear();
             switch (step.ActionType)
             {
-                case StepActionType.提钯:
+                case StepActionType.Up:
                     cmb.Items.Add("0-默认");
                     cmb.Items.Add("8-A钯");
                     cmb.Items.Add("9-B钯");
                     break;
-                case StepActionType.放钯:
+                case StepActionType.Down:
                     cmb.Items.Add("0-默认");
                     cmb.Items.Add("8-A钯");
                     cmb.Items.Add("9-B钯");
                     break;
-                case StepActionType.横移:
+                case StepActionType.Move:
                     cmb.Items.Add("");
                     foreach (FlowMoveTankConfig tank in TrolleyFlowMgr.MoveTanks)
                         cmb.Items.Add(tank.ToString());
                     break;
-                case StepActionType.闪车:
+                case StepActionType.Wait:
                     cmb.Items.Add("");
                     foreach (TrolleyDev dev in DevMgr.Trolley.Devs)
                         cmb.Items.Add(dev.ToString());
@@ -271,8 +271,8 @@ namespace AppForm.Config.Line
             if (cmb.Value == null) return;
             switch (step.ActionType)
             {
-                case StepActionType.提钯:
-                case StepActionType.放钯:
+                case StepActionType.Up:
+                case StepActionType.Down:
                     if (cmb.Value.ToString() == "8-A钯")
                         step.ABBarFlag = '8';
                     else if (cmb.Value.ToString() == "9-B钯")
@@ -280,7 +280,7 @@ namespace AppForm.Config.Line
                     else
                         step.ABBarFlag = '0';
                     break;
-                case StepActionType.横移:
+                case StepActionType.Move:
                     // Cleared first so that text matching no tank leaves the step with no tank
                     // rather than the previous one.
                     step.MoveTankIndex = 0;
@@ -295,7 +295,7 @@ namespace AppForm.Config.Line
                         }
                     }
                     break;
-                case StepActionType.闪车:
+                case StepActionType.Wait:
                     // Cleared first so that text matching no crane clears any previous wait crane.
                     step.WaitTrolleyIndex = 0;
                     step.WaitTrolley = null;
@@ -400,7 +400,7 @@ namespace AppForm.Config.Line
             { { "天车", "Trolley" }, { "步序内容", "Code" }, { "滴水时间", "DropWater" } };
             string[] logRows = new string[] { };
             // A null result means the read failed, and errmsg holds the reason.
-            List<DictionaryEx<string, object>> rows = ExcelFunction.ReadExcel(sf.FileName, fields, logRows, true, ref errmsg);
+            List<DictionaryEx<string, object>> rows = ExcelFunction.ReadExcel(sf.FileName, fields, logRows, true, out errmsg);
             if (rows == null)
             {
                 MessageBox.Show(errmsg);

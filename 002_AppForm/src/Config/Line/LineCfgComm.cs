@@ -207,9 +207,9 @@ namespace AppForm.Config.Line
                 bool ok = false;
                 uint val32;
                 ushort val16;
-                // double32 blocks take a 32-bit write; every other data type is written as 16
+                // UInt32 blocks take a 32-bit write; every other data type is written as 16
                 // bits.
-                if (colCfg.PLCBlock.BlockDataType == PLCDataType.double32)
+                if (colCfg.PLCBlock.BlockDataType == PLCDataType.UInt32)
                 {
                     val32 = colCfg.PLCBlock.GetPLC32Value(val);
                     ok = PLCMgr.PLC.WriteUInt32(colCfg.PropName, addr, val32);
@@ -678,7 +678,7 @@ namespace AppForm.Config.Line
                 ushort val16;
                 // The 32-bit path converts the value with the block, the 16-bit path with the sub
                 // item.
-                if (devtype.PLCBlock.BlockDataType == PLCDataType.double32)
+                if (devtype.PLCBlock.BlockDataType == PLCDataType.UInt32)
                 {
                     val32 = devtype.PLCBlock.GetPLC32Value(val);
                     ok = PLCMgr.PLC.WriteUInt32(colCfg.PropName, addr, val32);

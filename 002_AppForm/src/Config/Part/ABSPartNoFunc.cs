@@ -22,7 +22,7 @@ namespace AppForm.Config.Part
             TreeNode tnIndex = new TreeNode("编号"); tvColumn.Nodes.Add(tnIndex);
             var colPartNo = grdAllPartNos.AddColumn("料号", "colPartNo", true, 120);
             tnIndex = new TreeNode("料号"); tvColumn.Nodes.Add(tnIndex); 
-            var linkPartOpt = PlatingComm.AddLinkColumn(grdAllPartNos, tvColumn, "colPartOpt", "", 40);
+            PlatingComm.AddLinkColumn(grdAllPartNos, tvColumn, "colPartOpt", "", 40);
             var colProgram = grdAllPartNos.AddColumn("使用程式", "colProgram", true, 80);
             tnIndex = new TreeNode("使用程式"); tvColumn.Nodes.Add(tnIndex);
             var partparamcfg = AppData.Part.PartNoMgr.GetPartParamCfgByName("platingarea");

@@ -445,7 +445,7 @@ namespace AppForm.Config.Part
           string.IsNullOrEmpty(_editData.PartNo)
           )
       {
-        if (!PartNoMgr.CheckAddPartNo(txtPartNo.Text, ref failmsg))
+        if (!PartNoMgr.CheckAddPartNo(txtPartNo.Text, out failmsg))
         {
           MessageBox.Show(failmsg);
           txtPartNo.Focus();

@@ -101,7 +101,7 @@ namespace AppForm.Config.Part
                     // read.
                     string Desc = string.Format("从PLC读取料号[{0}-{1}],内容[{2}]", pn.PartID, pn.PartNo, pn.GetContent());
                     string rsPart = null;
-                    if (pn.PLCPart.CheckPLC(ref rsPart))
+                    if (pn.PLCPart.CheckPLC(out rsPart))
                     {
                         // If the PLC holds a different part number, nothing is loaded, the row is
                         // not refreshed and nothing is logged.

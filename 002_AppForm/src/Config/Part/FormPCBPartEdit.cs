@@ -303,7 +303,7 @@ namespace AppForm.Config.Part
                 // is read-only.
                 if (this._editData == null)
                 {
-                    if (!PartNoMgr.CheckAddPartNo(this.txtPartNo.Text, ref msg))
+                    if (!PartNoMgr.CheckAddPartNo(this.txtPartNo.Text, out msg))
                     {
                         MessageBox.Show(msg);
                         this.txtPartNo.Focus();

@@ -6,11 +6,9 @@ using System.Windows.Forms;
 using ClientUtil.LogUtil;
 using PlatingComponent;
 using AppData.Part;
-using AppForm.Oven;
 using AppData.Line;
-using AppData.Except;
 using AppComm;
-using AppData.PartQuery;
+using Comm = AppComm.Comm;
 
 namespace AppForm.Config.Part
 {
@@ -83,7 +81,7 @@ namespace AppForm.Config.Part
                     string log = string.Format("从PLC读取料号[{0}-{1}],内容[{2}]",
                         part.PartID, part.PartNo, part.GetContent());
                     string data = null;                    
-                    if (part.PLCPart.CheckPLC(ref data))
+                    if (part.PLCPart.CheckPLC(out data))
                     {
                         // The controller data is only loaded when the part number read back
                         // matches the local one. A mismatch returns before the row is redrawn or

@@ -193,7 +193,7 @@ namespace AppForm.Config.Sys
 
             string[] hideSheets = new string[0];
             //读取Excel
-            List<DictionaryEx<string, object>> lstData = ExcelFunction.ReadExcel(fileDialog.FileName, dictTitles, hideSheets, true, ref errMsg);
+            List<DictionaryEx<string, object>> lstData = ExcelFunction.ReadExcel(fileDialog.FileName, dictTitles, hideSheets, true, out errMsg);
             // A null result means the file could not be read, and errMsg holds the reason.
             if (lstData == null)
             {

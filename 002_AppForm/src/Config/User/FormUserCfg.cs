@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using AppComm.Config;
 using AuthItem = AppComm.Config.UserConfig.AuthItem;
 using RoleItem = AppComm.Config.UserConfig.RoleItem;
-using AppComm.DB.LocalDB;
+using static AppComm.DB.LocalDB;
 using ClientUtil.Comm;
 using ClientUtil.LogUtil;
 using PlatingComponent;

@@ -5,13 +5,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using AppComm.Comm;
 using AppComm.DB;
-using AppData.Config.DailyRptWndConfig;
+using static AppData.Config.DailyRptWndConfig;
 using AppData.Part;
 using ClientUtil.LogUtil;
 using ClientUtil.Comm;
 using ClientUtil.Frm;
 using AppData.Config;
-using AppComm.Win;
 using System.Diagnostics;
 using PlatingComponent;
 
