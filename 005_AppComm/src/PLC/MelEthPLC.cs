@@ -600,9 +600,9 @@ namespace AppComm.PLC
             }
 
             Byte[] buf;
-            // The whole word is read, one bit is changed, and the word is written back. The other
+            // The whole word is read (ReadBytes takes M as a byte address, so the word number is doubled), one bit is changed, and the word is written back. The other
             // 15 bits keep the values that were read.
-            if (!ReadBytes(name, "M" + byteIndex.ToString(), 2, true, out buf))
+            if (!ReadBytes(name, "M" + (byteIndex * 2).ToString(), 2, true, out buf))
             {
                 return false;
             }

@@ -1,0 +1,52 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
+using AppComm.Config;
+using AppData;
+using ClientUtil;
+using Xunit;
+
+namespace PlatingTests
+{
+    /// <summary>
+    /// Starts the program's data layer as Program/FormMain do (behind the licence check), with the shipped Cfg
+    /// pointed at the test database, and the PLC stand-in on the port Communication.xml names.
+    /// </summary>
+    public class LineFixture : IDisposable
+    {
+        Process _plc;
+
+        public LineFixture()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            string db = Path.Combine(dir, "Cfg", "DBComm.xml");
+            File.WriteAllText(db, File.ReadAllText(db).Replace("database=\"plating\"", "database=\"plating_test\""));
+            if (!Listening(5002))
+            {
+                string stub = Path.GetFullPath(Path.Combine(dir, "../../../../../stubs/PlcStub/bin/Debug/net48/PlcStub.exe"));
+                _plc = Process.Start(new ProcessStartInfo("mono", "\"" + stub + "\" 5002 9600") { UseShellExecute = false, RedirectStandardOutput = true });
+                for (int i = 0; i < 50 && !Listening(5002); i++) System.Threading.Thread.Sleep(100);
+            }
+            UtilMgr.Init("", "Platting");
+            SysConfig.ReadXMLConfig();
+            string msg;
+            Assert.True(DataMgr.Init(out msg), msg);
+        }
+
+        static bool Listening(int port)
+        {
+            try { using (var c = new TcpClient()) { c.Connect("127.0.0.1", port); return true; } }
+            catch (SocketException) { return false; }
+        }
+
+        public void Dispose()
+        {
+            DataMgr.Uninit();
+            if (_plc != null && !_plc.HasExited) _plc.Kill();
+        }
+    }
+
+    [CollectionDefinition("line")]
+    public class LineCollection : ICollectionFixture<LineFixture> { }
+}

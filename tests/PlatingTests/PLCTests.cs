@@ -1,0 +1,66 @@
+using System;
+using AppComm.Config;
+using AppComm.PLC;
+using AppData.Line;
+using Xunit;
+
+namespace PlatingTests
+{
+    [Collection("line")]
+    public class PLCTests
+    {
+        static void RoundTrip(BasePLC plc, string wordAddr, string bitAddr)
+        {
+            for (int i = 0; i < 30 && !plc.Connected; i++) System.Threading.Thread.Sleep(100);
+            Assert.True(plc.Connected || plc.Connect());
+            Assert.True(plc.WriteUInt16Array("t", wordAddr, new ushort[] { 0x1234, 0xABCD }));
+            byte[] data;
+            Assert.True(plc.ReadBytes("t", wordAddr, 4, false, out data));
+            Assert.Equal(new byte[] { 0x12, 0x34, 0xAB, 0xCD }, new[] { data[0], data[1], data[2], data[3] });
+            Assert.True(plc.WriteUInt32("t", wordAddr, 0x12345678));
+            uint[] v;
+            Assert.True(plc.ReadUInt32Arr("t", wordAddr, 1, false, true, out v));
+            Assert.Equal(0x12345678u, v[0]);
+            Assert.True(plc.WriteBytes("t", wordAddr, new byte[] { 1, 2, 3, 4 }));
+            Assert.True(plc.ReadBytes("t", wordAddr, 4, false, out data));
+            Assert.Equal(new byte[] { 1, 2, 3, 4 }, new[] { data[0], data[1], data[2], data[3] });
+            Assert.True(plc.TrigBit("t", bitAddr, 0, true, 10));
+        }
+
+        [Fact]
+        public void MitsubishiLinkWritesReadsAndPulsesThroughStandIn()
+        {
+            Assert.IsType<MelEthPLC>(PLCMgr.PLC);
+            RoundTrip(PLCMgr.PLC, "D5000", "M21");
+            // M3 stays set while M21 of the next word is pulsed.
+            Assert.True(PLCMgr.PLC.WriteBytes("t", "M0", new byte[4]));
+            Assert.True(PLCMgr.PLC.WriteBit("t", "M3", true));
+            Assert.True(PLCMgr.PLC.TrigBit("t", "M21", 0, true, 10));
+            byte[] m;
+            Assert.True(PLCMgr.PLC.ReadBytes("t", "M0", 4, false, out m));
+            Assert.Equal(new byte[] { 0x08, 0, 0, 0 }, m);
+        }
+
+        [Fact]
+        public void OmronLinkCreatedByPLCMgrWritesReadsAndSetsBits()
+        {
+            BasePLC line = PLCMgr.PLC;
+            try
+            {
+                var item = new CommunicationItem { PLCType = "Omron", IP = "127.0.0.1", Port = 9600 };
+                Assert.True(PLCMgr.CreatePLC(item));
+                Assert.IsType<OmronEthPLC>(PLCMgr.PLC);
+                RoundTrip(PLCMgr.PLC, "DM100", "WR3.10");
+                byte[] w;
+                Assert.True(PLCMgr.PLC.WriteBit("t", "WR3.10", true));
+                Assert.True(PLCMgr.PLC.ReadBytes("t", "WR3", 2, false, out w));
+                Assert.Equal(new byte[] { 0x04, 0x00 }, w);
+                Assert.False(PLCMgr.PLC.WriteBit("t", "DM100.1", true));
+            }
+            finally
+            {
+                PLCMgr.PLC = line;
+            }
+        }
+    }
+}
