@@ -2,9 +2,12 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
+using System.Linq;
+using System.Windows.Forms;
+using ABSApp;
 using AppComm.Config;
+using AppComm.Frm;
 using AppData;
-using ClientUtil;
 using Xunit;
 
 namespace PlatingTests
@@ -28,11 +31,24 @@ namespace PlatingTests
                 _plc = Process.Start(new ProcessStartInfo("mono", "\"" + stub + "\" 5002 9600") { UseShellExecute = false, RedirectStandardOutput = true });
                 for (int i = 0; i < 50 && !Listening(5002); i++) System.Threading.Thread.Sleep(100);
             }
-            UtilMgr.Init("", "Platting");
+            ClientUtil.LogUtil.LogFactory.StartLog(ClientUtil.LogUtil.LogFactory.DEFAULT_LOG, "Client.log");
             SysConfig.ReadXMLConfig();
-            string msg;
-            Assert.True(DataMgr.Init(out msg), msg);
+            // FormMain runs DataMgr.Init, the licence check and the sign-in, which the timer answers.
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                WndLogin login = Application.OpenForms.OfType<WndLogin>().FirstOrDefault();
+                if (login == null) return;
+                timer.Stop();
+                login.Controls.Find("cmbUser", true)[0].Text = "admin";
+                login.Controls.Find("txtPassword", true)[0].Text = "123456";
+                ((Button)login.Controls.Find("btnLogin", true)[0]).PerformClick();
+            };
+            timer.Start();
+            Main = new FormMain();
         }
+
+        public FormMain Main;
 
         static bool Listening(int port)
         {
@@ -42,6 +58,7 @@ namespace PlatingTests
 
         public void Dispose()
         {
+            Main.Dispose();
             DataMgr.Uninit();
             if (_plc != null && !_plc.HasExited) _plc.Kill();
         }
