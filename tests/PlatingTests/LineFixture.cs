@@ -46,6 +46,8 @@ namespace PlatingTests
             };
             timer.Start();
             Main = new FormMain();
+            // FormMain_Load sets this once the window is up; shown unlicensed it would stop at the notice box.
+            DataMgr.InitFinish = true;
         }
 
         public FormMain Main;
