@@ -94,8 +94,8 @@ namespace AppForm.Config.Part
 
         #endregion
 
-        private System.Windows.Forms.DataGridView grdCofficient;
-        private System.Windows.Forms.DataGridViewTextBoxColumn colName;
+        protected System.Windows.Forms.DataGridView grdCofficient;
+        protected System.Windows.Forms.DataGridViewTextBoxColumn colName;
         private System.Windows.Forms.DataGridViewTextBoxColumn colValue;
         private System.Windows.Forms.Button btnOK;
         private System.Windows.Forms.Button btnCancel;

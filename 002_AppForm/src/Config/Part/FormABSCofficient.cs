@@ -27,6 +27,14 @@ namespace AppForm.Config.Part
                 PartParamConfig cfg = tanktype.GetParamCfgByName("cofficient");
                 AddRow(grdCofficient, tanktype.Name, cfg == null ? null : data.GetPartParamByParamID(cfg.ID));
             }
+            return ShowGrid();
+        }
+
+        /// <summary>
+        /// 显示已加入的行,有值被修改返回true
+        /// </summary>
+        protected bool ShowGrid()
+        {
             this.ShowDialog();
             return _changed;
         }
@@ -40,7 +48,7 @@ namespace AppForm.Config.Part
         /// <summary>
         /// 增加一行(名称,值),行Tag为参数;参数为空不增加
         /// </summary>
-        internal static void AddRow(DataGridView grd, string name, PartParamData p)
+        protected static void AddRow(DataGridView grd, string name, PartParamData p)
         {
             if (p == null) return;
             grd.Rows[grd.Rows.Add(name, p.LocalValue)].Tag = p;
@@ -49,7 +57,7 @@ namespace AppForm.Config.Part
         /// <summary>
         /// 检查每行的值(数字,配置上下限,小于等于0表示不限),全部通过才写回参数;输入有误返回false
         /// </summary>
-        internal static bool SaveGrid(DataGridView grd, out bool changed)
+        private static bool SaveGrid(DataGridView grd, out bool changed)
         {
             changed = false;
             grd.EndEdit();
