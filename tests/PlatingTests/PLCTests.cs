@@ -42,13 +42,19 @@ namespace PlatingTests
         }
 
         [Fact]
-        public void OmronLinkCreatedByPLCMgrWritesReadsAndSetsBits()
+        public void OmronLinksFromCommunicationXmlWriteReadAndSetBits()
         {
             BasePLC line = PLCMgr.PLC;
+            string cfg = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cfg", "Communication.xml");
+            string shipped = System.IO.File.ReadAllText(cfg);
             try
             {
-                var item = new CommunicationItem { PLCType = "Omron", IP = "127.0.0.1", Port = 9600 };
-                Assert.True(PLCMgr.CreatePLC(item));
+                System.IO.File.WriteAllText(cfg, "<config><devices>"
+                    + "<item name=\"mainplc\" plctype=\"Omron\"><param ip=\"127.0.0.1\" port=\"9600\"/></item>"
+                    + "<item name=\"compl\" plctype=\"omron\"><param name=\"COM9\" rate=\"9600\" parity=\"E\" databit=\"7\" stopbit=\"2\"/></item>"
+                    + "</devices></config>");
+                CommunicationConfig.Init();
+                PLCMgr.Init();
                 Assert.IsType<OmronEthPLC>(PLCMgr.PLC);
                 RoundTrip(PLCMgr.PLC, "DM100", "WR3.10");
                 byte[] w;
@@ -56,9 +62,18 @@ namespace PlatingTests
                 Assert.True(PLCMgr.PLC.ReadBytes("t", "WR3", 2, false, out w));
                 Assert.Equal(new byte[] { 0x04, 0x00 }, w);
                 Assert.False(PLCMgr.PLC.WriteBit("t", "DM100.1", true));
+
+                // The serial item becomes an OmronComPLC with the file's settings; with no such port it stays unconnected.
+                Assert.True(PLCMgr.CreatePLC(CommunicationConfig.Items["compl"]));
+                Assert.IsType<OmronComPLC>(PLCMgr.PLC);
+                Assert.Equal("COM9,9600,Even,7,Two", PLCMgr.PLC.GetPLCParam());
+                Assert.False(PLCMgr.PLC.Connect());
+                Assert.False(PLCMgr.PLC.ReadBytes("t", "DM100", 2, false, out w));
             }
             finally
             {
+                System.IO.File.WriteAllText(cfg, shipped);
+                CommunicationConfig.Init();
                 PLCMgr.PLC = line;
             }
         }
