@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using AppComm.Comm;
 using AppComm.Config;
 using AppComm.DB;
 using AppComm.Frm;
@@ -13,6 +14,61 @@ namespace PlatingTests
     [Collection("line")]
     public class ProgramTests
     {
+        readonly LineFixture _line;
+
+        public ProgramTests(LineFixture line) { _line = line; }
+
+        /// <summary>
+        /// Shows the main window (licence notice answered) and runs every menu function but the sign-in ones and
+        /// exit, as menu_Click does; guarded ones are answered with admin, modal screens closed once shown. No
+        /// message box may show and nothing may be logged as an exception on the UI thread.
+        /// </summary>
+        [Fact]
+        public void EveryMenuEntryOpensItsScreenWithoutError()
+        {
+            string log = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Client.log");
+            long start = new System.IO.FileInfo(log).Length;
+            var shown = new System.Collections.Generic.List<string>();
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                {
+                    shown.Add(f.GetType().Name + ":" + f.Text);
+                    if (f is WndLogin)
+                    {
+                        f.Controls.Find("cmbUser", true)[0].Text = "admin";
+                        f.Controls.Find("txtPassword", true)[0].Text = "123456";
+                        ((Button)f.Controls.Find("btnLogin", true)[0]).PerformClick();
+                    }
+                    else f.Close();
+                }
+            };
+            timer.Start();
+            _line.Main.Show();
+            Assert.Contains(shown, n => n.StartsWith("MessageBoxForm"));
+            shown.Clear();
+            foreach (MenuFuncConfig cfg in MenuConfig.Functions.Values.Where(c => c.Action.StartsWith("show")))
+            {
+                MainFormFunc.DoActionByName(cfg.Name, null);
+                Application.DoEvents();
+                bool open = cfg.Action == "showform" ? MainFormFunc.CurrForm.GetType().FullName == cfg.FormType
+                    : cfg.Action == "shownormalform" ? Application.OpenForms.Cast<Form>().Any(f => f.GetType().FullName == cfg.FormType)
+                    : shown.Any(n => n.StartsWith(cfg.FormType.Split('.').Last()));
+                Assert.True(open, cfg.Name);
+            }
+            timer.Stop();
+            Assert.DoesNotContain(shown, n => n.StartsWith("MessageBoxForm"));
+            string added;
+            using (var r = new System.IO.StreamReader(new System.IO.FileStream(log, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite)))
+            {
+                r.BaseStream.Seek(start, System.IO.SeekOrigin.Begin);
+                added = r.ReadToEnd();
+            }
+            string tid = "[" + System.Threading.Thread.CurrentThread.ManagedThreadId + "]";
+            Assert.DoesNotContain(added.Split('\n'), l => l.Contains(tid) && l.Contains("Exception"));
+        }
+
         [Fact]
         public void MainWindowStartsBehindLicenceAndSignsInSeededUser()
         {
