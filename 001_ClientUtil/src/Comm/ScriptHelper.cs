@@ -32,27 +32,24 @@ namespace ClientUtil.Comm
 		{
 			List<string> refList = new List<string>();
 
-			string temp;
 			foreach (string item in refrences)
 			{
-				temp = item.ToLower();
-				if (!refList.Contains(temp))
-					refList.Add(temp);
+				// Paths keep their case: only Windows finds a file by its lower-cased name.
+				if (!refList.Exists(r => r.Equals(item, StringComparison.OrdinalIgnoreCase)))
+					refList.Add(item);
 			}
 
 			string[] dlls = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll");
 			foreach (string item in dlls)
 			{
-				temp = item.ToLower();
-				if (!refList.Contains(temp))
-					refList.Add(temp);
+				if (!refList.Exists(r => r.Equals(item, StringComparison.OrdinalIgnoreCase)))
+					refList.Add(item);
 			}
 			string[] DevDlls = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.exe");
 			foreach (string item in DevDlls)
 			{
-				temp = item.ToLower();
-				if (!refList.Contains(temp))
-					refList.Add(temp);
+				if (!refList.Exists(r => r.Equals(item, StringComparison.OrdinalIgnoreCase)))
+					refList.Add(item);
 			}
 
 			return refList.ToArray();

@@ -124,6 +124,16 @@ namespace ClientUtil.Frm
 
         }
 
+        /// <summary>
+        /// 淡入淡出动画；没有user32动画的平台(如Mono)上直接显示/关闭
+        /// </summary>
+        private void Animate(int time, int flags)
+        {
+            try { FormMsg.AnimateWindow(this.Handle, time, flags); }
+            catch (EntryPointNotFoundException) { }
+            catch (DllNotFoundException) { }
+        }
+
         #region 事件
         private void FormMsg_Load(object sender, EventArgs e)
         {
@@ -132,7 +142,7 @@ namespace ClientUtil.Frm
             this.Location = new Point(currentX - 10, currentY);
             // AnimateWindow blocks for the 500 ms fade, so the timer is only enabled afterwards
             // and the stay time counts from the end of the fade-in.
-            FormMsg.AnimateWindow(this.Handle, 500, this.AW_BLEND);
+            Animate(500, this.AW_BLEND);
             Application.DoEvents();
             this.timerClose.Enabled = true;
 
@@ -142,7 +152,7 @@ namespace ClientUtil.Frm
         {
             // The hide fade runs on the UI thread and blocks it for 2 seconds while the form
             // closes.
-            FormMsg.AnimateWindow(this.Handle, 2000, this.AW_HIDE | this.AW_BLEND);
+            Animate(2000, this.AW_HIDE | this.AW_BLEND);
         }
 
         private void timerClose_Tick(object sender, EventArgs e)
