@@ -14,6 +14,7 @@ namespace AppData.Line
         public static ChartData GetRectifierChartData(string title,List<RectiferValue> datas,bool showCurr,bool showStd,int datacount)
         {
             ChartData data = new ChartData();
+            data.Title = title;
 
             int showcount = datacount < datas.Count ? datacount : datas.Count;
             double interval= datas.Count == 0 ? 0 : (double)showcount / datas.Count;
@@ -59,6 +60,7 @@ namespace AppData.Line
         public static ChartData GetThermostateChartData(string title, List<TemperatureValue> datas, bool showStd, int datacount)
         {
             ChartData data = new ChartData();
+            data.Title = title;
 
             int showcount = datacount < datas.Count ? datacount : datas.Count;
             double interval = datas.Count == 0 ? 0 : (double)showcount / datas.Count;
