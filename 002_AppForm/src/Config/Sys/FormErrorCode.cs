@@ -243,7 +243,8 @@ namespace AppForm.Config.Sys
                     // The number before the first '-' is a 1-based index into the type's Devs,
                     // e.g. "2-xxx" selects Devs[1]. DevIndex is stored even when out of range, but
                     // Device is set only for 1..Devs.Count. Text with no '-' or no numeric prefix
-                    // is kept only as ErrorDev.
+                    // (the device title the grid and export show) is looked up by name, as the
+                    // loader does for a code without devindex.
                     int a2 = config.ErrorDev.IndexOf('-');
                     if (a2 >= 0)
                     {
@@ -257,6 +258,8 @@ namespace AppForm.Config.Sys
                             }
                         }
                     }
+                    if (config.Device == null && config.DevIndex == 0 && config.ErrDevType.DevType != null)
+                        config.Device = config.ErrDevType.DevType.GetDevByName(config.ErrorDev);
                 }
 
                 string tankValue = CommUtils.GetStringValueFromDict(dict, "DevTank");
