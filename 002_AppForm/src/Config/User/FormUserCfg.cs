@@ -708,7 +708,6 @@ namespace AppForm.Config.User
             this.columnSelUserRole.HeaderText = "";
             this.columnSelUserRole.Name = "columnSelUserRole";
             this.columnSelUserRole.ReadOnly = true;
-            this.columnSelUserRole.Visible = false;
             this.columnSelUserRole.Width = 70;
             // 
             // columnDelUser
