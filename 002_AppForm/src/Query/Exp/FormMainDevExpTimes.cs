@@ -105,8 +105,15 @@ namespace AppForm.Query.Exp
                 bitmap.Save(dialog.FileName, format);
                 bitmap.Dispose();
                 // Opens the saved file with whatever program the system associates with its
-                // extension.
-                System.Diagnostics.Process.Start(dialog.FileName);
+                // extension; where none can open it, the failure is only logged, as the exports do.
+                try
+                {
+                    System.Diagnostics.Process.Start(dialog.FileName);
+                }
+                catch (Exception ex)
+                {
+                    ClientUtil.LogUtil.LogFactory.GetLog(ClientUtil.LogUtil.LogFactory.DEFAULT_LOG, "").Debug(ex.ToString());
+                }
             }
         }
 
