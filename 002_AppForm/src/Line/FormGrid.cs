@@ -465,7 +465,8 @@ namespace AppForm.Line
             // example, 5 devices give 3 rows pairing (0,3), (1,4) and (2, none). With 0 devices
             // there are no rows.
             int cnt = DevMgr.Rectifier.Devs.Count % 2 == 0 ? DevMgr.Rectifier.Devs.Count / 2 : DevMgr.Rectifier.Devs.Count / 2 + 1;
-            grdCurrent.CellHeight = 18;
+            // 20 is the least height at which Mono draws the 9pt cell text (it draws nothing in a shorter row).
+            grdCurrent.CellHeight = 20;
             grdCurrent.Rows.Clear();
             for (int i = 0; i < cnt; i++)
             {

@@ -297,6 +297,7 @@ namespace AppForm.Line
         {
             TankData td = GetMenuTank(this.ctxMenu);
             if (td == null)return ;
+            new FormTankDetail().ShowForm(td, true);
         }
 
 
@@ -304,6 +305,8 @@ namespace AppForm.Line
         {
             TankData td = GetMenuTank(this.ctxMenu);
             if (td == null)return ;
+            // The detail window heads with the tank's device readings (temperature, current).
+            new FormTankDetail().ShowForm(td);
         }
 
         /// <summary>

@@ -38,7 +38,10 @@ namespace AppForm.Line
         #endregion
 
         #region public method
-        public void ShowForm(TankData tank)
+        /// <summary>
+        /// currentChart opens the window on the current-curve page when the tank has one.
+        /// </summary>
+        public void ShowForm(TankData tank, bool currentChart = false)
         {
             _Tank  = tank;
             _Fiebar = tank.Fiebar;
@@ -47,6 +50,8 @@ namespace AppForm.Line
             ShowTank();
             if(_Fiebar!=null)
                 ShowDetail(_Fiebar);
+            if (currentChart && tabctlMain.TabPages.Contains(tabCurrent))
+                Shown += (s, e) => tabctlMain.SelectedTab = tabCurrent;
             // Modal; returns only after the form closes.
             ShowDialog();
         }
