@@ -266,7 +266,7 @@ namespace AppData.Config
         public bool GetBitAddr(int index, out string addr, out int bit)
         {
             int tempadd = (index - 1) / 16;
-            bit = index % 16;
+            bit = (index - 1) % 16;
             addr = Addr.Replace(AddrValSub.ToString(), (AddrValSub + tempadd).ToString());
             return true;
         }

@@ -581,13 +581,13 @@ namespace AppData.Config
         }
 
         /// <summary>
-        /// Uses 16 bits per register. For example, index 17 gives register offset 1 and bit 1. This
-        /// always returns true.
+        /// Uses 16 bits per register, as GetBitValue. For example, index 17 gives register offset 1 and
+        /// bit 0. This always returns true.
         /// </summary>
         public bool GetBitAddr(int index, out string addr, out int bit)
         {
             int reg = ((index - 1) / 16);
-            bit = (index % 16);
+            bit = ((index - 1) % 16);
 
             addr = StartAddr.Replace(AddrValBlock.ToString(), (AddrValBlock + reg).ToString());
             return true;

@@ -572,12 +572,26 @@ namespace AppComm.PLC
         {
             // The bit is cleared only if setting it succeeded. The calling thread is blocked for
             // sleepInterval milliseconds between the two writes.
-            if (!WriteBit(name, addrstr, true))
+            if (!WriteBit(name, addrstr, bit, true))
             {
                 return false;
             }
             Thread.Sleep(sleepInterval);
-            return WriteBit(name, addrstr, false);
+            return WriteBit(name, addrstr, bit, false);
+        }
+
+        /// <summary>
+        /// A D address gets bit 'bit' of its word changed (word read, changed and written back; bit 0
+        /// is the low bit of the value WriteUInt16 writes). Other registers go to WriteBit.
+        /// </summary>
+        private bool WriteBit(string name, string addrstr, int bit, bool value)
+        {
+            byte[] buf;
+            if (!addrstr.StartsWith("D", StringComparison.OrdinalIgnoreCase)) return WriteBit(name, addrstr, value);
+            if (!ReadBytes(name, addrstr, 1, true, out buf)) return false;
+            int word = buf[0] << 8 | buf[1];
+            word = value ? word | 1 << bit : word & ~(1 << bit);
+            return WriteUInt16(name, addrstr, (ushort)word);
         }
 
         public virtual bool WriteMBit(string name, int addr, bool value)
