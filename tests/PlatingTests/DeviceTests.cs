@@ -193,7 +193,9 @@ namespace PlatingTests
                 {
                     Assert.True(WaitFor(() => dev.ActualCurrent == 777));
                     Call(f, "tmRefresh_Tick");
-                    Assert.Equal(777.0, ((PlatingGrid)Get(f, "grdItems")).Rows[0].Cells[3].Value);
+                    PlatingGrid grid = (PlatingGrid)Get(f, "grdItems");
+                    Assert.Equal(777.0, grid.Rows[0].Cells[3].Value);
+                    Assert.Equal("通信状态", grid.ColumnTreeView[0].Nodes[5].Text);
                     Edit(f, 2, 0, "900");
                     ((Button)Get(f, "btnWrite")).PerformClick();
                     Assert.Equal(900, Word("D180"));

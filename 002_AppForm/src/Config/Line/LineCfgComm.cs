@@ -321,18 +321,19 @@ namespace AppForm.Config.Line
                 //普通文本框
                 else
                 {
-                    // Only text columns get a header node and look up their PLC block from the
-                    // device type. Image and link columns keep the PLCBlock their config already
-                    // holds, which for link columns is the one set through LinkBlock.
+                    // Only text columns look up their PLC block from the device type. Image and
+                    // link columns keep the PLCBlock their config already holds, which for link
+                    // columns is the one set through LinkBlock.
                     grid.AddColumn(cfg.Title, colName, cfg.ReadOnly, cfg.Width);
-                    node = new TreeNode(cfg.Title);
-                    topHeader.Nodes.Add(node);
                     col = grid.Columns[grid.Columns.Count - 1];
                     DevBlockConfig blockcfg = devType.PropBlockDict[cfg.PropName];
                     // A null entry leaves PLCBlock null, and the refresh then shows no limits for
                     // that column.
                     cfg.PLCBlock = blockcfg == null ? null : blockcfg.PLCBlock;
                 }
+                // Every column gets a header node: the grid draws header node i over column i.
+                node = new TreeNode(cfg.Title);
+                topHeader.Nodes.Add(node);
                 col.Tag = cfg;
                 col.DefaultCellStyle.BackColor = cfg.BackColor;
             }
