@@ -37,7 +37,7 @@ namespace AppData.Part
         /// <summary>
         /// 对应生产工艺
         /// </summary>
-        public string FlowCode;
+        public string FlowCode = "";
         
         /// <summary>
         /// 应用程序

@@ -417,6 +417,8 @@ namespace AppForm.Config.Part
           }
         }
       }
+      // 扩展参数按PartConfig.xml公式由新值重算
+      _editData.RefreshAllExtParams(null);
     }
 
     private bool CheckInput()

@@ -230,8 +230,10 @@ namespace AppForm.Config.Part
             if (this._editData == null)
             {
                 this._editData = new AppData.Part.PartNoData();
-                this._editData.PartNo = this.txtPartNo.Text;
             }
+            // 新增或复制的料号(料号为空)取输入的料号
+            if (string.IsNullOrEmpty(this._editData.PartNo))
+                this._editData.PartNo = this.txtPartNo.Text;
             // CheckInput has already proven this parses as an int.
             this._editData.PartID = int.Parse(this.txtPartID.Text);
             this._editData.Remark = this.txtRemark.Text;
@@ -299,9 +301,9 @@ namespace AppForm.Config.Part
             }
             else 
             {
-                // Duplicate part numbers are checked only when adding. An existing part's number
-                // is read-only.
-                if (this._editData == null)
+                // Duplicate part numbers are checked only when adding or copying. An existing
+                // part's number is read-only.
+                if (this._editData == null || string.IsNullOrEmpty(this._editData.PartNo))
                 {
                     if (!PartNoMgr.CheckAddPartNo(this.txtPartNo.Text, out msg))
                     {
