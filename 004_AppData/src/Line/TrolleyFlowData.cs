@@ -45,7 +45,7 @@ namespace AppData.Line
 
         public static void LoadFromDB()
         {
-            DataTable dt = LocalDB.CfgDB.Query("select * from TFlow_Info order by FlowID");
+            DataTable dt = LocalDB.CfgDB.Query("select * from TFlow_TrolleyInfo order by FlowID");
             Flows.Clear();
             FlowDict.Clear();
 
@@ -57,7 +57,7 @@ namespace AppData.Line
                 f.Desc = dr["FlowDesc"].ToString();
                 // Ordering by Trolley then StepIndex keeps each trolley's rows contiguous. The
                 // grouping below starts a new TrolleyStep only when the trolley number changes.
-                DataTable dt1 = LocalDB.CfgDB.Query("select * from TFlow_Step where FlowID=:1 order by Trolley,StepIndex", f.FlowID);
+                DataTable dt1 = LocalDB.CfgDB.Query("select * from TFlow_TrolleyStep where FlowID=:1 order by Trolley,StepIndex", f.FlowID);
                 TrolleyStep lastStep = null;
                 foreach (DataRow dr1 in dt1.Rows)
                 {
@@ -173,30 +173,33 @@ namespace AppData.Line
             {
                 // Removes step rows for trolley numbers above the current trolley count, since
                 // those trolleys are no longer in the list.
-                sql = "delete from TFlow_Step where FlowID=:1 and Trolley>:2";
+                sql = "delete from TFlow_TrolleyStep where FlowID=:1 and Trolley>:2";
                 LocalDB.CfgDB.Update(sql, FlowID, Trolleys.Count);
-                sql = "update TFlow_Info set FlowName=:1,FlowDesc=:2,LastTime=:3 where FlowID=:4";
-                LocalDB.CfgDB.Update(sql, Name, Desc, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),FlowID);
+                sql = "update TFlow_TrolleyInfo set FlowName=:1,FlowDesc=:2,LastTime=:3 where FlowID=:4";
+                // A flow made for a program (FlowID = the program's index) has no row yet.
+                if (LocalDB.CfgDB.Update(sql, Name, Desc, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),FlowID) == 0)
+                    LocalDB.CfgDB.Update("insert into TFlow_TrolleyInfo(FlowID,FlowName,FlowDesc,LastTime) values (:1,:2,:3,:4)",
+                        FlowID, Name, Desc, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             }//end if (FlowID>0)
             else
             {
-                DataTable dt = LocalDB.CfgDB.Query("select max(FlowID) as F from TFlow_Info");
+                DataTable dt = LocalDB.CfgDB.Query("select max(FlowID) as F from TFlow_TrolleyInfo");
                 // A new flow takes the highest existing ID plus one. For example, a highest ID of
                 // 7 gives FlowID 8.
                 FlowID = CommUtils.GetIntField(dt.Rows[0], "F", 0) + 1;
-                sql = "insert into TFlow_Info(FlowID,FlowName,FlowDesc,LastTime) values (:1,:2,:3,:4)";
+                sql = "insert into TFlow_TrolleyInfo(FlowID,FlowName,FlowDesc,LastTime) values (:1,:2,:3,:4)";
                 LocalDB.CfgDB.Update(sql, FlowID, Name, Desc, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             }//end if (FlowID>0)else
             foreach (TrolleyStep t in Trolleys)
             {
                 foreach (TrolleyStepItem s in t.Steps)
                 {
-                    sql = "update TFlow_Step set StepCode=:1,StepDesc=:2,DropWater=:3 where FlowID=:4 and Trolley=:5 and StepIndex=:6";
+                    sql = "update TFlow_TrolleyStep set StepCode=:1,StepDesc=:2,DropWater=:3 where FlowID=:4 and Trolley=:5 and StepIndex=:6";
                     // Update first, and insert only when no row matched, so saving twice does not
                     // duplicate steps.
                     if (LocalDB.CfgDB.Update(sql, s.Code, s.CodeDesc, s.DropWaterTime, this.FlowID, s.Trolley.Index, s.Seq) == 0)
                     {
-                        sql = "insert into TFlow_Step(FlowID,Trolley,StepIndex,StepCode,StepDesc,DropWater) values (:1,:2,:3,:4,:5,:6)";
+                        sql = "insert into TFlow_TrolleyStep(FlowID,Trolley,StepIndex,StepCode,StepDesc,DropWater) values (:1,:2,:3,:4,:5,:6)";
                         LocalDB.CfgDB.Update(sql, this.FlowID, s.Trolley.Index, s.Seq, s.Code, s.CodeDesc, s.DropWaterTime);
                     }//end if (LocalDB.CfgDB.Update(sql,...)==0)
                 }//end foreach (TrolleyStepItem s in t.Steps)
@@ -210,9 +213,9 @@ namespace AppData.Line
             if (this.FlowID == 0) return true;
             string sql = "";
             // Step rows are removed before the flow row.
-            sql = "delete from TFlow_Step where FlowID=:1";
+            sql = "delete from TFlow_TrolleyStep where FlowID=:1";
             LocalDB.CfgDB.Update(sql, FlowID, Trolleys.Count);
-            sql = "delete from TFlow_Info where FlowID=:1";
+            sql = "delete from TFlow_TrolleyInfo where FlowID=:1";
             LocalDB.CfgDB.Update(sql, FlowID, Trolleys.Count);
             return true;
         }
