@@ -241,7 +241,7 @@ namespace AppData.Flow
         /// <summary>
         /// 电镀路由；电镀流程
         /// </summary>
-        private static void ReadRoute()
+        public static void ReadRoute()
         {
             RouteCfgs.Clear();
             Routes.Clear();

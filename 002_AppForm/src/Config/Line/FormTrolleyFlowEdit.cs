@@ -99,6 +99,24 @@ namespace AppForm.Config.Line
             return clickOK ? _Flow : null;
         }
 
+        /// <summary>
+        /// 编辑料号界面选中程式的天车流程(流程号即程式号), 没有时新建
+        /// </summary>
+        public static void EditProgram(ProgramDev prog)
+        {
+            if (prog == null) return;
+            TrolleyFlowMgr.LoadFromDB();
+            TrolleyFlow flow = TrolleyFlowMgr.FlowDict[prog.Index];
+            if (flow == null)
+            {
+                flow = new TrolleyFlow();
+                flow.Init();
+                flow.FlowID = prog.Index;
+                flow.Name = prog.Title;
+            }
+            new FormTrolleyFlowEdit().ShowForm(flow);
+        }
+
         private void ShowFlow(TrolleyFlow flow, TrolleyDev trolley)
         {
             txtName.Text = flow.Name;

@@ -68,6 +68,9 @@ namespace AppForm.Config.Part
       colStartCurr.Tag = "startcurr";
       colBufferTime.Tag = "buffertime";
       colBufferCurr.Tag = "buffercurr";
+      // 双击"工艺流程"/"使用程式"编辑所选流程和程式的天车流程
+      label1.DoubleClick += (s, e) => FormEditFlow.EditRoute(cmbFlows, _CurrUserID);
+      label5.DoubleClick += (s, e) => Line.FormTrolleyFlowEdit.EditProgram(cmbProgram.SelectedItem as AppData.Dev.ProgramDev);
     }
 
     private void FormPartEdit_Load(object sender, EventArgs e)

@@ -51,6 +51,19 @@ namespace AppForm.Config.Part
             return _clickok ? _editData : null;
         }
 
+        /// <summary>
+        /// 编辑料号界面选中的流程(未选时新建), 保存到数据库后重新读入流程列表并选中
+        /// </summary>
+        public static void EditRoute(ComboBox cmbFlows, string userid)
+        {
+            PlatingRoute route = new FormEditFlow().ShowForm(cmbFlows.SelectedItem as PlatingRoute, userid);
+            if (route == null || !route.SaveToDB()) return;
+            RouteMgr.ReadRoute();
+            cmbFlows.Items.Clear();
+            foreach (PlatingRoute r in RouteMgr.Routes) cmbFlows.Items.Add(r);
+            cmbFlows.SelectedItem = RouteMgr.RouteCfgs[route.Code];
+        }
+
         private void InitForm(PlatingRoute route)
         {
             txtFlowCode.Text = route == null ? "" : route.Code;
