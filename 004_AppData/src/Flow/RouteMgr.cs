@@ -494,7 +494,7 @@ namespace AppData.Flow
             bool hasLoadTank = false;
             foreach (TankData tank in LineMgr.Tanks)
             {
-                if (tank.IsLoad(null) == false) continue;
+                if (tank.IsLoad(tank.Fiebar) == false) continue;
                 hasLoadTank = true;
                 if (tank.Fiebar != null && tank.Fiebar.FiebarNo > 0) continue;
 

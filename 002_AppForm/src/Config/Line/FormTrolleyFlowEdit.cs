@@ -396,7 +396,7 @@ namespace AppForm.Config.Line
                 Dictionary<string, object> vals = new Dictionary<string, object>();
                 vals["seq"] = row.Cells["colSeq"].Value.ToString();
                 vals["trolley"] = row.Cells["colTrolley"].Value.ToString();
-                vals["code"] = row.Cells["colCode"].Value.ToString();
+                vals["code"] = Convert.ToString(row.Cells["colCode"].Value);
                 vals["dropwater"] = row.Cells["colDropWater"].Value.ToString();
                 vals["remark"] = row.Cells["colDesc"].Value.ToString();
                 list.Add(vals);
