@@ -402,8 +402,9 @@ namespace AppForm.Config.Line
                 list.Add(vals);
             }
             ExcelFunction.SimpleExport(sf.FileName, "天车流程", list, info);
-            // Opens the written file in the program associated with .xlsx.
-            Process.Start(sf.FileName);
+            // Opens the written file in the program associated with .xlsx; without one only the file is written.
+            try { Process.Start(sf.FileName); }
+            catch (System.ComponentModel.Win32Exception) { }
         }
 
         private void btnImport_Click(object sender, EventArgs e)
