@@ -241,7 +241,7 @@ namespace AppData.Flow
         /// <summary>
         /// 电镀路由；电镀流程
         /// </summary>
-        private static void ReadRoute()
+        public static void ReadRoute()
         {
             RouteCfgs.Clear();
             Routes.Clear();
@@ -494,7 +494,7 @@ namespace AppData.Flow
             bool hasLoadTank = false;
             foreach (TankData tank in LineMgr.Tanks)
             {
-                if (tank.IsLoad(null) == false) continue;
+                if (tank.IsLoad(tank.Fiebar) == false) continue;
                 hasLoadTank = true;
                 if (tank.Fiebar != null && tank.Fiebar.FiebarNo > 0) continue;
 

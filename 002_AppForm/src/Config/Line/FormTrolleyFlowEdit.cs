@@ -99,6 +99,24 @@ namespace AppForm.Config.Line
             return clickOK ? _Flow : null;
         }
 
+        /// <summary>
+        /// 编辑料号界面选中程式的天车流程(流程号即程式号), 没有时新建
+        /// </summary>
+        public static void EditProgram(ProgramDev prog)
+        {
+            if (prog == null) return;
+            TrolleyFlowMgr.LoadFromDB();
+            TrolleyFlow flow = TrolleyFlowMgr.FlowDict[prog.Index];
+            if (flow == null)
+            {
+                flow = new TrolleyFlow();
+                flow.Init();
+                flow.FlowID = prog.Index;
+                flow.Name = prog.Title;
+            }
+            new FormTrolleyFlowEdit().ShowForm(flow);
+        }
+
         private void ShowFlow(TrolleyFlow flow, TrolleyDev trolley)
         {
             txtName.Text = flow.Name;
@@ -378,14 +396,15 @@ namespace AppForm.Config.Line
                 Dictionary<string, object> vals = new Dictionary<string, object>();
                 vals["seq"] = row.Cells["colSeq"].Value.ToString();
                 vals["trolley"] = row.Cells["colTrolley"].Value.ToString();
-                vals["code"] = row.Cells["colCode"].Value.ToString();
+                vals["code"] = Convert.ToString(row.Cells["colCode"].Value);
                 vals["dropwater"] = row.Cells["colDropWater"].Value.ToString();
                 vals["remark"] = row.Cells["colDesc"].Value.ToString();
                 list.Add(vals);
             }
             ExcelFunction.SimpleExport(sf.FileName, "天车流程", list, info);
-            // Opens the written file in the program associated with .xlsx.
-            Process.Start(sf.FileName);
+            // Opens the written file in the program associated with .xlsx; without one only the file is written.
+            try { Process.Start(sf.FileName); }
+            catch (System.ComponentModel.Win32Exception) { }
         }
 
         private void btnImport_Click(object sender, EventArgs e)
