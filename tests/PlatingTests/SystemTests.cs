@@ -38,12 +38,18 @@ namespace PlatingTests
             _timer.Tick += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToList())
+                {
                     if (_steps.Count > 0 && f.Visible && _steps.Peek()(f)) { _steps.Dequeue(); return; }
+                    // A message box no step expects is closed and kept, so the test fails on it instead of hanging.
+                    if (_steps.Count == 0 && f.Visible && f.GetType().Name == "MessageBoxForm") { Unexpected.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)); f.DialogResult = DialogResult.Cancel; }
+                }
             };
             _timer.Start();
         }
 
         public int Left { get { return _steps.Count; } }
+
+        public readonly List<string> Unexpected = new List<string>();
 
         public void Dispose() { _timer.Dispose(); }
 
@@ -98,6 +104,7 @@ namespace PlatingTests
             {
                 C<Button>(f, button).PerformClick();
                 Assert.Equal(0, a.Left);
+                Assert.Empty(a.Unexpected);
             }
         }
 
@@ -248,6 +255,7 @@ namespace PlatingTests
             {
                 Call(form, handler, grid, new DataGridViewCellEventArgs(grid.Columns[column].Index, row));
                 Assert.Equal(0, a.Left);
+                Assert.Empty(a.Unexpected);
             }
         }
 
