@@ -304,6 +304,7 @@ namespace PlatingTests
             {
                 PutBar(2, 0, 0, 0);
                 Write("D150", 0); Write("D152", 0);
+                WaitFor(() => AppData.Line.DevMgr.Trolley.Devs.Cast<AppData.Dev.TrolleyDev>().First().CurrPos == 0);
             }
         }
     }
