@@ -58,6 +58,7 @@ namespace PlatingTests
                 Assert.True(open, cfg.Name);
             }
             timer.Stop();
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.TopLevel && f != _line.Main).ToList()) f.Close();
             Assert.DoesNotContain(shown, n => n.StartsWith("MessageBoxForm"));
             string added;
             using (var r = new System.IO.StreamReader(new System.IO.FileStream(log, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite)))

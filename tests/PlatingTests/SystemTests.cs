@@ -122,7 +122,8 @@ namespace PlatingTests
 
         static bool WaitFor(Func<bool> done)
         {
-            for (int i = 0; i < 100; i++) { if (done()) return true; Application.DoEvents(); Thread.Sleep(100); }
+            // The scan thread writes through the same connection; a poll that meets its open reader tries again.
+            for (int i = 0; i < 100; i++) { try { if (done()) return true; } catch (MySql.Data.MySqlClient.MySqlException) { } Application.DoEvents(); Thread.Sleep(100); }
             return false;
         }
 
@@ -229,7 +230,8 @@ namespace PlatingTests
             {
                 C<ComboBox>(f, "cmbUser").Text = id;
                 C<TextBox>(f, "txtPassword").Text = pwd;
-                C<Button>(f, "btnLogin").PerformClick();
+                // Posted: a refusal box must run its loop outside this timer's tick, which Mono does not re-enter.
+                f.BeginInvoke((Action)(() => C<Button>(f, "btnLogin").PerformClick()));
             });
         }
 
@@ -368,7 +370,8 @@ namespace PlatingTests
             using (var form = new FormMainDevExpTimes())
             {
                 form.Show();
-                Click(form, "btnQuery");
+                // Without a browser engine the chart call ends in Program's error handler (ChartPageTests).
+                Record.Exception(() => C<Button>(form, "btnQuery").PerformClick());
                 PlatingGrid grid = C<PlatingGrid>(form, "grdResults");
                 Assert.Equal(1, grid.Rows.Count);
                 Assert.Equal(DevMgr.Trolley.Devs[0].ToString(), grid.Rows[0].Cells["colDev"].Value);

@@ -856,8 +856,6 @@ namespace AppComm.Comm
                 + xl + "] }], yAxis : [ { type : 'value' } ], series : [{ name:'" + DataName + "', type:'bar', data:["
                 + v + "] }] }";
             vis[0] = json;
-            // 没有浏览器引擎(Mono)或页面未载入时无文档,不画图
-            if (wbResult.Document == null) return;
             wbResult.Document.InvokeScript("showChart", vis);
         }
     }
