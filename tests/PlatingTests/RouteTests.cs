@@ -257,19 +257,21 @@ namespace PlatingTests
         [Fact]
         public void TestTrolleyMovesBar()
         {
-            int bar = NewBar();
+            int bar = NewBar(), dest = 5;
             FormTestTrolley form = OpenTestTrolley();
             try
             {
                 LoadFormFunc.WriteLoadData((ushort)bar, true, Slot, 5, 1);
-                Assert.True(WaitFor(() => RouteMgr.Line.GetTank(1).VTFiebar != null));
+                Assert.True(WaitFor(() => RouteMgr.Line.GetTank(1).VTFiebar != null && RouteMgr.Line.GetTank(1).VTFiebar.FiebarNo == bar));
                 Ctl<ComboBox>(form, "cmbCurrPos").SelectedItem = RouteMgr.Line.GetTank(1);
-                Ctl<ComboBox>(form, "cmbDestPos").SelectedItem = RouteMgr.Line.GetTank(5);
+                // A tank the virtual line still holds a bar on is refused by the form.
+                dest = Enumerable.Range(2, 5).First(t => RouteMgr.Line.GetTank(t).VTFiebar == null);
+                Ctl<ComboBox>(form, "cmbDestPos").SelectedItem = RouteMgr.Line.GetTank(dest);
                 Ctl<Button>(form, "btnWriteTrolley").PerformClick();
-                Assert.True(WaitFor(() => Holds(5, bar)));
+                Assert.True(WaitFor(() => Holds(dest, bar)));
                 Assert.Null(LineMgr.GetTank(1).Fiebar);
             }
-            finally { form.Close(); Clear(1, 5); }
+            finally { form.Close(); Clear(1, dest); }
         }
 
         [Fact]

@@ -122,8 +122,7 @@ namespace PlatingTests
 
         static bool WaitFor(Func<bool> done)
         {
-            // The scan thread writes through the same connection; a poll that meets its open reader tries again.
-            for (int i = 0; i < 100; i++) { try { if (done()) return true; } catch (MySql.Data.MySqlClient.MySqlException) { } Application.DoEvents(); Thread.Sleep(100); }
+            for (int i = 0; i < 100; i++) { if (done()) return true; Application.DoEvents(); Thread.Sleep(100); }
             return false;
         }
 

@@ -63,13 +63,14 @@ namespace ClientUtil.Comm
             MySqlDataAdapter sda = new MySqlDataAdapter(sql, connection as MySqlConnection);
             sda.SelectCommand = com;
             DataTable dt = new DataTable();
-            sda.Fill(dt);
+            // The scan threads and the screens share this one connection, which takes one command at a time.
+            lock (connection) sda.Fill(dt);
             return dt;
         }
 
         public override int Update(string sql, params object[] args)
         {
-            return base.Update(ToMySQL(sql), args);
+            lock (connection) return base.Update(ToMySQL(sql), args);
         }
 
         /// <summary>
