@@ -31,6 +31,8 @@ namespace PlatingTests
                 _plc = Process.Start(new ProcessStartInfo("mono", "\"" + stub + "\" 5002 9600") { UseShellExecute = false, RedirectStandardOutput = true });
                 for (int i = 0; i < 50 && !Listening(5002); i++) System.Threading.Thread.Sleep(100);
             }
+            // Mono's file dialogs open in the desktop folder and stop on a message box where it is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             ClientUtil.LogUtil.LogFactory.StartLog(ClientUtil.LogUtil.LogFactory.DEFAULT_LOG, "Client.log");
             SysConfig.ReadXMLConfig();
             // FormMain runs DataMgr.Init, the licence check and the sign-in, which the timer answers.
