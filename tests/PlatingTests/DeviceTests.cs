@@ -13,6 +13,7 @@ using AppData.Line;
 using ClientUtil.Comm;
 using PlatingComponent;
 using Xunit;
+using static PlatingTests.LineTest;
 
 namespace PlatingTests
 {
@@ -32,28 +33,13 @@ namespace PlatingTests
             MainFormFunc.Init(line.Main, (Panel)line.Main.Controls.Find("pnlMain", true)[0], typeof(ABSApp.FormMain).Assembly);
         }
 
-        static bool WaitFor(Func<bool> done)
-        {
-            for (int i = 0; i < 100; i++) { if (done()) return true; Thread.Sleep(100); }
-            return false;
-        }
+        static bool WaitFor(Func<bool> done) { return LineTest.WaitFor(done, pump: false); }
 
         static ushort Word(string addr)
         {
             byte[] b;
             WaitFor(() => PLCMgr.PLC.Connected);
             return PLCMgr.PLC.ReadBytes("t", addr, 1, false, out b) ? (ushort)(b[0] << 8 | b[1]) : (ushort)0xEEEE;
-        }
-
-        static void Write(string addr, ushort v)
-        {
-            WaitFor(() => PLCMgr.PLC.Connected);
-            Assert.True(PLCMgr.PLC.WriteUInt16("t", addr, v));
-        }
-
-        static object Get(Form f, string field)
-        {
-            return f.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
         }
 
         static void Call(Form f, string handler, int col = -1, int row = -1)
@@ -65,7 +51,7 @@ namespace PlatingTests
         /// <summary>Types a value into a grid cell and ends the edit, as the grid does.</summary>
         static void Edit(Form f, int col, int row, string text)
         {
-            ((PlatingGrid)Get(f, "grdItems")).Rows[row].Cells[col].Value = text;
+            ((PlatingGrid)Field(f, "grdItems")).Rows[row].Cells[col].Value = text;
             Call(f, "grdItems_CellEndEdit", col, row);
         }
 
@@ -121,7 +107,7 @@ namespace PlatingTests
                 {
                     Assert.True(WaitFor(() => ((SwitchDev)pump.Devs[1]).Status1 && !((SwitchDev)pump.Devs[0]).Status1));
                     Call(f, "tmRefresh_Tick");
-                    PlatingGrid grid = (PlatingGrid)Get(f, "grdItems");
+                    PlatingGrid grid = (PlatingGrid)Field(f, "grdItems");
                     Assert.Equal("switchclose", grid.Rows[0].Cells[2].Tag);
                     Assert.Equal("switchopen", grid.Rows[1].Cells[2].Tag);
                     Assert.True(Pulses("D300", 0, () => Call(f, "grdItems_CellContentClick", 2, 0)));
@@ -144,10 +130,10 @@ namespace PlatingTests
                 {
                     Assert.True(WaitFor(() => ((AutoAHDev)type.Devs[0]).Summary == 55));
                     Call(f, "tmRefresh_Tick");
-                    PlatingGrid grid = (PlatingGrid)Get(f, "grdItems");
+                    PlatingGrid grid = (PlatingGrid)Field(f, "grdItems");
                     Assert.Equal(55.0, grid.Rows[0].Cells[4].Value);
                     Edit(f, 2, 0, "12");
-                    ((Button)Get(f, "btnWrite")).PerformClick();
+                    ((Button)Field(f, "btnWrite")).PerformClick();
                     Assert.Equal(12, Word("D270"));
                     Assert.Equal(logs + 1, PLCOptRows("autoah", "AmountConfig", 12));
                     Assert.True(Pulses("D274", 0, () => Call(f, "grdItems_CellContentClick", 5, 0)));
@@ -170,7 +156,7 @@ namespace PlatingTests
                     Assert.True(PLCMgr.PLC.WriteUInt32("t", "D280", 70000));
                     Assert.True(WaitFor(() => dev.AmountConfig == 7000));
                     Edit(f, 2, 0, "12.5");
-                    ((Button)Get(f, "btnWrite")).PerformClick();
+                    ((Button)Field(f, "btnWrite")).PerformClick();
                     Assert.Equal(125, Word("D280"));
                     Assert.Equal(0, Word("D281"));
                     Assert.Equal(logs + 1, PLCOptRows("autoarea", "AmountConfig", 12.5));
@@ -193,11 +179,11 @@ namespace PlatingTests
                 {
                     Assert.True(WaitFor(() => dev.ActualCurrent == 777));
                     Call(f, "tmRefresh_Tick");
-                    PlatingGrid grid = (PlatingGrid)Get(f, "grdItems");
+                    PlatingGrid grid = (PlatingGrid)Field(f, "grdItems");
                     Assert.Equal(777.0, grid.Rows[0].Cells[3].Value);
                     Assert.Equal("通信状态", grid.ColumnTreeView[0].Nodes[5].Text);
                     Edit(f, 2, 0, "900");
-                    ((Button)Get(f, "btnWrite")).PerformClick();
+                    ((Button)Field(f, "btnWrite")).PerformClick();
                     Assert.Equal(900, Word("D180"));
                     Assert.Equal(logs + 1, PLCOptRows("rectifier", "ConfigCurrent", 900));
                     Assert.True(Pulses("D210", 0, () => Call(f, "grdItems_CellContentClick", 7, 0)));
@@ -212,8 +198,8 @@ namespace PlatingTests
             Open<AppForm.Config.Line.FormRectifier>("rectifier", f =>
             {
                 Edit(f, 2, 0, "3500");
-                Assert.Equal("设定电流输入值[3500]大于最大值[3000]", ((Label)Get(f, "laMessage")).Text);
-                ((Button)Get(f, "btnWrite")).PerformClick();
+                Assert.Equal("设定电流输入值[3500]大于最大值[3000]", ((Label)Field(f, "laMessage")).Text);
+                ((Button)Field(f, "btnWrite")).PerformClick();
                 Assert.Equal(0, Word("D180"));
             });
         }
@@ -230,7 +216,7 @@ namespace PlatingTests
                 {
                     Assert.True(WaitFor(() => dev.ActualValue == 33));
                     Call(f, "tmRefresh_Tick");
-                    Assert.Equal(33.0, ((PlatingGrid)Get(f, "grdItems")).Rows[1].Cells[2].Value);
+                    Assert.Equal(33.0, ((PlatingGrid)Field(f, "grdItems")).Rows[1].Cells[2].Value);
                     Edit(f, 3, 1, "40");
                     Assert.Equal(40, Word("D241"));
                     Assert.Equal(logs + 1, PLCOptRows("tankprop", "LowValue", 40));
@@ -246,9 +232,9 @@ namespace PlatingTests
             {
                 Open<AppForm.Config.Line.FormRectifierParam>("rectparam", f =>
                 {
-                    ((TextBox)Get(f, "txtWarningLimit")).Text = "20";
-                    ((TextBox)Get(f, "txtWarningTime")).Text = "300";
-                    ((Button)Get(f, "btnWrite")).PerformClick();
+                    ((TextBox)Field(f, "txtWarningLimit")).Text = "20";
+                    ((TextBox)Field(f, "txtWarningTime")).Text = "300";
+                    ((Button)Field(f, "btnWrite")).PerformClick();
                     Assert.Equal(20, Word("D170"));
                     Assert.Equal(300, Word("D171"));
                 });
@@ -266,12 +252,12 @@ namespace PlatingTests
             {
                 Open<AppForm.Config.Line.FormSameTank>("sametank", f =>
                 {
-                    var grid = (PlatingGrid)Get(f, "grdTanks");
+                    var grid = (PlatingGrid)Field(f, "grdTanks");
                     f.GetType().GetMethod("grdTanks_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
                         .Invoke(f, new object[] { null, new DataGridViewCellEventArgs(grid.Columns["colStatus"].Index, 0) });
                     Assert.Equal(0xFFFD, Word("D290"));
-                    ((TextBox)Get(f, "txtNextTankID")).Text = "2";
-                    ((Button)Get(f, "btnWrite")).PerformClick();
+                    ((TextBox)Field(f, "txtNextTankID")).Text = "2";
+                    ((Button)Field(f, "btnWrite")).PerformClick();
                     Assert.Equal(2, Word("D291"));
                 });
             }

@@ -3,11 +3,13 @@ using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using ABSApp;
 using AppComm.Config;
 using AppComm.Frm;
 using AppData;
+using AppData.Line;
 using Xunit;
 
 namespace PlatingTests
@@ -65,6 +67,39 @@ namespace PlatingTests
             Main.Dispose();
             DataMgr.Uninit();
             if (_plc != null && !_plc.HasExited) _plc.Kill();
+        }
+    }
+
+    /// <summary>Helpers the line tests share.</summary>
+    static class LineTest
+    {
+        /// <summary>Polls done every 100 ms, tenths times at most; pump lets the windows' messages and timers run between polls.</summary>
+        public static bool WaitFor(Func<bool> done, int tenths = 100, bool pump = true)
+        {
+            for (int i = 0; i < tenths; i++) { if (done()) return true; if (pump) Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+            return false;
+        }
+
+        /// <summary>Writes a PLC word once the scan thread has the link up.</summary>
+        public static void Write(string addr, int v)
+        {
+            WaitFor(() => PLCMgr.PLC.Connected, pump: false);
+            Assert.True(PLCMgr.PLC.WriteUInt16("t", addr, (ushort)v));
+        }
+
+        public static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        public static object Call(object o, string name, params object[] args)
+        {
+            return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).Invoke(o, args);
+        }
+
+        public static T Ctl<T>(Control f, string name) where T : Control
+        {
+            return (T)f.Controls.Find(name, true)[0];
         }
     }
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using ABSApp;
 using AppComm.Comm;
@@ -15,6 +14,7 @@ using AppData.Part;
 using AppForm.Line;
 using ClientUtil.Comm;
 using Xunit;
+using static PlatingTests.LineTest;
 
 namespace PlatingTests
 {
@@ -36,18 +36,6 @@ namespace PlatingTests
             MainFormFunc.Init(line.Main, (Panel)line.Main.Controls.Find("pnlMain", true)[0], typeof(FormMain).Assembly);
         }
 
-        static bool WaitFor(Func<bool> done)
-        {
-            for (int i = 0; i < 100; i++) { if (done()) return true; Application.DoEvents(); Thread.Sleep(100); }
-            return false;
-        }
-
-        static void Write(string addr, int v)
-        {
-            WaitFor(() => PLCMgr.PLC.Connected);
-            Assert.True(PLCMgr.PLC.WriteUInt16("t", addr, (ushort)v));
-        }
-
         /// <summary>The tank's bar/part/qty words as the scan last read them.</summary>
         static string Words(TankData tank)
         {
@@ -57,21 +45,6 @@ namespace PlatingTests
         static void PutBar(int tank, int part, int qty, int bar)
         {
             Write("D" + (99 + tank), part); Write("D" + (109 + tank), qty); Write("D" + (119 + tank), bar);
-        }
-
-        static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
-        static object Call(object o, string name, params object[] args)
-        {
-            return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).Invoke(o, args);
-        }
-
-        static T Ctl<T>(Form f, string name) where T : Control
-        {
-            return (T)f.Controls.Find(name, true)[0];
         }
 
         /// <summary>Hands the first window of the kind that opens to seen (which closes it).</summary>

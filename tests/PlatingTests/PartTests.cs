@@ -10,6 +10,7 @@ using AppData.Part;
 using AppForm.Config.Part;
 using ClientUtil.Comm;
 using Xunit;
+using static PlatingTests.LineTest;
 
 namespace PlatingTests
 {
@@ -54,16 +55,14 @@ namespace PlatingTests
             When("MessageBoxForm", m => { _messages.Add((string)m.GetType().GetField("msgbox_text", Any).GetValue(m)); m.DialogResult = answer; });
         }
 
-        static T C<T>(Form f, string name) where T : Control { return (T)f.Controls.Find(name, true)[0]; }
-
-        static void Press(Form f, string button) { C<Button>(f, button).PerformClick(); }
+        static void Press(Form f, string button) { Ctl<Button>(f, button).PerformClick(); }
 
         void SignIn()
         {
             When("WndLogin", f =>
             {
-                C<Control>(f, "cmbUser").Text = "admin";
-                C<Control>(f, "txtPassword").Text = "123456";
+                Ctl<Control>(f, "cmbUser").Text = "admin";
+                Ctl<Control>(f, "txtPassword").Text = "123456";
                 Press(f, "btnLogin");
             });
         }
@@ -91,7 +90,7 @@ namespace PlatingTests
 
         static DataGridViewRow Select(Form f, PartNoData p)
         {
-            DataGridView g = C<DataGridView>(f, "grdAllPartNos");
+            DataGridView g = Ctl<DataGridView>(f, "grdAllPartNos");
             DataGridViewRow row = g.Rows.Cast<DataGridViewRow>().First(r => r.Tag == p);
             g.CurrentCell = row.Cells["colPartNo"];
             return row;
@@ -110,7 +109,7 @@ namespace PlatingTests
         /// </summary>
         static void EditParam(Form e, string param, string v)
         {
-            DataGridView g = C<DataGridView>(e, "grdParams");
+            DataGridView g = Ctl<DataGridView>(e, "grdParams");
             DataGridViewRow row = g.Rows.Cast<DataGridViewRow>().First(r => ((PartParamData)r.Tag).Config.ParamName == param);
             row.Cells["colValue"].Value = v;
             e.GetType().GetMethod("grdParams_CellEndEdit", Any).Invoke(e, new object[] { null, new DataGridViewCellEventArgs(row.Cells["colValue"].ColumnIndex, row.Index) });
@@ -142,10 +141,10 @@ namespace PlatingTests
                 SignIn();
                 When("FormABSPartEdit", e =>
                 {
-                    C<TextBox>(e, "txtPartNo").Text = no;
-                    C<ComboBox>(e, "cmbProgram").SelectedIndex = 0;
-                    C<TextBox>(e, "txtPlatingArea").Text = "2";
-                    C<TextBox>(e, "txtSingleQty").Text = "5";
+                    Ctl<TextBox>(e, "txtPartNo").Text = no;
+                    Ctl<ComboBox>(e, "cmbProgram").SelectedIndex = 0;
+                    Ctl<TextBox>(e, "txtPlatingArea").Text = "2";
+                    Ctl<TextBox>(e, "txtSingleQty").Text = "5";
                     Press(e, "btnOK");
                 });
                 Press(f, "btnAdd");
@@ -168,11 +167,11 @@ namespace PlatingTests
                 {
                     When("FormABSCofficient", c =>
                     {
-                        C<DataGridView>(c, "grdCofficient").Rows[0].Cells[1].Value = "2";
+                        Ctl<DataGridView>(c, "grdCofficient").Rows[0].Cells[1].Value = "2";
                         Press(c, "btnOK");
                     });
                     Press(e, "btnCofficient");
-                    C<TextBox>(e, "txtRemark").Text = "edited";
+                    Ctl<TextBox>(e, "txtRemark").Text = "edited";
                     Press(e, "btnOK");
                 });
                 Press(f, "btnEdit");
@@ -192,7 +191,7 @@ namespace PlatingTests
             {
                 Select(f, p);
                 SignIn();
-                When("FormABSPartEdit", e => { C<TextBox>(e, "txtPartNo").Text = no; Press(e, "btnOK"); });
+                When("FormABSPartEdit", e => { Ctl<TextBox>(e, "txtPartNo").Text = no; Press(e, "btnOK"); });
                 Press(f, "btnCopy");
             }
             AssertSaved(no, "add");
@@ -224,11 +223,11 @@ namespace PlatingTests
                 SignIn();
                 When("FormABSPartEdit", e =>
                 {
-                    C<ComboBox>(e, "cmbProgram").SelectedIndex = 0;
+                    Ctl<ComboBox>(e, "cmbProgram").SelectedIndex = 0;
                     foreach (var input in new[] { new[] { "", "1" }, new[] { taken, "1" }, new[] { taken + "X", "101" } })
                     {
-                        C<TextBox>(e, "txtPartNo").Text = input[0];
-                        C<TextBox>(e, "txtPlatingArea").Text = input[1];
+                        Ctl<TextBox>(e, "txtPartNo").Text = input[0];
+                        Ctl<TextBox>(e, "txtPlatingArea").Text = input[1];
                         Answer(DialogResult.OK);
                         Press(e, "btnOK");
                     }
@@ -276,7 +275,7 @@ namespace PlatingTests
             Assert.True(slot.WriteToPLC(out _));
             using (var f = Open<FormABSPartNos>())
             {
-                DataGridViewRow row = C<DataGridView>(f, "grdPLC").Rows.Cast<DataGridViewRow>().First(r => r.Tag == slot);
+                DataGridViewRow row = Ctl<DataGridView>(f, "grdPLC").Rows.Cast<DataGridViewRow>().First(r => r.Tag == slot);
                 Answer(DialogResult.Yes);
                 Click(f, "grdPLC", row, "colPLCOpt");
             }
@@ -313,7 +312,7 @@ namespace PlatingTests
             {
                 When("FormPCBPartEdit", e =>
                 {
-                    C<TextBox>(e, "txtPartNo").Text = no;
+                    Ctl<TextBox>(e, "txtPartNo").Text = no;
                     EditParam(e, "platingarea", "2");
                     EditParam(e, "singleqty", "5");
                     Press(e, "btnOK");
@@ -333,7 +332,7 @@ namespace PlatingTests
                 Select(f, p);
                 When("FormPCBPartEdit", e =>
                 {
-                    When("FormPCBCofficient", c => { C<TextBox>(c, "txtCofficient").Text = "2"; Press(c, "btnOK"); });
+                    When("FormPCBCofficient", c => { Ctl<TextBox>(c, "txtCofficient").Text = "2"; Press(c, "btnOK"); });
                     Press(e, "btnCofficient");
                     Press(e, "btnOK");
                 });
@@ -356,7 +355,7 @@ namespace PlatingTests
                     Select(f, p);
                     When("FormPCBPartEdit", e =>
                     {
-                        When("FormPCBCofficient2", c => { C<DataGridView>(c, "grdCofficient").Rows[0].Cells[1].Value = "2"; Press(c, "btnOK"); });
+                        When("FormPCBCofficient2", c => { Ctl<DataGridView>(c, "grdCofficient").Rows[0].Cells[1].Value = "2"; Press(c, "btnOK"); });
                         Press(e, "btnCofficient");
                         Press(e, "btnOK");
                     });
@@ -376,7 +375,7 @@ namespace PlatingTests
             using (var f = Open<FormPCBPartNos>())
             {
                 Select(f, p);
-                When("FormPCBPartEdit", e => { C<TextBox>(e, "txtPartNo").Text = no; Press(e, "btnOK"); });
+                When("FormPCBPartEdit", e => { Ctl<TextBox>(e, "txtPartNo").Text = no; Press(e, "btnOK"); });
                 Press(f, "btnCopy");
             }
             AssertSaved(no, "add");
@@ -406,7 +405,7 @@ namespace PlatingTests
                 Select(f, p);
                 When("FormPCBPartEdit", e =>
                 {
-                    C<TextBox>(e, "txtPartNo").Text = p.PartNo;
+                    Ctl<TextBox>(e, "txtPartNo").Text = p.PartNo;
                     Answer(DialogResult.OK);
                     Press(e, "btnOK");
                     Answer(DialogResult.OK);
@@ -432,7 +431,7 @@ namespace PlatingTests
                 Press(f, "btnReadAll");
                 Assert.Same(p, slot.Part);
                 Answer(DialogResult.Yes);
-                Click(f, "grdPLC", C<DataGridView>(f, "grdPLC").Rows[slot.Index - 1], "colPLCOpt");
+                Click(f, "grdPLC", Ctl<DataGridView>(f, "grdPLC").Rows[slot.Index - 1], "colPLCOpt");
                 Assert.Null(p.PLCPart);
             }
         }

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using AppComm.DB;
@@ -14,6 +12,7 @@ using AppForm.Config.Line;
 using AppForm.Config.Part;
 using AppForm.Line;
 using Xunit;
+using static PlatingTests.LineTest;
 
 namespace PlatingTests
 {
@@ -38,11 +37,7 @@ namespace PlatingTests
         static PLCPartNo Slot { get { return PartNoMgr.PLCPartNos[0]; } }
         static VirtualTrolley Trolley { get { return RouteMgr.Line.Trolleys[0]; } }
 
-        static bool WaitFor(Func<bool> done, int tenths = 200)
-        {
-            for (int i = 0; i < tenths; i++) { if (done()) return true; Application.DoEvents(); Thread.Sleep(100); }
-            return false;
-        }
+        static bool WaitFor(Func<bool> done, int tenths = 200) { return LineTest.WaitFor(done, tenths); }
 
         static int NewBar() { return 100 + new Random().Next(800); }
 
@@ -65,12 +60,6 @@ namespace PlatingTests
             foreach (Control x in c.Controls) { yield return x; foreach (Control y in All(x)) yield return y; }
         }
 
-        static T Ctl<T>(Control f, string name) where T : Control { return (T)f.Controls.Find(name, true)[0]; }
-
-        static void Call(object f, string handler, params object[] args)
-        {
-            f.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, args);
-        }
 
         /// <summary>Runs a modal editor; step acts on it once it is open, message boxes are closed.</summary>
         static void Drive<T>(Action open, Action<T> step, string file = null) where T : Form

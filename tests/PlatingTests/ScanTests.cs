@@ -1,10 +1,10 @@
 using System;
 using System.Data;
-using System.Threading;
 using AppComm.DB;
 using AppData.Dev;
 using AppData.Line;
 using Xunit;
+using static PlatingTests.LineTest;
 
 namespace PlatingTests
 {
@@ -16,17 +16,7 @@ namespace PlatingTests
     [Collection("line")]
     public class ScanTests
     {
-        static bool WaitFor(Func<bool> done)
-        {
-            for (int i = 0; i < 100; i++) { if (done()) return true; Thread.Sleep(100); }
-            return false;
-        }
-
-        static void Write(string addr, ushort v)
-        {
-            WaitFor(() => PLCMgr.PLC.Connected);
-            Assert.True(PLCMgr.PLC.WriteUInt16("t", addr, v));
-        }
+        static bool WaitFor(Func<bool> done) { return LineTest.WaitFor(done, pump: false); }
 
         [Fact]
         public void BarArrivingInTankMakesItsHistoryRow()

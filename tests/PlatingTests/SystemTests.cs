@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using AppComm.Comm;
 using AppComm.Config;
@@ -20,6 +19,7 @@ using ClientUtil.Comm;
 using ClosedXML.Excel;
 using PlatingComponent;
 using Xunit;
+using static PlatingTests.LineTest;
 
 namespace PlatingTests
 {
@@ -93,24 +93,14 @@ namespace PlatingTests
             Directory.CreateDirectory(Dir);
         }
 
-        static T C<T>(Control f, string name) where T : Control
-        {
-            return (T)f.Controls.Find(name, true)[0];
-        }
-
         static void Click(Control f, string button, params Func<Form, bool>[] steps)
         {
             using (var a = new Answers(steps))
             {
-                C<Button>(f, button).PerformClick();
+                Ctl<Button>(f, button).PerformClick();
                 Assert.Equal(0, a.Left);
                 Assert.Empty(a.Unexpected);
             }
-        }
-
-        static void Call(object o, string method, params object[] args)
-        {
-            o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).Invoke(o, args);
         }
 
         static string NewFile(string name)
@@ -120,31 +110,19 @@ namespace PlatingTests
             return file;
         }
 
-        static bool WaitFor(Func<bool> done)
-        {
-            for (int i = 0; i < 100; i++) { if (done()) return true; Application.DoEvents(); Thread.Sleep(100); }
-            return false;
-        }
-
-        static void Plc(string addr, ushort v)
-        {
-            WaitFor(() => PLCMgr.PLC.Connected);
-            Assert.True(PLCMgr.PLC.WriteUInt16("t", addr, v));
-        }
-
         static string WarningFile { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cfg", "PLCWarningConfig.xml"); } }
 
         static Func<Form, bool> EditCode(string code, string name, int bit)
         {
             return Answers.Fill<FormErrorCodeEdit>(f =>
             {
-                C<ComboBox>(f, "cmbDevType").SelectedItem = WarningConfig.ErrDevTypeDict["trolley"];
-                C<ComboBox>(f, "cmbDev").SelectedIndex = 0;
-                C<TextBox>(f, "txtErrCode").Text = code;
-                C<TextBox>(f, "txtErrName").Text = name;
-                C<NumericUpDown>(f, "numWord").Value = 1;
-                C<NumericUpDown>(f, "numBit").Value = bit;
-                C<Button>(f, "btnOK").PerformClick();
+                Ctl<ComboBox>(f, "cmbDevType").SelectedItem = WarningConfig.ErrDevTypeDict["trolley"];
+                Ctl<ComboBox>(f, "cmbDev").SelectedIndex = 0;
+                Ctl<TextBox>(f, "txtErrCode").Text = code;
+                Ctl<TextBox>(f, "txtErrName").Text = name;
+                Ctl<NumericUpDown>(f, "numWord").Value = 1;
+                Ctl<NumericUpDown>(f, "numBit").Value = bit;
+                Ctl<Button>(f, "btnOK").PerformClick();
             });
         }
 
@@ -155,7 +133,7 @@ namespace PlatingTests
             using (var form = new FormErrorCode())
             {
                 form.Show();
-                PlatingGrid grid = C<PlatingGrid>(form, "grdCodes");
+                PlatingGrid grid = Ctl<PlatingGrid>(form, "grdCodes");
                 Click(form, "btnAdd", EditCode("T009", "天车夹具异常", 5));
                 Assert.Contains("code=\"T009\"", System.IO.File.ReadAllText(WarningFile));
                 Assert.True(System.IO.File.Exists(WarningFile + ".bak"));
@@ -169,12 +147,12 @@ namespace PlatingTests
                 const string sql = "select ErrName, DevID from TExp_MainDev where ErrCode = :1 and ExpBeginTime >= :2";
                 try
                 {
-                    Plc("D160", 16);
+                    Write("D160", 16);
                     Assert.True(WaitFor(() => LocalDB.ExpDB.Query(sql, "T009", start).Rows.Count > 0));
                     Assert.Equal("天车夹具松开", LocalDB.ExpDB.Query(sql, "T009", start).Rows[0][0].ToString());
                     Assert.Equal("1", LocalDB.ExpDB.Query(sql, "T009", start).Rows[0][1].ToString());
                 }
-                finally { Plc("D160", 0); }
+                finally { Write("D160", 0); }
 
                 grid.ClearSelection();
                 row.Selected = true;
@@ -227,10 +205,10 @@ namespace PlatingTests
         {
             return Answers.Fill<WndLogin>(f =>
             {
-                C<ComboBox>(f, "cmbUser").Text = id;
-                C<TextBox>(f, "txtPassword").Text = pwd;
+                Ctl<ComboBox>(f, "cmbUser").Text = id;
+                Ctl<TextBox>(f, "txtPassword").Text = pwd;
                 // Posted: a refusal box must run its loop outside this timer's tick, which Mono does not re-enter.
-                f.BeginInvoke((Action)(() => C<Button>(f, "btnLogin").PerformClick()));
+                f.BeginInvoke((Action)(() => Ctl<Button>(f, "btnLogin").PerformClick()));
             });
         }
 
@@ -238,10 +216,10 @@ namespace PlatingTests
         {
             return Answers.Fill<FormUserEdit>(f =>
             {
-                C<TextBox>(f, "txtUserID").Text = id;
-                C<TextBox>(f, "txtUserName").Text = "测试员";
-                C<TextBox>(f, "txtPwd").Text = pwd;
-                C<Button>(f, "btnOK").PerformClick();
+                Ctl<TextBox>(f, "txtUserID").Text = id;
+                Ctl<TextBox>(f, "txtUserName").Text = "测试员";
+                Ctl<TextBox>(f, "txtPwd").Text = pwd;
+                Ctl<Button>(f, "btnOK").PerformClick();
             });
         }
 
@@ -273,7 +251,7 @@ namespace PlatingTests
                 Assert.Equal("pw1", SysCfg("select Pwd from TSys_User where UserID = :1", id));
 
                 // Ticking an authority in the list saves the selected user's direct authorities.
-                CheckedListBox auths = C<CheckedListBox>(form, "clbAuths");
+                CheckedListBox auths = Ctl<CheckedListBox>(form, "clbAuths");
                 int i = auths.Items.Cast<UserConfig.AuthItem>().ToList().FindIndex(a => a.AuthID == "partedit");
                 auths.SetItemChecked(i, true);
                 auths.SelectedIndex = i;
@@ -284,19 +262,19 @@ namespace PlatingTests
                     using (new Answers(Login(id, "pw1"))) Assert.True(new WndLogin().DoLogin());
                     Assert.Equal(id, UserConfig.CurrUserID);
                     using (new Answers(Login(id, "pw1"))) Assert.True(MainFormFunc.CheckExecAuth(null, "partedit", "料号修改"));
-                    using (new Answers(Login(id, "pw1"), Answers.Box(DialogResult.OK), Answers.Fill<WndLogin>(f => C<Button>(f, "btnCancel").PerformClick())))
+                    using (new Answers(Login(id, "pw1"), Answers.Box(DialogResult.OK), Answers.Fill<WndLogin>(f => Ctl<Button>(f, "btnCancel").PerformClick())))
                         Assert.False(MainFormFunc.CheckExecAuth(null, "linecfg", "线体参数设定"));
                 }
                 finally { UserConfig.CurrrUser = admin; }
 
-                PlatingGrid grid = C<PlatingGrid>(form, "grdUsers");
+                PlatingGrid grid = Ctl<PlatingGrid>(form, "grdUsers");
                 int row = grid.Rows.Cast<DataGridViewRow>().Single(r => id.Equals(r.Cells["columnUserID"].Value)).Index;
                 Assert.True(grid.Columns["columnSelUserRole"].Visible);
                 CellClick(form, "grdUsers_CellContentClick", grid, "columnSelUserRole", row, Answers.Fill<WndSelectRole>(f =>
                 {
-                    CheckedListBox roles = C<CheckedListBox>(f, "clbRoles");
+                    CheckedListBox roles = Ctl<CheckedListBox>(f, "clbRoles");
                     roles.SetItemChecked(roles.Items.Cast<UserConfig.RoleItem>().ToList().FindIndex(r => r.RoleID == "admin"), true);
-                    C<Button>(f, "btnOK").PerformClick();
+                    Ctl<Button>(f, "btnOK").PerformClick();
                 }));
                 Assert.True(UserConfig.AllUsers[id].HasAuth("linecfg"));
 
@@ -325,10 +303,10 @@ namespace PlatingTests
             const string sql = "select count(*) from TExp_MainDev where ErrCode = :1 and Rec_ID > :2 and Status = :3";
             try
             {
-                Plc("D160", 2);
+                Write("D160", 2);
                 Assert.True(WaitFor(() => Exp(sql, "T002", before, "0") == 1));
             }
-            finally { Plc("D160", 0); }
+            finally { Write("D160", 0); }
             Assert.True(WaitFor(() => Exp(sql, "T002", before, "1") == 1));
         }
 
@@ -340,10 +318,10 @@ namespace PlatingTests
             using (var form = new FormMainDevExp())
             {
                 form.Show();
-                PlatingGrid grid = C<PlatingGrid>(form, "grdResults");
+                PlatingGrid grid = Ctl<PlatingGrid>(form, "grdResults");
                 Assert.Equal(Exp(sql, Today("00:00:00"), Today("23:59:59")), grid.Rows.Count);
 
-                C<ComboBox>(form, "cmbErrCodes").SelectedItem = WarningConfig.GetErrorCode("T002");
+                Ctl<ComboBox>(form, "cmbErrCodes").SelectedItem = WarningConfig.GetErrorCode("T002");
                 Click(form, "btnQuery");
                 int n = Exp(sql + " and ErrCode = :3", Today("00:00:00"), Today("23:59:59"), "T002");
                 Assert.Equal(n, grid.Rows.Count);
@@ -370,8 +348,8 @@ namespace PlatingTests
             {
                 form.Show();
                 // Without a browser engine the chart call ends in Program's error handler (ChartPageTests).
-                Record.Exception(() => C<Button>(form, "btnQuery").PerformClick());
-                PlatingGrid grid = C<PlatingGrid>(form, "grdResults");
+                Record.Exception(() => Ctl<Button>(form, "btnQuery").PerformClick());
+                PlatingGrid grid = Ctl<PlatingGrid>(form, "grdResults");
                 Assert.Equal(1, grid.Rows.Count);
                 Assert.Equal(DevMgr.Trolley.Devs[0].ToString(), grid.Rows[0].Cells["colDev"].Value);
                 Assert.Equal((float)count, grid.Rows[0].Cells["colCount"].Value);
@@ -398,21 +376,21 @@ namespace PlatingTests
             int bar = 20000 + new Random().Next(40000);
             try
             {
-                Plc("D102", 1); Plc("D112", 5); Plc("D122", (ushort)bar);
+                Write("D102", 1); Write("D112", 5); Write("D122", bar);
                 Assert.True(WaitFor(() => LocalDB.RunningDB.Query("select Cycle_ID from TRun_FiebarCycleHis where FiebarNo = :1", bar).Rows.Count > 0));
             }
-            finally { Plc("D122", 0); Plc("D112", 0); Plc("D102", 0); }
+            finally { Write("D122", 0); Write("D112", 0); Write("D102", 0); }
             using (var form = new FormDailyRpt())
             {
                 form.Show();
-                C<TextBox>(form, "txtFiebarNo").Text = bar.ToString();
+                Ctl<TextBox>(form, "txtFiebarNo").Text = bar.ToString();
                 Click(form, "btnQuery");
-                PlatingGrid grid = C<PlatingGrid>(form, "grdFiebarHis");
+                PlatingGrid grid = Ctl<PlatingGrid>(form, "grdFiebarHis");
                 Assert.Equal(1, grid.Rows.Count);
                 Assert.Equal(bar.ToString(), grid.Rows[0].Cells["colfiebarno"].Value);
 
                 CellClick(form, "grdFiebarHis_CellContentClick", grid, "colShowDetail", 0);
-                PlatingGrid detail = C<PlatingGrid>(form, "grdDetail");
+                PlatingGrid detail = Ctl<PlatingGrid>(form, "grdDetail");
                 Assert.Equal("3-水洗1", detail.Rows[0].Cells["coldtltank"].Value);
 
                 string xlsx = NewFile("daily.xlsx");
