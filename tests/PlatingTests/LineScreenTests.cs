@@ -104,7 +104,6 @@ namespace PlatingTests
                     ImageLayoutItem item = layout.LayoutItems.First(i => i.Config.Args["tankid"] == "3");
                     Assert.Equal("fiebar", item.State);
                     Assert.Equal(bar.ToString(), item.GetVariable("fiebarno"));
-                    Assert.Equal("2-", item.SubItemDict["part"].GetText());
                     Assert.Equal("ok", layout.LayoutItems.First(i => i.Config.Args["tankid"] == "6").State);
 
                     Assert.Equal("当前飞钯:" + bar, DetailShownFor(() => mon.DBClickImageItem(null, item)));
@@ -131,9 +130,12 @@ namespace PlatingTests
             try
             {
                 PutBar(5, 1, 3, bar);
-                Write("D150", 5); Write("D191", 590); Write("D160", 2);
-                Assert.True(WaitFor(() => tank.Fiebar != null && tank.Fiebar.FiebarNo == bar && tank.TankDev.Rectifier.ActualCurrent == 590
+                Assert.True(WaitFor(() => tank.Fiebar != null && tank.Fiebar.FiebarNo == bar && tank.Fiebar.CurrCycle != null));
+                // R002 (D161 bit 2) is an alarm of the tank's rectifier: it marks the bar's running cycle.
+                Write("D150", 5); Write("D191", 590); Write("D160", 2); Write("D161", 2);
+                Assert.True(WaitFor(() => tank.TankDev.Rectifier.ActualCurrent == 590 && tank.Fiebar.CurrCycle.hasException
                     && ExpMgr.HasError(AppData.Config.WarningConfig.GetErrorCode("T002").Key)));
+                Assert.NotEqual("0", LocalDB.RunningDB.Query("select ExpID from TRun_FiebarCycleHis where Cycle_ID = :1", tank.Fiebar.CurrCycle.CycleID).Rows[0][0].ToString());
                 using (var grid = new FormGrid())
                 {
                     grid.Show();
@@ -142,6 +144,7 @@ namespace PlatingTests
                     DataGridView tanks = Ctl<DataGridView>(grid, "grdTanks");
                     DataGridViewRow row = tanks.Rows.Cast<DataGridViewRow>().Single(r => r.Tag == tank);
                     Assert.Equal(bar.ToString(), row.Cells["colfiebar"].Value);
+                    Assert.Equal(Color.Red, row.DefaultCellStyle.BackColor);
                     Assert.Equal("1车", row.Cells["coltrolley"].Value);
                     Assert.Equal("5", Ctl<DataGridView>(grid, "grdTrolley").Rows[0].Cells["colCurrPos"].Value);
                     Assert.Equal("590", Ctl<DataGridView>(grid, "grdCurrent").Rows[0].Cells["colCurrActual2"].Value);
@@ -156,12 +159,17 @@ namespace PlatingTests
                     FormABSLoad load = Application.OpenForms.OfType<FormABSLoad>().Single();
                     Assert.Same(tank, Ctl<ComboBox>(load, "cmbTank").SelectedItem);
                     load.Close();
+
+                    // A second Load (the form shown again) keeps the bottom panel's live controls.
+                    int panelControls = Ctl<Panel>(grid, "pnlBottomLeft").Controls.Count;
+                    Call(grid, "FormGrid_Load", null, EventArgs.Empty);
+                    Assert.Equal(panelControls, Ctl<Panel>(grid, "pnlBottomLeft").Controls.Count);
                 }
             }
             finally
             {
                 PutBar(5, 0, 0, 0);
-                Write("D150", 0); Write("D191", 0); Write("D160", 0);
+                Write("D150", 0); Write("D191", 0); Write("D160", 0); Write("D161", 0);
             }
         }
 

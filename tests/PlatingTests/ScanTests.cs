@@ -65,19 +65,25 @@ namespace PlatingTests
         }
 
         [Fact]
-        public void RectifierValuesReachItsDevice()
+        public void RectifierValuesReachItsDeviceAndAreRecordedForTheBarInItsTank()
         {
             RectifierDev dev = LineMgr.GetTank(4).TankDev.Rectifier;
             Assert.Same(DevMgr.Rectifier.Devs[0], dev);
+            int bar = 20000 + new Random().Next(40000);
+            DateTime start = DateTime.Now;
             try
             {
                 Write("D180", 800); Write("D190", 790); Write("D200", 125);
                 Assert.True(WaitFor(() => dev.ActualCurrent == 790 && dev.Voltage == 12.5 && dev.ConfigCurrent == 800),
                     string.Format("{0} {1} {2}", dev.ConfigCurrent, dev.ActualCurrent, dev.Voltage));
+                // With a bar in 镀铜 the rectifier is running and records every datainterval (5 s) seconds.
+                Write("D103", 1); Write("D113", 7); Write("D123", (ushort)bar);
+                Assert.True(LineTest.WaitFor(() => dev.ProcData.GetHisData(start, DateTime.Now).Exists(v => v.FiebarNo == bar && v.CurrValue == 790), 200, false));
             }
             finally
             {
                 Write("D180", 0); Write("D190", 0); Write("D200", 0);
+                Write("D123", 0); Write("D113", 0); Write("D103", 0);
             }
             Assert.True(WaitFor(() => dev.ActualCurrent == 0 && dev.Voltage == 0));
         }

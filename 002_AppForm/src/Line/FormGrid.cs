@@ -61,7 +61,10 @@ namespace AppForm.Line
             InitTrolleyGrid();
             InitRectifierList();
 
-            GridConfig.InitPanelArea(pnlBottomLeft, GridConfig.LeftBottomCfg, ref LeftBottomCtls);
+            // Load runs again each time the form is shown again (under Mono), and the panel keeps
+            // the controls built the first time.
+            if (LeftBottomCtls.Count == 0)
+                GridConfig.InitPanelArea(pnlBottomLeft, GridConfig.LeftBottomCfg, ref LeftBottomCtls);
         }
 
         private void ctxmenuTankPart_Click(object sender, EventArgs e)

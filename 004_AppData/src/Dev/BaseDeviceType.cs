@@ -1021,7 +1021,6 @@ namespace AppData.Dev
             this.StartInterval = CommUtils.GetIntNodeAttr(node, "startinterval");
 
             _procData = new RectifierProcData(this);
-            _Tank = this.Tanks.Count > 0 ? this.Tanks[0] : null;
         }
 
         public RectifierProcData ProcData
@@ -1040,7 +1039,8 @@ namespace AppData.Dev
                 //在正常运行中更新
                 this._procData.Init(this.ConfigCurrent, 0);
             }
-            // Without a tank, null is passed in place of Fiebar.
+            // Without a tank, null is passed in place of Fiebar. The tanks are added after Init.
+            _Tank = this.Tanks.Count > 0 ? this.Tanks[0] : null;
             this._procData.RecvData(this._Tank==null?null:this._Tank.Fiebar, this.ActualCurrent, this.Voltage);
             return true;
         }

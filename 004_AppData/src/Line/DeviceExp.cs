@@ -120,8 +120,9 @@ namespace AppData.Line
                     tank.AddDevExp(this);
                     //如果有关联菲巴,更新菲巴的错误编码和菲巴的部门名称
                     
-                    if (tank.Fiebar != null && tank.Fiebar.CurrCycle != null && tank.Fiebar.CurrCycle.Status == "1")
+                    if (tank.Fiebar != null && tank.Fiebar.CurrCycle != null && tank.Fiebar.CurrCycle.Status == "0")
                     {
+                        tank.Fiebar.CurrCycle.hasException = true;
                         tank.Fiebar.CurrCycle.ExpContent =  Config.ErrName;
                         sql = "update TRun_FiebarCycleHis set ExpID=:1,ExpContent=:2 where Cycle_ID=:3";
                         args = new object[] { RecID,

@@ -513,7 +513,6 @@ namespace AppData.Line
                 }
                 if (fiebar != null) tank.SetVariable("fiebarno", fiebar.FiebarNo.ToString());
                 else tank.SetVariable("fiebarno", "");
-                tank.SetVariable("partno", fiebar == null ? "" : string.Format("{0}-{1}", fiebar.PartIndex, fiebar.PartNo));
             }
         }
 
