@@ -70,6 +70,25 @@ namespace PlatingTests
             Assert.DoesNotContain(added.Split('\n'), l => l.Contains(tid) && l.Contains("Exception"));
         }
 
+        /// <summary>
+        /// 系统 → 运行日志 runs the "command" action on the program's own log, as menu_Click does. Mono here finds
+        /// the file but cannot hand a document to a viewer (its shell-open never runs xdg-open), so it refuses the
+        /// log as not executable (error 5); a missing file gives error 2. On Windows the log opens in its editor.
+        /// </summary>
+        [Fact]
+        public void LogMenuItemStartsTheProgramsLog()
+        {
+            if (MainFormFunc.MenuActions["command"] == null)
+                typeof(ABSApp.FormMain).GetMethod("RegisterDefaultActions", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_line.Main, null);
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            var strip = new MenuStrip();
+            MainFormFunc.InitMainMenu(strip, MenuConfig.Menus, (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), _line.Main, "menu_Click"));
+            var system = (ToolStripMenuItem)strip.Items.Cast<ToolStripItem>().Single(i => i.Text == "系统");
+            ToolStripItem item = system.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "运行日志");
+            Exception ex = Record.Exception(() => item.PerformClick());
+            Assert.True(ex == null || (ex is System.ComponentModel.Win32Exception w && w.NativeErrorCode == 5), Convert.ToString(ex));
+        }
+
         [Fact]
         public void MainWindowStartsBehindLicenceAndSignsInSeededUser()
         {

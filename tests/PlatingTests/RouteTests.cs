@@ -132,6 +132,10 @@ namespace PlatingTests
                     grid.Rows[1].Cells["colCode"].Value = code;
                     Call(f, "grdItems_CellEndEdit", grid, new DataGridViewCellEventArgs(grid.Columns["colCode"].Index, 1));
                 };
+                // A rejected code is not saved: its fault is shown instead of the save.
+                edit("12");
+                Call(f, "btnSave_Click", null, EventArgs.Empty);
+                Assert.Equal(0, LocalDB.CfgDB.Query("select FlowID from TFlow_TrolleyInfo where FlowID=:1", prog.Index).Rows.Count);
                 // Exported with 3002, changed to 1000, imported back: the file's 3002 is saved.
                 edit("3002");
                 Call(f, "btnExport_Click", null, EventArgs.Empty);
@@ -140,6 +144,8 @@ namespace PlatingTests
                 Call(f, "btnSave_Click", null, EventArgs.Empty);
                 f.Close();
             }, file);
+            using (var wb = new ClosedXML.Excel.XLWorkbook(file))
+                Assert.Equal(ClosedXML.Excel.XLDataType.Text, wb.Worksheet(1).CellsUsed().Single(c => c.GetString() == "3002").DataType);
             System.IO.File.Delete(file);
             TrolleyFlowMgr.LoadFromDB();
             TrolleyFlow flow = TrolleyFlowMgr.FlowDict[prog.Index];

@@ -280,6 +280,8 @@ namespace PlatingTests
 
                 CellClick(form, "grdUsers_CellClick", grid, "columnUserID", row, EditUser(id, "pw2"));
                 Assert.Equal("pw2", SysCfg("select Pwd from TSys_User where UserID = :1", id));
+                // Sign-in checks the password in AllUsers, which the authority and role saves above rebuilt.
+                Assert.Equal("pw2", UserConfig.AllUsers[id].Pwd);
 
                 CellClick(form, "grdUsers_CellContentClick", grid, "columnDelUser", row, Answers.Box(DialogResult.Yes));
                 Assert.Equal("0", SysCfg("select count(*) from TSys_User where UserID = :1", id));

@@ -361,6 +361,13 @@ namespace AppForm.Config.Line
                 txtName.Focus();
                 return;
             }
+            // A step whose code was rejected is not saved; its fault is shown instead.
+            string errMsg;
+            if (!_Flow.CheckValide(out errMsg))
+            {
+                MessageBox.Show(errMsg);
+                return;
+            }
             _Flow.Name = txtName.Text;
             _Flow.Desc = txtDesc.Text;
             // Nothing is shown here when SaveToDB returns false.
@@ -386,7 +393,7 @@ namespace AppForm.Config.Line
             info.StartCol = 1;
             info.StartRow = 1;
             // Writes the step code column as text instead of letting it be typed as a number.
-            info.ColTypes["Code"] = ExcelDataType.String;
+            info.ColTypes["code"] = ExcelDataType.String;
 
             List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
             // Exports only the rows currently shown, so an active crane filter limits the file to
