@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ABSApp;
+using AppComm.Comm;
 using AppComm.Config;
 using AppComm.Frm;
 using AppData;
@@ -55,6 +56,19 @@ namespace PlatingTests
         }
 
         public FormMain Main;
+
+        /// <summary>
+        /// Joins the menu actions and the plug-in as FormMain_Load does, without showing the main window; relative
+        /// paths (the plug-in, a menu command's param) resolve beside the program.
+        /// </summary>
+        public void JoinMenus()
+        {
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            if (MainFormFunc.MenuActions["shownormalform"] != null) return;
+            typeof(FormMain).GetMethod("RegisterDefaultActions", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Main, null);
+            MenuConfig.LoadPlatingDlls();
+            MainFormFunc.Init(Main, (Panel)Main.Controls.Find("pnlMain", true)[0], typeof(FormMain).Assembly);
+        }
 
         static bool Listening(int port)
         {

@@ -2,11 +2,7 @@ using System;
 using System.Data;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
-using ABSApp;
-using AppComm.Comm;
-using AppComm.Config;
 using AppComm.DB;
 using AppComm.Display;
 using AppData.Line;
@@ -28,12 +24,7 @@ namespace PlatingTests
     {
         public LineScreenTests(LineFixture line)
         {
-            // FormMain_Load joins the menu actions and the plug-in; the fixture does not show the main window.
-            if (MainFormFunc.MenuActions["shownormalform"] != null) return;
-            typeof(FormMain).GetMethod("RegisterDefaultActions", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(line.Main, null);
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            MenuConfig.LoadPlatingDlls();
-            MainFormFunc.Init(line.Main, (Panel)line.Main.Controls.Find("pnlMain", true)[0], typeof(FormMain).Assembly);
+            line.JoinMenus();
         }
 
         /// <summary>The tank's bar/part/qty words as the scan last read them.</summary>

@@ -78,9 +78,7 @@ namespace PlatingTests
         [Fact]
         public void LogMenuItemStartsTheProgramsLog()
         {
-            if (MainFormFunc.MenuActions["command"] == null)
-                typeof(ABSApp.FormMain).GetMethod("RegisterDefaultActions", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_line.Main, null);
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            _line.JoinMenus();
             var strip = new MenuStrip();
             MainFormFunc.InitMainMenu(strip, MenuConfig.Menus, (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), _line.Main, "menu_Click"));
             var system = (ToolStripMenuItem)strip.Items.Cast<ToolStripItem>().Single(i => i.Text == "系统");
