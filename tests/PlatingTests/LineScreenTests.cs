@@ -105,6 +105,16 @@ namespace PlatingTests
                     FormABSLoad load = Application.OpenForms.OfType<FormABSLoad>().Single();
                     Assert.Equal(6, ((TankData)Ctl<ComboBox>(load, "cmbTank").SelectedItem).Index);
                     load.Close();
+
+                    // A second Load (the form shown again) keeps the one layout, which follows the PLC.
+                    int panelControls = Ctl<Panel>(mon, "pnlMonitor").Controls.Count;
+                    Call(mon, "FormMonitor_Load", null, EventArgs.Empty);
+                    Assert.Same(layout, Field(mon, "imglayout"));
+                    Assert.Equal(panelControls, Ctl<Panel>(mon, "pnlMonitor").Controls.Count);
+                    PutBar(3, 2, 4, bar + 1);
+                    Assert.True(WaitFor(() => tank.Fiebar != null && tank.Fiebar.FiebarNo == bar + 1));
+                    mon.RefreshForm();
+                    Assert.Equal((bar + 1).ToString(), item.GetVariable("fiebarno"));
                 }
             }
             finally

@@ -280,8 +280,9 @@ namespace PlatingTests
 
                 CellClick(form, "grdUsers_CellClick", grid, "columnUserID", row, EditUser(id, "pw2"));
                 Assert.Equal("pw2", SysCfg("select Pwd from TSys_User where UserID = :1", id));
-                // Sign-in checks the password in AllUsers, which the authority and role saves above rebuilt.
+                // Sign-in reads AllUsers: the new password, with the authority and role saved above.
                 Assert.Equal("pw2", UserConfig.AllUsers[id].Pwd);
+                Assert.True(UserConfig.AllUsers[id].HasAuth("partedit") && UserConfig.AllUsers[id].HasAuth("linecfg"));
 
                 CellClick(form, "grdUsers_CellContentClick", grid, "columnDelUser", row, Answers.Box(DialogResult.Yes));
                 Assert.Equal("0", SysCfg("select count(*) from TSys_User where UserID = :1", id));

@@ -37,6 +37,10 @@ namespace AppForm.Line
 
         private void FormMonitor_Load(object sender, EventArgs e)
         {
+            // Load runs again each time the form is shown again (under Mono), and the monitor keeps
+            // the layout built the first time.
+            if (imglayout != null)
+                return;
             try
             {
                 string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Cfg\MonitorConfig.xml");

@@ -353,9 +353,9 @@ namespace AppForm.Config.User
             SysCfgDB.Update(sql, args);
 
             data.SaveRoles(logger);
-            // The authority and role handlers rebuild AllUsers with new objects, so sign-in reads
-            // the edited user only when the cache points at it again.
-            UserConfig.AllUsers[data.UserID] = data;
+            // Reloads the cache as the authority and role handlers do, so sign-in reads the new
+            // password with the user's saved authorities and roles.
+            UserConfig.ReadAuthConfig();
             return true;
         }
 
