@@ -29,8 +29,7 @@ namespace PlatingTests
         public DeviceTests(LineFixture line)
         {
             // What FormMain_Load does before a menu entry can open a plug-in screen (the fixture's FormMain is not shown).
-            if (MenuConfig.LoadDlls["appform"] == null) MenuConfig.LoadPlatingDlls();
-            MainFormFunc.Init(line.Main, (Panel)line.Main.Controls.Find("pnlMain", true)[0], typeof(ABSApp.FormMain).Assembly);
+            line.JoinMenus();
         }
 
         static bool WaitFor(Func<bool> done) { return LineTest.WaitFor(done, pump: false); }
