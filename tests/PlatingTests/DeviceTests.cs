@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -43,8 +42,7 @@ namespace PlatingTests
 
         static void Call(Form f, string handler, int col = -1, int row = -1)
         {
-            object e = col < 0 ? EventArgs.Empty : new DataGridViewCellEventArgs(col, row);
-            f.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, e });
+            LineTest.Call(f, handler, null, col < 0 ? EventArgs.Empty : new DataGridViewCellEventArgs(col, row));
         }
 
         /// <summary>Types a value into a grid cell and ends the edit, as the grid does.</summary>
@@ -252,8 +250,7 @@ namespace PlatingTests
                 Open<AppForm.Config.Line.FormSameTank>("sametank", f =>
                 {
                     var grid = (PlatingGrid)Field(f, "grdTanks");
-                    f.GetType().GetMethod("grdTanks_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(f, new object[] { null, new DataGridViewCellEventArgs(grid.Columns["colStatus"].Index, 0) });
+                    Call(f, "grdTanks_CellContentClick", grid.Columns["colStatus"].Index, 0);
                     Assert.Equal(0xFFFD, Word("D290"));
                     ((TextBox)Field(f, "txtNextTankID")).Text = "2";
                     ((Button)Field(f, "btnWrite")).PerformClick();
