@@ -252,7 +252,7 @@ namespace ClientUtil.Comm
             {
                 read = gzip.Read(gZipBuffer, 0, 512);
                 inStream.Write(gZipBuffer, 0, read);
-                if (read < 512)
+                if (read <= 0)
                 {
                     break;
                 }
