@@ -55,7 +55,7 @@ namespace ClientUtil.Comm
 
         /// <summary>
         /// Each cell is trimmed, its quotes are doubled and "&amp;nbsp;" becomes a space. It is
-        /// wrapped in quotes only when it contains a comma; e.g. x,"y" is written as "x,""y""".
+        /// wrapped in quotes only when it contains a comma, a semicolon or a quote; e.g. x,"y" is written as "x,""y""".
         /// </summary>
         static void WriteLine(StreamWriter sw, List<string> rowdata)
         {
@@ -65,7 +65,7 @@ namespace ClientUtil.Comm
                 string text = rowdata[j].Trim();
                 //处理双引号。
                 text = text.Replace("\"", "\"\"").Replace("&nbsp;", " ");
-                if (text.IndexOf(',') >= 0)
+                if (text.IndexOfAny(new char[] { ',', ';', '"' }) >= 0)
                     text = '"' + text + '"';
                 line += text;
                 if (j < rowdata.Count - 1)
