@@ -137,8 +137,8 @@ namespace ClientUtil.Comm
 
                 cc = "";
                 // An operator is pushed when the stack is empty, when the top is '(' or when it
-                // binds tighter than the top. Otherwise only the top operator is output first, so
-                // equal precedence evaluates left to right: "8-2-1" gives "8|2|-|1|-" = 5.
+                // binds tighter than the top. Otherwise stacked operators are output first, down to
+                // '(' or a looser one, so equal precedence evaluates left to right: "8-2-1" gives "8|2|-|1|-" = 5.
                 if (Expression.Length > 0 && IsOperat(Expression[0]))
                 {
                     c = Expression[0].ToString();
@@ -153,8 +153,13 @@ namespace ClientUtil.Comm
                         }
                         else
                         {
-                            cc = cc + parenthesesCharList[parenthesesCharList.Count - 1].ToString() + "|";
-                            parenthesesCharList.RemoveAt(parenthesesCharList.Count - 1);
+                            while (parenthesesCharList.Count > 0 &&
+                                parenthesesCharList[parenthesesCharList.Count - 1].ToString() != "(" &&
+                                verifyOperatorPriority(c, parenthesesCharList[parenthesesCharList.Count - 1].ToString()) == false)
+                            {
+                                cc = cc + parenthesesCharList[parenthesesCharList.Count - 1].ToString() + "|";
+                                parenthesesCharList.RemoveAt(parenthesesCharList.Count - 1);
+                            }
                             parenthesesCharList.Add(c);
                             WillReturnExpression = WillReturnExpression + cc;
                         }
@@ -184,7 +189,7 @@ namespace ClientUtil.Comm
         }
 
         /// <summary>
-        /// Evaluates a '|'-separated postfix string. A token starting with a digit is an operand.
+        /// Evaluates a '|'-separated postfix string. A token starting with a digit, or longer than one character, is an operand.
         /// Any other token pops two values, the later-pushed one being the right operand, and
         /// pushes the result as text.
         /// </summary>
@@ -199,7 +204,7 @@ namespace ClientUtil.Comm
             string[] strList = Expression.Split(Convert.ToChar("|"));
             for (int count = 0; count < strList.Length; count++)
             {
-                if (Char.IsNumber(strList[count], 0))
+                if (Char.IsNumber(strList[count], 0) || strList[count].Length > 1)
                 {
                     parenthesesValueList.Add(strList[count].ToString());
                 }
