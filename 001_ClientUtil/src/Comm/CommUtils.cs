@@ -496,8 +496,14 @@ namespace ClientUtil.Comm
             string results = MyProcess.StandardOutput.ReadToEnd();
             MyProcess.WaitForExit();
             MyProcess.Close();
-            // This searches the netstat text for "<lower-case machine name>:<port>".
-            return results.IndexOf(System.Environment.MachineName.ToLower() + ":" + Port.ToString()) >= 0;
+            // This looks for ":<port>" at the end of the local address column of the netstat text.
+            foreach (string line in results.Split('\n'))
+            {
+                string[] cols = line.Split(new char[] { ' ', '\t', '\r' }, StringSplitOptions.RemoveEmptyEntries);
+                if (cols.Length > 1 && cols[1].EndsWith(":" + Port.ToString()))
+                    return true;
+            }
+            return false;
         }
 
         /// <summary>
@@ -863,6 +869,7 @@ namespace ClientUtil.Comm
             XmlDocument doc = new XmlDocument();
             try
             {
+                doc.LoadXml(xml);
                 foreach (XmlNode n in doc.ChildNodes)
                 {
                     DictionaryEx<string, object> vs = new DictionaryEx<string, object>();
@@ -871,7 +878,7 @@ namespace ClientUtil.Comm
                         //根据xml属性值类型解析成对象再放入字典
                         vs[cn.Name] = GetObjectTransXmlStr(cn);
                     }
-                    vs[n.Name] = vs;
+                    values[n.Name] = vs;
                 }
             }
             catch
