@@ -206,7 +206,7 @@ namespace ClientUtil.Comm
             cmd.CommandText = SQL;
             PrepareCommand(cmd, parameters);
 
-            DbDataAdapter da = _DbFactories[DEFAULT].factory.CreateDataAdapter();
+            DbDataAdapter da = _DbFactories[conn.Site != null ? conn.Site.Name : DEFAULT].factory.CreateDataAdapter();
             da.SelectCommand = cmd;
 
             DataTable dt = new DataTable();
