@@ -133,13 +133,13 @@ namespace ClientUtil.Comm
                 excel.Application.Quit();
                 excel.Quit();
 
-                Marshal.ReleaseComObject(wks);
-                Marshal.ReleaseComObject(wb);
-                Marshal.ReleaseComObject(excel);
-
                 // The kill runs after Quit so the process ends even if a COM reference is still
                 // held somewhere. The finally block runs it again on every path.
                 ExcelProecssKill(excel);
+
+                Marshal.ReleaseComObject(wks);
+                Marshal.ReleaseComObject(wb);
+                Marshal.ReleaseComObject(excel);
 
                 wks = null;
                 wb = null;
@@ -479,9 +479,13 @@ namespace ClientUtil.Comm
                             int col = format.StartCol + i + 1;//起点是1
                             string field = format.FieldNames[i];
                             // A field a record lacks leaves its cell blank.
-                            if (!data.ContainsKey(field)) continue;
+                            string key = data.ContainsKey(field) ? field : null;
+                            if (key == null)
+                                foreach (string k in data.Keys)
+                                    if (k.Equals(field, StringComparison.OrdinalIgnoreCase)) { key = k; break; }
+                            if (key == null) continue;
                             // Cells of the application write to the active sheet, which is wks.
-                            excel.Cells[row, col] = data[field];
+                            excel.Cells[row, col] = data[key];
                         }
                         row++;
                     }
@@ -499,11 +503,11 @@ namespace ClientUtil.Comm
                 excel.Application.Quit();
                 excel.Quit();
 
+                ExcelProecssKill(excel);
+
                 Marshal.ReleaseComObject(wks);
                 Marshal.ReleaseComObject(book);
                 Marshal.ReleaseComObject(excel);
-
-                ExcelProecssKill(excel);
 
                 wks = null;
                 book = null;
@@ -565,8 +569,8 @@ namespace ClientUtil.Comm
             SimpleExportFormat format = new SimpleExportFormat();
             foreach (string title in Datas[0].Keys)
             {
-                // Keys are lowercased here as in AddField, and data rows are looked up by the
-                // lowercased name.
+                // Keys are lowercased here as in AddField, and data rows are matched to the
+                // lowercased name ignoring case.
                 format.FieldRelations[title.ToLower()] = title;
                 format.FieldNames.Add(title.ToLower());
             }
