@@ -80,7 +80,7 @@ namespace ClientUtil.Comm
 
                 // ´¦Àíµ¹Êý¼ÆËã·½·¨
                 if (offset < 0)
-                    offset = strVal.Length + offset;
+                    offset = Math.Max(0, strVal.Length + offset);
                 if (len < 0)
                     len = strVal.Length - offset;
 
