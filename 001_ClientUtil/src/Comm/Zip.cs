@@ -209,6 +209,7 @@ namespace ClientUtil.Comm
                         }
                         else
                         {
+                            Directory.CreateDirectory(Path.GetDirectoryName(fullPath));
                             streamWriter = File.Create(strFile);
                             int size = 2048;
                             byte[] data = new byte[2048];
