@@ -239,8 +239,8 @@ namespace ClientUtil.Driver
         {
             System.String FCS_Re;
             // Values up to 0x0F get a leading zero, so 0x0A gives "0A" while 0x40 gives "40".
-            if (FCS > 0x0F)
-                return FCS_Re = string.Format("{0:X}", FCS);
+            if ((byte)FCS > 0x0F)
+                return FCS_Re = string.Format("{0:X}", (byte)FCS);
             FCS_Re = string.Format("{0:X}", FCS);
             return FCS_Re = "0" + FCS_Re;
         }
@@ -387,8 +387,9 @@ namespace ClientUtil.Driver
             {
                 // Requests are split into blocks of at most 30 words. Example: 70 words from
                 // address 100 reads 30 at 100, 30 at 130 and 10 at 160, joined in that order. A
-                // block that fails contributes "".
+                // block that fails makes the whole read return "".
                 string data = _ReadComData(name, dt, addr, (UInt16)(length > 30 ? 30 : length), cmdLog);
+                if (string.IsNullOrEmpty(data)) return "";
                 length = (UInt16)(length <= 30 ? 0 : length - 30);
                 addr += 30;
                 result += data;
@@ -557,8 +558,8 @@ namespace ClientUtil.Driver
                     string tempStr2 = CommUtils.GetHex16String(data[i * 2 + 1], 2);
                     dataStr = dataStr + tempStr1 + tempStr2; ;
                 }
-                // DoWrite only logs the reply, so true means the frame was sent, not that the
-                // controller accepted it.
+                // DoWrite throws when the reply is missing or its end code is not "00", so true
+                // means the controller accepted the frame.
                 DoWrite(name, dt, addr, dataStr, true);
                 return true;
             }
@@ -745,9 +746,13 @@ namespace ClientUtil.Driver
                     break;
                 }
             }
-            // The reply is only logged. Exceptions from the WriteCmds lookup or the port are not
+            // The reply is logged and its end code checked; a missing reply or a non-zero end code
+            // throws. Exceptions from the WriteCmds lookup or the port are not
             // caught here and reach the calling Write method.
             logger.Debug(string.Format("Write result:{0}", result));
+            int at = result.IndexOf('@');
+            if (at < 0 || result.Length < at + 7 || result.Substring(at + 5, 2) != "00")
+                throw new InvalidOperationException(string.Format("Write end code error:{0}", result));
 
         }
 
@@ -846,8 +851,8 @@ namespace ClientUtil.Driver
                 byte byte2 = (byte)CommUtils.GetHexStringValue(key.Substring(2, 2));
                 byte byte3 = (byte)CommUtils.GetHexStringValue(key.Substring(4, 2));
                 byte byte4 = (byte)CommUtils.GetHexStringValue(key.Substring(6, 2));
-                // Bytes go to BytesToObject in the order they appear in the text.
-                byte[] bytearray = new byte[4] { byte1, byte2, byte3, byte4 };
+                // The wire order 1, 0, 3, 2 used by WriteFloatArray is undone before BytesToObject.
+                byte[] bytearray = new byte[4] { byte2, byte1, byte4, byte3 };
                 array[i] = (float)ByteUtils.BytesToObject(bytearray, typeof(float));
             }
             return array;
