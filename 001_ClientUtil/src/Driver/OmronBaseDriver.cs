@@ -110,7 +110,7 @@ namespace ClientUtil.Driver
         {
             // index 1 writes from byte 0. The other Set methods below use the same offset rule.
             byte[] newdata = GetStringBytes(value, length);
-            if ((index * 2 + newdata.Length) > data.Length)
+            if (((index - 1) * 2 + newdata.Length) > data.Length)
             {
                 Array.Copy(newdata, 0, data, (index - 1) * 2, data.Length - 2 * (index - 1));
             }
