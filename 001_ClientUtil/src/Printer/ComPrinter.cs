@@ -80,7 +80,8 @@ namespace ClientUtil.Printer
         {
             if (!IsConnected())
                 throw new Exception("Print not connected");
-            printerPort.Write(content);
+            byte[] data = (coding ?? printerPort.Encoding).GetBytes(content);
+            printerPort.Write(data, 0, data.Length);
             return true;
         }
         /// <summary>
