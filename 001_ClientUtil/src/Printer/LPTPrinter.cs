@@ -48,8 +48,8 @@ namespace ClientUtil.Printer
             {
                 OVERLAPPED ov = new OVERLAPPED();
                 int BytesWritten = 0;
-                // Encoding.Default is the system ANSI code page, not the coding argument.
-                byte[] c = System.Text.Encoding.Default.GetBytes(content);
+                // The coding argument is used; Encoding.Default (system ANSI code page) only when it is null.
+                byte[] c = (coding ?? System.Text.Encoding.Default).GetBytes(content);
                 retVal = WriteFile (this._lptHandle, c, c.Length, ref BytesWritten, ref ov);
                 if (!retVal)
                 {                    
