@@ -156,9 +156,9 @@ namespace ClientUtil.Printer
             Int32 dwCount;
             dwCount = Encoding.Default.GetByteCount(szString);
             pBytes = Marshal.StringToCoTaskMemAnsi(szString);
-            SendBytesToPrinter(szPrinterName, pBytes, dwCount);
+            bool success = SendBytesToPrinter(szPrinterName, pBytes, dwCount);
             Marshal.FreeCoTaskMem(pBytes);
-            return true;
+            return success;
         }
     }
 }
