@@ -46,7 +46,7 @@ namespace ClientUtil.Tcp
 
         public String Encode()
         {
-            return string.Format(REQUEST, ClientId, EntityId, CmdName, Args, UserId, XmlData);
+            return string.Format(REQUEST, System.Security.SecurityElement.Escape(ClientId), System.Security.SecurityElement.Escape(EntityId), CmdName, Args, System.Security.SecurityElement.Escape(UserId), XmlData);
         }
 
         public static BizRequest Decode(string xml)
