@@ -300,7 +300,7 @@ namespace ClientUtil.Tcp
                 IAsyncResult ars = sock.BeginReceive(buf, offset, buf.Length - offset, SocketFlags.None, null, null);
                 if (!ars.AsyncWaitHandle.WaitOne(TIMEOUT)) throw new Exception("Receive timeout");
                 int recv = sock.EndReceive(ars);
-                if (recv == 0) return;
+                if (recv == 0) throw new Exception("Connection closed before all data was received.");
                 offset += recv;
             }
         }
