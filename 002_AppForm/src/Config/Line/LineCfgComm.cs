@@ -265,12 +265,12 @@ namespace AppForm.Config.Line
             }
             // A limit is enforced only when it is above 0; a limit of 0 or below means no check on
             // that side. With Min 0 and Max 100, -5 passes and 150 fails.
-            if (colCfg.PLCBlock.Min > 0 && inputVal < colCfg.PLCBlock.Min)
+            if (colCfg.PLCBlock != null && colCfg.PLCBlock.Min > 0 && inputVal < colCfg.PLCBlock.Min)
             {
                 ErrMsg = string.Format("{0}输入值[{1}]小于最小值[{2}]", colCfg.Title, inputVal, colCfg.PLCBlock.Min); 
                 return false;
             }
-            if (colCfg.PLCBlock.Max > 0 && inputVal > colCfg.PLCBlock.Max)
+            if (colCfg.PLCBlock != null && colCfg.PLCBlock.Max > 0 && inputVal > colCfg.PLCBlock.Max)
             {
                 ErrMsg = string.Format("{0}输入值[{1}]大于最大值[{2}]", colCfg.Title, inputVal, colCfg.PLCBlock.Max); 
                 return false;
