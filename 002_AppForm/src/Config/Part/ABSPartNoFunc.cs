@@ -282,17 +282,17 @@ namespace AppForm.Config.Part
             }
             var plcpart0 =  PartNoMgr.PLCPartNos[index];
             var log = string.Format("[{0}]将料号[{1}-{2}]插入PLC位置[{3}]", CurrUser, partno.PartID,partno.PartNo, index + 1);
-            // The log entry is saved before the part is assigned and written, so it exists even
-            // when the PLC write fails and the method returns.
-            PartNoMgr.SavePartLog(partno, "modify", "插入料号", "", "", 0, 0, log, CurrUser);
+            // The log entry is saved only after the part is assigned and written successfully.
           
             string error;
             plcpart0.SetPart(partno);
             if (!plcpart0.WriteToPLC(out error))
             {
+                plcpart0.SetPart(null);
                 MessageBox.Show("写入PLC失败:" + error);
                 return;
             }
+            PartNoMgr.SavePartLog(partno, "modify", "插入料号", "", "", 0, 0, log, CurrUser);
 
             // Refresh errors are only logged at debug level. The PLC write has already succeeded
             // at this point, and the grids may show the old state until they are reloaded.
@@ -375,10 +375,15 @@ namespace AppForm.Config.Part
 
             string error;
             var part = plcpart.Part;
-            // The slot is cleared before the write. The WriteToPLC result is not checked, so the
-            // display refresh and the log below run whatever the PLC returned.
+            // The slot is cleared before the write. If the write fails, the part is restored and
+            // nothing is refreshed or logged.
             plcpart.SetPart(null);
-            plcpart.WriteToPLC(out error);
+            if (!plcpart.WriteToPLC(out error))
+            {
+                plcpart.SetPart(part);
+                MessageBox.Show("写入PLC失败:" + error);
+                return;
+            }
             ShowPLCPartNoItem(row, plcpart);
 
             // Finds the grid row by PartNoData reference and refreshes it. If the current filter
