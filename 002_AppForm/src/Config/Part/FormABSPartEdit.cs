@@ -180,17 +180,17 @@ namespace AppForm.Config.Part
 
     /// <summary>
     /// Recomputes a row's current as area * density * coefficient, e.g. 2.5 * 3 * 1.2 = 9. Rows
-    /// with an editable current or no density parameter keep their value.
+    /// with an editable current or no density or coefficient parameter keep their value.
     /// </summary>
     private void RefreshCurrent(DataGridViewRow row)
     {
       PartParamData cur = row.Cells[colCurrent.Index].Tag as PartParamData;
-      if (cur.Config.CanEdit)//只有不可编辑的电流值才是电流密度*电镀面积
+      if (cur == null || cur.Config.CanEdit)//只有不可编辑的电流值才是电流密度*电镀面积
         return;
 
       PartParamData density = row.Cells[colDencity.Index].Tag as PartParamData;
       PartParamData cofficient = row.Cells[colCofficient.Index].Tag as PartParamData;
-      if (density == null)
+      if (density == null || cofficient == null)
         return;
       cur.LocalValue = _PlatingArea * density.LocalValue * cofficient.LocalValue;
       PartTankType tanktype = row.Tag as PartTankType;
@@ -396,13 +396,13 @@ namespace AppForm.Config.Part
       // Values are copied only where _editData already holds a parameter with the same ID; no
       // parameters are added here.
       PartParamData tmpparam = txtPlatingArea.Tag as PartParamData;
-      PartParamData oldparam = _editData.GetPartParamByParamID(tmpparam.Config.ID);
+      PartParamData oldparam = tmpparam == null ? null : _editData.GetPartParamByParamID(tmpparam.Config.ID);
       if (oldparam != null) oldparam.LocalValue = tmpparam.LocalValue;
       tmpparam = txtSurfaceArea.Tag as PartParamData;
-      oldparam = _editData.GetPartParamByParamID(tmpparam.Config.ID);
+      oldparam = tmpparam == null ? null : _editData.GetPartParamByParamID(tmpparam.Config.ID);
       if (oldparam != null) oldparam.LocalValue = tmpparam.LocalValue;
       tmpparam = txtSingleQty.Tag as PartParamData;
-      oldparam = _editData.GetPartParamByParamID(tmpparam.Config.ID);
+      oldparam = tmpparam == null ? null : _editData.GetPartParamByParamID(tmpparam.Config.ID);
       if (oldparam != null) oldparam.LocalValue = tmpparam.LocalValue;
 
 
@@ -459,11 +459,11 @@ namespace AppForm.Config.Part
       }
       // The boxes are checked again because a failed Leave check leaves the rejected text in place
       // with the old stored value.
-      if (!CheckTxtInput(txtPlatingArea, txtPlatingArea.Tag as PartParamData))
+      if (txtPlatingArea.Tag != null && !CheckTxtInput(txtPlatingArea, txtPlatingArea.Tag as PartParamData))
         return false;
-      if (!CheckTxtInput(txtSurfaceArea, txtSurfaceArea.Tag as PartParamData))
+      if (txtSurfaceArea.Tag != null && !CheckTxtInput(txtSurfaceArea, txtSurfaceArea.Tag as PartParamData))
         return false;
-      if (!CheckTxtInput(txtSingleQty, txtSingleQty.Tag as PartParamData))
+      if (txtSingleQty.Tag != null && !CheckTxtInput(txtSingleQty, txtSingleQty.Tag as PartParamData))
         return false;
 
       if (!CheckPartParamGrid(grdParams))
