@@ -145,6 +145,7 @@ namespace AppForm.Config.Part
 
         private void grdTanks_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0) return;
             DataGridViewColumn column = grdTanks.Columns[e.ColumnIndex];
             DataGridViewRow row = grdTanks.Rows[e.RowIndex];
             // Only a click on the status link toggles selection.
