@@ -261,6 +261,7 @@ namespace AppForm.Config.User
                 {
                     DeleteUser(data);
                     grdUsers.Rows.Remove(row);
+                    nowuser = null;
 
                     // Shows the first remaining row's permissions. With no rows left, the list
                     // keeps its last contents.
@@ -269,6 +270,7 @@ namespace AppForm.Config.User
                         row = grdUsers.Rows[0];
                         LoginUser LU = row.Tag as LoginUser;
                         ShowAuth(LU.userAuths);
+                        nowuser = LU;
                     }
                 }
             }
