@@ -168,7 +168,7 @@ namespace AppForm.Line
 
             DataTable histable;
             string sql  = "select * from TRun_FiebarCycleHis t1 left join TRun_FiebarPartData t2 " +
-                          " on t1.His_ID=t2.Rec_ID where t1.His_ID = :1 and t1.status<>'2' and t1.Fiebarno = t2.Fiebarno order by t1.Cycle_ID";
+                          " on t1.His_ID=t2.Rec_ID and t1.Fiebarno = t2.Fiebarno where t1.His_ID = :1 and t1.status<>'2' order by t1.Cycle_ID";
 
             histable = LocalDB.RunningDB.Query(sql, new object[] { fiebar.CurrHisID });
             grdDetail.Rows.Clear();
