@@ -138,7 +138,7 @@ namespace AppForm.Query.Rpt
                     }
                     else if ("timediff".Equals(col.DataType, StringComparison.OrdinalIgnoreCase))
                     {
-                        sql += ",t2." + col.Args["difffield1"] + ",t2." + col.Args["difffield2"];
+                        sql += ",t2." + col.Args["difffield1"] + ",t2." + col.Args["difffield2"] + " ";
                     }
                 }
 
@@ -372,7 +372,7 @@ namespace AppForm.Query.Rpt
             {
                 int hisid = int.Parse(_currFiebarRow["Rec_Id"].ToString());
                 //fiebar status is normal only
-                string sql = "select * from TRun_FiebarCycleHis t1 left join TRun_FiebarPartData t2 on t1.His_ID=t2.Rec_ID where t1.His_ID = :1 and t1.status<>'2' and t1.Fiebarno = t2.Fiebarno order by t1.Cycle_ID";
+                string sql = "select * from TRun_FiebarCycleHis t1 left join TRun_FiebarPartData t2 on t1.His_ID=t2.Rec_ID and t1.Fiebarno = t2.Fiebarno where t1.His_ID = :1 and t1.status<>'2' order by t1.Cycle_ID";
 
                 dt = LocalDB.RunningDB.Query(sql, new object[] { hisid });
 
@@ -580,6 +580,7 @@ namespace AppForm.Query.Rpt
                     foreach (CycleTankGroup cfg in GridConfig.DailyRptWndCfg.ExtCols)
                     {
                         CycleTankGroup group = cfg;
+                        int groupStart = lstRow.Count;
                         // For each group, the first cycle in Cycle_ID order whose tank is in the
                         // group is written, then the search stops. The text is
                         // "HH:mm:ss-HH:mm:ss", plus ",exception" when there is one.
@@ -606,6 +607,8 @@ namespace AppForm.Query.Rpt
                             lstRow.Add(data);
                             break;
                         }
+                        if (lstRow.Count == groupStart)
+                            lstRow.Add("");
                     }
 
                     progress.AddValue(null);
