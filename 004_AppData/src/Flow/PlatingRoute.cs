@@ -355,8 +355,7 @@ namespace AppData.Flow
                         }
                     }
                 }
-                // The first trolley here that has a current task decides the result of the whole
-                // check.
+                // Any trolley here whose current task comes too close fails the whole check.
                 foreach (VirtualTrolley tr in neighbor.Neighbors)
                 {
                     if (tr == trolley) continue;
@@ -364,7 +363,7 @@ namespace AppData.Flow
                     if (anoTask == null) continue;
                     ret = CheckTaskInterval(trolley, task.NotRunTanks, anoTask.NotRunTanks);
                     if (!ret) Msg = string.Format("[{0}]目标位[{1}]与[{2}]目标位[{3}]距离过近", trolley.Trolley, task.DestTank.Tank, tr.Trolley, anoTask.DestTank.Tank);
-                    return ret;
+                    if (!ret) return ret;
                 }
             }
             return true;
