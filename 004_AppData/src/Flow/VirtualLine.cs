@@ -441,13 +441,22 @@ namespace AppData.Flow
                     // A fiebar without a number loses 120 s of urgency, so numbered ones win. In
                     // the example above, 5 becomes -115.
                     if (fb.FiebarNo == 0) fb.TempTime -= 2 * 60; //有效飞钯优先
-                    // 根据紧迫程度进行排序
-                    lst.Sort(delegate(VirtualFiebar left, VirtualFiebar right)
-                    {
-                        if (left.TempTime > right.TempTime) return 1;
-                        else if (left.TempTime == right.TempTime) return 0;
-                        else return -1;
-                    });
+                }
+            }
+            // 根据紧迫程度进行排序
+            lst.Sort(delegate(VirtualFiebar left, VirtualFiebar right)
+            {
+                if (left.TempTime > right.TempTime) return -1;
+                else if (left.TempTime == right.TempTime) return 0;
+                else return 1;
+            });
+            foreach (VirtualFiebar fb3 in lst)
+            {
+                fb = fb3;
+                step = fb.CurrStep as FiebarTankStep;
+                if (step.IsLast && fb.FiebarNo != 0) continue;
+                foreach (VirtualTank tk in dict[fb])
+                {
                     // The first tank and fiebar for which the trolley accepts a move task wins.
                     // Tanks are tried in the order of the next group.
                     TrolleyTask tmpTT = trly.CreateMoveTask(step, step.Tank, tk, fb);
@@ -731,10 +740,9 @@ namespace AppData.Flow
             // A position with no tank in the table skips the check.
             if (tk == null) return;
             //天车同位置距离
-            bool haveErrTrolley;
+            bool haveErrTrolley = false;
             foreach (VirtualTrolley t in trolley.Neighbors)
             {
-                haveErrTrolley = false;
                 // Two trolleys are too close when a neighbour stands on one of the extension tanks
                 // of this trolley's tank. The log is written only when ErrorTrolley was empty.
                 foreach (VirtualTank tk2 in tk.ExtTanks)
@@ -751,8 +759,8 @@ namespace AppData.Flow
                         break;
                     }
                 }
-                if (!haveErrTrolley) trolley.ErrorTrolley = null;
             }
+            if (!haveErrTrolley) trolley.ErrorTrolley = null;
         }
         /// <summary>
         /// 添加槽位
