@@ -110,20 +110,21 @@ namespace AppData.Flow
 
             while (_IsRun)
             {
-                if (_CurrTask != null)
+                TrolleyTask runTask = _CurrTask;
+                if (runTask != null)
                 {
                     try
                     {
-                        DoTask(_CurrTask);
+                        DoTask(runTask);
                     }
                     catch (Exception ex)
                     {
                         logger.Debug(ex.ToString());
                     }
 
-                    // The task slot is cleared even when DoTask failed or threw. Other threads
-                    // read a null slot as meaning this trolley is free.
-                    _CurrTask = null;
+                    // The task slot is cleared, if it still holds this task, even when DoTask failed
+                    // or threw. Other threads read a null slot as meaning this trolley is free.
+                    Interlocked.CompareExchange(ref _CurrTask, null, runTask);
                 }
 
                 try
@@ -582,7 +583,8 @@ namespace AppData.Flow
                 // The destination tank is told which bar is coming and its standard time before
                 // the bar arrives.
                 task.DestTank.Tank.TempFiebar = task.MoveFiebar.Fiebar;
-                task.DestTank.Tank.ConfigTime = task.TankStep.StdTime;
+                if (task.TankStep != null)
+                    task.DestTank.Tank.ConfigTime = task.TankStep.StdTime;
             }
             
             int currPos2 = this._Trolley.CurrPos;
@@ -998,6 +1000,7 @@ namespace AppData.Flow
                 logger.Debug(string.Format("[{0}]Has CurrTask[{1}-{2}],DestTank[{3}]", _Trolley.Title,
                     currTask.Seq, currTask.Cmd, currTask.DestTank.Tank));
 
+                safeTank = currTask.DestTank;
                 return true;
             }
 
