@@ -198,15 +198,15 @@ namespace AppData.Line
 
         #region  整流器异常记录
         /// <summary>
-        /// Uses the device's first tank. It writes nothing when there is no device, no tank, or no
-        /// rectifier on that tank; DetailID then stays 0.
+        /// Uses the device's first tank. It writes nothing when there is no device, no tank, no
+        /// rectifier on that tank, or the device is not a rectifier device; DetailID then stays 0.
         /// </summary>
         public virtual void RectifierExpBegin()
         {
             if (Config.Device == null || Config.Device.Tanks.Count == 0) return;
             var rectifier = Config.Device as RectifierDev;
             var tank = Config.Device.Tanks[0];
-            if (tank.TankDev.Rectifier == null) return;
+            if (tank.TankDev.Rectifier == null || rectifier == null) return;
 
             int FiebarNo = tank.Fiebar == null ? 0 : tank.Fiebar.FiebarNo;
             int PartIdx = tank.Fiebar == null ? 0 : tank.Fiebar.PartIndex;
