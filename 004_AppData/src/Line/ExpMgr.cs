@@ -185,6 +185,8 @@ namespace AppData.Line
             //3.如果是第一次读取，则自动结束剩余的异常(DB在线的但是PLC不在线的异常)
             if (isFirst)
             {
+                FinishOpenDBExps("TExp_MainDev");
+                FinishOpenDBExps("TExp_OtherDev");
                 List<DeviceExp> xx = null;
                 lock (v_Lock)
                 {
@@ -205,6 +207,33 @@ namespace AppData.Line
                 }
             }
             return retList;
+        }
+
+        /// <summary>
+        /// Finishes open rows of the given table that no online exception holds.
+        /// </summary>
+        private static void FinishOpenDBExps(string table)
+        {
+            bool trolley = table == "TExp_MainDev";
+            DataTable dt = LocalDB.ExpDB.Query("select Rec_ID,ErrCode,ExpBeginTime from " + table + " where Status='0'");
+            foreach (DataRow row in dt.Rows)
+            {
+                var err = WarningConfig.GetErrorCode(row["ErrCode"].ToString());
+                // Finish writes to the table of the code's device type, so a row is finished only
+                // when that table is this one. Rec_ID is counted per table.
+                if (err == null || (err.ErrDevType.Name == "trolley") != trolley) continue;
+                int recId = int.Parse(row["Rec_ID"].ToString());
+                lock (v_Lock)
+                {
+                    if (OnLineExps.Values.Any(e => e.RecID == recId && (e.Config.ErrDevType.Name == "trolley") == trolley)) continue;
+                }
+                var exp = new DeviceExp();
+                exp.SetConfig(err);
+                exp.BeginTime = DateTime.Parse(row["ExpBeginTime"].ToString());
+                exp.LastTime = DateTime.Now;
+                exp.RecID = recId;
+                exp.Finish(true);
+            }
         }
 
         /// <summary>
