@@ -301,6 +301,7 @@ namespace AppData.Line
 
         #region 消息缓存
         private static object v_msgLock = new object();
+        private static DateTime v_lastPollTime = DateTime.MinValue;
         public static List<CommonMsgItem> Messages = new List<CommonMsgItem>();
 
         public static void ClearMsg()
@@ -316,7 +317,10 @@ namespace AppData.Line
             logger.Debug(msg);
             lock (v_msgLock)
             {
-                Messages.Add(new CommonMsgItem(msg,msgtype));
+                CommonMsgItem item = new CommonMsgItem(msg, msgtype);
+                // Keep every new message strictly later than the most recent poll time.
+                if (item.CreateTime <= v_lastPollTime) item.CreateTime = v_lastPollTime.AddTicks(1);
+                Messages.Add(item);
                 while (Messages.Count > 200) Messages.RemoveAt(0);
             }
         }
@@ -340,7 +344,10 @@ namespace AppData.Line
                     if (msg.CreateTime > lastTime) msgs.Add(msg);
                 }
 
-                lastTime = DateTime.Now;
+                DateTime now = DateTime.Now;
+                if (now <= v_lastPollTime) now = v_lastPollTime.AddTicks(1);
+                v_lastPollTime = now;
+                lastTime = now;
             }
 
             return msgs;
