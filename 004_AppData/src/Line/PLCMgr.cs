@@ -16,7 +16,8 @@ namespace AppData.Line
             // Requires a "mainplc" communication item.
             PLCCfg = CommunicationConfig.Items["mainplc"];
 
-            CreatePLC(PLCCfg);
+            if (!CreatePLC(PLCCfg))
+                return false;
 
             PLC.OnConnect += new ConnectHandle(PLC_OnConnect);
 
@@ -144,7 +145,7 @@ namespace AppData.Line
             foreach (PLCDataBlock item in datas)
             {
                 //没有读取成功的块，跳过
-                if (!item.ReadSucc || item.Datas.Length != item.prevDatas.Length)
+                if (!item.ReadSucc || item.prevDatas == null || item.Datas.Length != item.prevDatas.Length)
                     continue;
 
                 if (!PLC.ParseBitAddr(addr, out reg, out mapaddr, out bitno, out bit16))
@@ -190,7 +191,7 @@ namespace AppData.Line
             foreach (PLCDataBlock item in datas)
             {
                 //没有读取成功的块，跳过
-                if (!item.ReadSucc || item.Datas.Length != item.prevDatas.Length)
+                if (!item.ReadSucc || item.prevDatas == null || item.Datas.Length != item.prevDatas.Length)
                     continue;
                 if (!PLC.ParseAddr(addrStr, out reg, out mapaddr, out bit16))
                     continue;
