@@ -80,7 +80,7 @@ namespace AppData.Line
                 {
                     // With no PLC object, the loop polls every 5 seconds instead of the monitor
                     // interval.
-                    Thread.Sleep(5000);
+                    try { Thread.Sleep(5000); } catch (Exception) { }
                     continue;
                 }
 
