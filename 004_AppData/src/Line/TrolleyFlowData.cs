@@ -380,7 +380,7 @@ namespace AppData.Line
                     ActionType = StepActionType.Wait;
                     // The second digit is a 1-based position in DevMgr.Trolley.Devs.
                     WaitTrolleyIndex = int.Parse(code[1].ToString());
-                    if (WaitTrolleyIndex <= 1 || WaitTrolleyIndex > DevMgr.Trolley.Devs.Count)
+                    if (WaitTrolleyIndex < 1 || WaitTrolleyIndex > DevMgr.Trolley.Devs.Count)
                     {
                         ErrMsg = String.Format("[{0}]:错误的天车序号[{1}]", code, WaitTrolleyIndex);
                         Error = true;
