@@ -348,8 +348,8 @@ namespace AppData.Part
                 ExtPartParamCfgs.Clear();
                 StrPartParamCfgs.Clear();
 
-                // If a section is missing, the null reference is caught below, and the sections
-                // after it are not loaded.
+                // If a section is missing, the null reference is caught below and passed on, so
+                // Init stops.
                 XmlNode xn = xd.SelectSingleNode("/config/partparams");
                 foreach (XmlNode xp in xn.SelectNodes("param"))
                 {
@@ -401,9 +401,10 @@ namespace AppData.Part
             }
             catch (Exception err)
             {
-                // Errors are logged only at debug level, and Init carries on with whatever was
-                // loaded.
-                logger.Debug(err.ToString());
+                // Errors are logged and passed on, so Init stops instead of carrying on with
+                // partial lists.
+                logger.Error(err.ToString());
+                throw;
             }
         }
 
