@@ -152,7 +152,7 @@ namespace AppComm.Comm
                         foreach (DataGridViewColumn col in grd.Columns)
                         {
                             key = oldlan.LangItemContent[col.HeaderText];
-                            if (newlan.LangItems.ContainsKey(key))
+                            if (oldlan.LangItemContent.ContainsKey(col.HeaderText) && newlan.LangItems.ContainsKey(key))
                                 col.HeaderText = newlan.LangItems[key];
                         }
                     }
@@ -164,7 +164,7 @@ namespace AppComm.Comm
                             if (tn.Nodes.Count == 0)
                             {
                                 key = oldlan.LangItemContent[tn.Text];
-                                if (newlan.LangItems.ContainsKey(key))
+                                if (oldlan.LangItemContent.ContainsKey(tn.Text) && newlan.LangItems.ContainsKey(key))
                                     tn.Text = newlan.LangItems[key];
                             }
                             else
@@ -172,7 +172,7 @@ namespace AppComm.Comm
                                 foreach (TreeNode tn2 in tn.Nodes)
                                 {
                                     key = oldlan.LangItemContent[tn2.Text];
-                                    if (newlan.LangItems.ContainsKey(key))
+                                    if (oldlan.LangItemContent.ContainsKey(tn2.Text) && newlan.LangItems.ContainsKey(key))
                                         tn2.Text = newlan.LangItems[key];
                                 }
                             }
@@ -186,7 +186,7 @@ namespace AppComm.Comm
                             if (c.Value == null || !(c.Value is string)) continue;
                             string val = c.Value.ToString();
                             key = oldlan.LangItemContent[val];
-                            if (newlan.LangItems.ContainsKey(key))
+                            if (oldlan.LangItemContent.ContainsKey(val) && newlan.LangItems.ContainsKey(key))
                                 c.Value = newlan.LangItems[key];
                         }
                     }
