@@ -124,9 +124,9 @@ namespace AppComm.Comm
                 {
                     if (method != null)
                         method.Invoke(frm, new object[] { });
-                    p = _currForm.GetType().GetProperty("IsFront");
+                    p = frm.GetType().GetProperty("IsFront");
                     if (p != null)
-                        p.SetValue(_currForm, true, null);
+                        p.SetValue(frm, true, null);
                 }
                 catch (Exception e)
                 {
@@ -189,9 +189,9 @@ namespace AppComm.Comm
                     {
                         if (method != null)
                             method.Invoke(frm, new object[] { });
-                        p = _currForm.GetType().GetProperty("IsFront");
+                        p = frm.GetType().GetProperty("IsFront");
                         if (p != null)
-                            p.SetValue(_currForm, true, null);
+                            p.SetValue(frm, true, null);
                     }
                     catch (Exception e)
                     {
@@ -366,7 +366,7 @@ namespace AppComm.Comm
             _AllInnerForms.Clear();
             try
             {
-                foreach (var s in _AllNormalForms.Values)
+                foreach (var s in new List<Form>(_AllNormalForms.Values))
                 {
                     var frm = s;
                     try
