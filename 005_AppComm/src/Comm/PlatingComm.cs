@@ -462,8 +462,8 @@ namespace AppComm.Comm
 
 
                 // Reading stops at the first row whose cells in the field columns are all empty.
-                // That row is still added before the loop ends, so the table always ends with one
-                // row of empty strings. A blank row in the middle of the data ends the read early.
+                // That row is not added to the table. A blank row in the middle of the data ends
+                // the read early.
                 bool end = false;
                 while (!end)
                 {
@@ -477,7 +477,7 @@ namespace AppComm.Comm
                         // left-to-right order as the sheet columns.
                         dr[j - startCol] = range.Value2 == null ? "" : range.Value2.ToString();
                     }
-                    dt.Rows.Add(dr);
+                    if (!end) dt.Rows.Add(dr);
                     startRow++;
                 }
 
