@@ -148,7 +148,7 @@ namespace AppComm.Comm
                 {
                     if (result == 0)
                     {
-                        string name = sb.ToString();
+                        string name = Encoding.Default.GetString(sb.ToString().Select(c => (byte)c).ToArray());
                         byte[] olength = new byte[4];
 
                         for (int j = 0; j < 4; j++)
@@ -216,7 +216,7 @@ namespace AppComm.Comm
                 {
                     if (result == 0)
                     {
-                        string name = sb.ToString();
+                        string name = Encoding.Default.GetString(sb.ToString().Select(c => (byte)c).ToArray());
                         byte[] olength = new byte[4];
 
                         for (int j = 0; j < 4; j++)
@@ -270,7 +270,7 @@ namespace AppComm.Comm
                 {
                     if (result == 0)
                     {
-                        string name = sb.ToString();
+                        string name = Encoding.Default.GetString(sb.ToString().Select(c => (byte)c).ToArray());
                         byte[] olength = new byte[4];
 
                         for (int j = 0; j < 4; j++)
@@ -328,7 +328,7 @@ namespace AppComm.Comm
                 {
                     if (result == 0)
                     {
-                        string name = sb.ToString();
+                        string name = Encoding.Default.GetString(sb.ToString().Select(c => (byte)c).ToArray());
                         names.Add(name);
 
                         byte[] olength = new byte[4];
@@ -399,7 +399,7 @@ namespace AppComm.Comm
                 {
                     if (result == 0)
                     {
-                        string name = sb.ToString();
+                        string name = Encoding.Default.GetString(sb.ToString().Select(c => (byte)c).ToArray());
                         // A delete leaves out both the name and the payload. The length is still
                         // read, and the payload is read past, so the stream stays aligned.
                         bool isDelete = data2 == null && name.Equals(filename, StringComparison.OrdinalIgnoreCase);
