@@ -115,6 +115,7 @@ namespace AppComm.Config
                 }
                 if (item.IsComm)
                 {
+                    xele3.RemoveAttribute("ip");
                     xele3.SetAttribute("name", item.ComName);
                     xele3.SetAttribute("rate", item.CommBaudRate.ToString());
                     xele3.SetAttribute("parity", item.ComParity.ToString());
