@@ -149,6 +149,8 @@ namespace AppComm.Config
                 XmlNode node_sys = root.SelectSingleNode("system");
                 foreach (XmlNode node in node_sys.ChildNodes)
                 {
+                    if (node.NodeType != XmlNodeType.Element)
+                        continue;
                     // SysArgs is not cleared first. On a reload, a key removed from the file keeps
                     // its earlier value.
                     SysArgs[node.Name.ToLower()] = node.GetNodeAttr("value");
@@ -197,6 +199,8 @@ namespace AppComm.Config
 
                     foreach (XmlNode item_node in root_node.ChildNodes)
                     {
+                        if (item_node.NodeType != XmlNodeType.Element)
+                            continue;
                         DictionaryEx<string, string> item_dict = new DictionaryEx<string, string>();
                         foreach (XmlAttribute attr in item_node.Attributes)
                             item_dict[attr.Name.ToLower()] = attr.Value;
