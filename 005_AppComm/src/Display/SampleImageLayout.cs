@@ -309,6 +309,7 @@ namespace AppComm.Display
                         int x = (int)(ImageRate * (item.Config.ConfigLeft + item.Config.TempCfg.ImgX));
                         int y = (int)(ImageRate * (item.Config.ConfigTop + item.Config.TempCfg.ImgY));
                         graph.DrawImage(bit, x, y, (int)(ImageRate * item.Config.TempCfg.ImgWidth), (int)(ImageRate * item.Config.TempCfg.ImgHeight));
+                        bit.Dispose();
                     }
                 }
                 foreach (var sub in item.SubItems)
@@ -324,6 +325,7 @@ namespace AppComm.Display
                             int x = (int)(ImageRate * (item.Config.ConfigLeft + sub.Config.X));
                             int y = (int)(ImageRate * (item.Config.ConfigTop + sub.Config.Y));
                             graph.DrawImage(bit, x, y, (int)(ImageRate * sub.Config.ImgWidth), (int)(ImageRate * sub.Config.ImgHeight));
+                            bit.Dispose();
                         }
                     }
                     else
