@@ -149,7 +149,7 @@ namespace AppComm.PLC
             if (length % 2 != 0) length++;
             bool ret = false;
             byte[] arr = new byte[length];
-            for (int i = 0; i < value.Length; i++) arr[i] = (byte)value[i];
+            for (int i = 0; i < value.Length && i < length; i++) arr[i] = (byte)value[i];
             ret = WriteBytes(name, addrstr, arr);
             return ret;
         }
