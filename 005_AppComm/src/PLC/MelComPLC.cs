@@ -111,6 +111,7 @@ namespace AppComm.PLC
 
         private void CreateSerialPort()
         {
+            if (_serial != null && _serial.IsOpen) _serial.Close();
             _serial = new SerialPort();
             _serial.Parity = ComParity;
             _serial.PortName = ComName;
@@ -126,7 +127,7 @@ namespace AppComm.PLC
         /// <summary>
         /// Runs on a SerialPort worker thread. For writes (_IsRead false) the buffer stays empty,
         /// so the first chunk, whatever it holds, marks success. For reads, a leading STX is
-        /// dropped and chunks accumulate until one whose third-last character is ETX (0x03).
+        /// dropped and chunks accumulate until the buffer's third-last character is ETX (0x03).
         /// </summary>
         void _serial_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
@@ -139,12 +140,12 @@ namespace AppComm.PLC
             }
             else
             {
-                if (str[0] == 0x02)
+                if (str.Length > 0 && str[0] == 0x02)
                     _ReceiveData += str.Substring(1);
                 else
                     _ReceiveData += str;
 
-                if (str.Length >= 3 && str[str.Length - 3] == 0x03)
+                if (_ReceiveData.Length >= 3 && _ReceiveData[_ReceiveData.Length - 3] == 0x03)
                 {
                     // Drops ETX and the two characters after it: STX "1234" ETX "AB" leaves
                     // "1234".
