@@ -65,7 +65,7 @@ namespace AppComm.PLC
             }
             // M numbers are decimal, X/Y numbers octal. Examples: "M17" gives byte 2, bit 1; "X17"
             // is 15, giving byte 1, bit 7. An X/Y number with digit 8 or 9 passes the decimal
-            // check, but Convert.ToInt32 then throws instead of returning false.
+            // check, but is then rejected as not octal and false is returned.
             if (register.Equals("M"))
             {
                 byteIndex = addr / 8;
@@ -73,6 +73,10 @@ namespace AppComm.PLC
             }
             else if (register.Equals("X") || register.Equals("Y"))
             {
+                if (addrstr.Substring(1).IndexOfAny(new[] { '8', '9' }) >= 0)
+                {
+                    return false;
+                }
                 int tmp = System.Convert.ToInt32(addrstr.Substring(1), 8);
                 byteIndex = tmp / 8;
                 bit = tmp - byteIndex * 8;
