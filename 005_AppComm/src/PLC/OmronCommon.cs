@@ -79,7 +79,7 @@ namespace AppComm.PLC
             string Ret;
             // Values 0 to 15 format as a single hex digit and get a leading zero, so 0x03 becomes
             // "03" while 0x5A stays "5A".
-            if (FCS > 15) return Ret = string.Format("{0:X}", FCS); else
+            if ((byte)FCS > 15) return Ret = string.Format("{0:X}", (byte)FCS); else
             { Ret = string.Format("{0:X}", FCS); return Ret = "0" + Ret; }
         }
 
