@@ -117,6 +117,7 @@ namespace AppForm.Config.Line
         /// </summary>
         private void grdItems_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0) return;
             var column = this.grdItems.Columns[e.ColumnIndex];
             var blDev = column.Tag as MultiBlockColumnConfig;
             // Only columns whose config has a PLC block react to clicks; the others are ignored.
