@@ -94,6 +94,7 @@ namespace AppForm.Config.Line
 
         private void grdItems_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0) return;
             DataGridViewColumn col = grdItems.Columns[e.ColumnIndex];
             MultiBlockColumnConfig tag = col.Tag as MultiBlockColumnConfig;
 
