@@ -50,6 +50,12 @@ namespace PlatingTests
             Assert.True(CalcExpression.Calculate("（面积×电流密度+10）÷2", vars, out names, out r, out err), err);
             Assert.Equal(10, r, 6);
             Assert.Equal(new[] { "面积", "电流密度" }, names);
+            // Stacked operators leave before a looser one, and a negative value is an operand.
+            Assert.True(CalcExpression.Calculate("面积-电流密度*2+1", vars, out names, out r, out err), err);
+            Assert.Equal(-4.5, r, 6);
+            vars["偏差"] = -3;
+            Assert.True(CalcExpression.Calculate("面积-偏差", vars, out names, out r, out err), err);
+            Assert.Equal(5.5, r, 6);
             Assert.False(CalcExpression.Calculate("面积*未知", vars, out names, out r, out err));
             Assert.NotEmpty(err);
         }
@@ -58,11 +64,12 @@ namespace PlatingTests
         public void CsvQuotesCellsWithCommas()
         {
             string file = Path.GetTempFileName();
-            var rows = new List<List<string>> { new List<string> { " A01 ", "x,\"y\"" } };
+            var rows = new List<List<string>> { new List<string> { " A01 ", "x,\"y\"" }, new List<string> { "a;b", "5\"" } };
             CSV.CreateCSV(new List<string> { "零件", "说明" }, null, rows, null, file, Encoding.UTF8);
             string[] lines = File.ReadAllLines(file, Encoding.UTF8);
             Assert.Equal("零件,说明", lines[0]);
             Assert.Equal("A01,\"x,\"\"y\"\"\"", lines[1]);
+            Assert.Equal("\"a;b\",\"5\"\"\"", lines[2]);
         }
 
         [Fact]

@@ -181,6 +181,7 @@ namespace PlatingTests
                     Assert.Equal("通信状态", grid.ColumnTreeView[0].Nodes[5].Text);
                     Edit(f, 2, 0, "900");
                     ((Button)Field(f, "btnWrite")).PerformClick();
+                    Assert.Equal("保存到PLC成功", ((Label)Field(f, "laMessage")).Text);
                     Assert.Equal(900, Word("D180"));
                     Assert.Equal(logs + 1, PLCOptRows("rectifier", "ConfigCurrent", 900));
                     Assert.True(Pulses("D210", 0, () => Call(f, "grdItems_CellContentClick", 7, 0)));

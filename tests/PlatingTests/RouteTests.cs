@@ -136,6 +136,9 @@ namespace PlatingTests
                 edit("12");
                 Call(f, "btnSave_Click", null, EventArgs.Empty);
                 Assert.Equal(0, LocalDB.CfgDB.Query("select FlowID from TFlow_TrolleyInfo where FlowID=:1", prog.Index).Rows.Count);
+                // Waiting for trolley 1 (1#天车) is a valid step.
+                edit("4100");
+                Assert.False(((TrolleyStepItem)grid.Rows[1].Tag).Error);
                 // Exported with 3002, changed to 1000, imported back: the file's 3002 is saved.
                 edit("3002");
                 Call(f, "btnExport_Click", null, EventArgs.Empty);

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using AppComm.DB;
+using AppData.Config;
 using AppData.Dev;
 using AppData.Line;
 using Xunit;
@@ -57,6 +59,20 @@ namespace PlatingTests
             }
             Assert.True(WaitFor(() => LocalDB.ExpDB.Query(sql, "T001", before).Rows[0]["Status"].ToString() == "1"));
             Assert.False(ExpMgr.HasError(WarningKey("T001")));
+        }
+
+        [Fact]
+        public void FirstReadFinishesRowLeftOpenWhoseBitIsOff()
+        {
+            int id = ExpMgr.MaxID_MainDevExp + 100000 + new Random().Next(100000);
+            LocalDB.ExpDB.Update("insert into TExp_MainDev(Rec_ID,DevID,ExpBeginTime,ErrCode,ErrName,FiebarNo,PartA,Status) values (:1,1,:2,'T001','',0,'','0')",
+                id, DateTime.Now.AddHours(-2).ToString("yyyy-MM-dd HH:mm:ss"));
+            try
+            {
+                ExpMgr.ProcessExp(new List<ErrorCodeConfig>(), new List<ErrorCodeConfig>(), true);
+                Assert.Equal("1", LocalDB.ExpDB.Query("select Status from TExp_MainDev where Rec_ID = :1", id).Rows[0][0].ToString());
+            }
+            finally { LocalDB.ExpDB.Update("delete from TExp_MainDev where Rec_ID = :1", id); }
         }
 
         static string WarningKey(string code)

@@ -411,6 +411,8 @@ namespace PlatingTests
                 Assert.Equal(2, lines.Length);
                 Assert.EndsWith("镀铜,镀镍", lines[0]);
                 Assert.StartsWith(bar + ",", lines[1]);
+                // A group the bar never visited still has its cell, so the row lines up with the header.
+                Assert.Equal(lines[0].Split(',').Length, lines[1].Split(',').Length);
 
                 string dx = NewFile("daily_detail.xlsx");
                 Click(form, "btnExportDetail", Answers.File(dx));
