@@ -147,13 +147,13 @@ namespace AppForm.Config.Line
 
         private void btnWrite_Click(object sender, EventArgs e)
         {
-            bool succ, isAllDone;
+            bool doSave, isAllDone;
             string info;
 
-            LineCfgComm.MultiBlockGrid_SaveGrid(grdItems, CurrUser, true, out succ, out isAllDone, out info);
-            // A failed save shows nothing. A partial save shows the returned info in red for 2
-            // seconds, and a full save shows green for 1 second.
-            if(succ)
+            LineCfgComm.MultiBlockGrid_SaveGrid(grdItems, CurrUser, true, out doSave, out isAllDone, out info);
+            // With nothing to save nothing is shown. A failed save shows the returned info in red
+            // for 2 seconds, and a full save shows green for 1 second.
+            if(doSave)
                 ShowMsg(isAllDone, isAllDone ? "保存到PLC成功" : info, isAllDone ? 1 : 2);
         }
 

@@ -102,13 +102,13 @@ namespace AppForm.Config.Line
 
         private void btnWrite_Click(object sender, EventArgs e)
         {
-            bool succ;
+            bool doSave;
             bool writePLC;
             string msg;
-            LineCfgComm.MultiBlockGrid_SaveGrid(this.grdItems, this.CurrUser, true, out succ, out writePLC, out msg);
-            // Nothing is shown when saving fails. When saving succeeds but the controller is not
+            LineCfgComm.MultiBlockGrid_SaveGrid(this.grdItems, this.CurrUser, true, out doSave, out writePLC, out msg);
+            // Nothing is shown when there was nothing to save. When the controller is not
             // written, the returned text is shown in red for 2 s.
-            if (succ)
+            if (doSave)
                 this.ShowMsg(writePLC, writePLC ? "保存到PLC成功" : msg, writePLC ? 1 : 2);
         }
 

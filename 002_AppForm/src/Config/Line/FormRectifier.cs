@@ -75,10 +75,10 @@ namespace AppForm.Config.Line
 
         private void btnWrite_Click(object sender, EventArgs e)
         {
-            bool cancel, succ;
+            bool doSave, succ;
             string err;
-            LineCfgComm.MultiBlockGrid_SaveGrid(grdItems, this.CurrUser, true, out cancel, out succ, out err);
-            if(cancel)
+            LineCfgComm.MultiBlockGrid_SaveGrid(grdItems, this.CurrUser, true, out doSave, out succ, out err);
+            if(doSave)
                 ShowMsg(succ, succ ? "保存到PLC成功" : err, succ ? 1 : 2);
         }
 
