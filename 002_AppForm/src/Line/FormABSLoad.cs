@@ -61,8 +61,8 @@ namespace AppForm.Line
                 }
             }
             // The monitor window is opened only when the args lack the notopenmonitor key.
-            bool hasOpenMonitor = args.ContainsKey("notopenmonitor");
-            if (!hasOpenMonitor) MainFormFunc.DoActionByName("monitor", args);
+            bool notOpenMonitor = args.ContainsKey("notopenmonitor");
+            if (!notOpenMonitor) MainFormFunc.DoActionByName("monitor", args);
             LoadFormFunc.InitLeftPartGrid(grdParts, "");
             ShowFiebarNo(null);
             // Setting SelectedItem here fires cmbTank_SelectedIndexChanged before ShowParamGrid

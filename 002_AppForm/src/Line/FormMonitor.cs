@@ -20,12 +20,12 @@ namespace AppForm.Line
 
         }
 
-        private bool am;
+        private bool _isFront;
 
         public bool IsFront
         {
-            get { return am; }
-            set { am = value; }
+            get { return _isFront; }
+            set { _isFront = value; }
         }
         private PlatingLog logger;
         private SampleImageLayout imglayout;

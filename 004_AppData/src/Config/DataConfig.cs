@@ -603,14 +603,14 @@ namespace AppData.Config
                     aErrorCode.ErrName = CommUtils.GetNodeAttr(node, "name");
                     try
                     {
-                        string tempDevIndex = CommUtils.GetNodeAttr(node, "devtype");
+                        string devTypeName = CommUtils.GetNodeAttr(node, "devtype");
                         // A code whose devtype matches no loaded type is logged and skipped, not
                         // added. The continue also bypasses AddErrorCode.
-                        aErrorCode.ErrDevType = ErrDevTypeDict[tempDevIndex];
+                        aErrorCode.ErrDevType = ErrDevTypeDict[devTypeName];
                         if (aErrorCode.ErrDevType == null)
                         {
                             
-                            logger.Debug(string.Format("ErrorCode[{0}]DevType[{1}]Invalide", aErrorCode.ErrCode, tempDevIndex));
+                            logger.Debug(string.Format("ErrorCode[{0}]DevType[{1}]Invalide", aErrorCode.ErrCode, devTypeName));
                             continue;
                         }
                         aErrorCode.ErrorDev = CommUtils.GetNodeAttr(node, "errordev");

@@ -385,31 +385,31 @@ namespace AppData.Flow
             int t2 = Math.Max(tks2[0].Tank.Index, tks1[0].Tank.Index);
             bool ret = false;
             VirtualTank tank;
-            bool anos;            
+            bool occupied;            
             for (int i = t1; i < t2; i++)
             {
                 tank = trolley.Line.GetTank(i);
-                anos = false;
+                occupied = false;
                 foreach (VirtualTank tk in tks1)
                 {
                     if (tank == tk || tank.ExtTanks.Contains(tk) || tk.ExtTanks.Contains(tank))
                     {
-                        anos = true;
+                        occupied = true;
                         break;
                     }
                 }
-                if (!anos)
+                if (!occupied)
                 {
                     foreach (VirtualTank tk in tks2)
                     {
                         if (tank == tk || tank.ExtTanks.Contains(tk) || tk.ExtTanks.Contains(tank))
                         {
-                            anos = true;
+                            occupied = true;
                             break;
                         }
                     }
                 }
-                if (!anos)
+                if (!occupied)
                 {
                     ret = true;
                     break;

@@ -869,7 +869,7 @@ namespace AppData.Flow
             Msg = "";
             List<VirtualTank> tmpTanks = new List<VirtualTank>();
             VirtualTank tk, tk1;
-            VirtualTrolley volly;
+            VirtualTrolley holder;
             // The lock set is both lists plus each tank's extension tanks, without duplicates.
             // This way neighbouring tanks are covered as well.
             foreach (VirtualTank tk2 in tanks1)
@@ -901,10 +901,10 @@ namespace AppData.Flow
                 foreach (VirtualTank tk3 in tmpTanks)
                 {
                     tk = tk3;
-                    volly = LockTanks[tk];
-                    if (volly != null)
+                    holder = LockTanks[tk];
+                    if (holder != null)
                     {
-                        Msg = string.Format("[{0}]Locked By[{1}]", tk.Tank, volly.Trolley);
+                        Msg = string.Format("[{0}]Locked By[{1}]", tk.Tank, holder.Trolley);
                         return false;
                     }
                 }

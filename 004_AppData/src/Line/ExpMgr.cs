@@ -187,15 +187,14 @@ namespace AppData.Line
             {
                 FinishOpenDBExps("TExp_MainDev");
                 FinishOpenDBExps("TExp_OtherDev");
-                List<DeviceExp> xx = null;
+                List<DeviceExp> onlineExps = null;
                 lock (v_Lock)
                 {
-                    xx = OnLineExps.Values.ToList();
+                    onlineExps = OnLineExps.Values.ToList();
                 }
 
-                foreach (var err in xx)
+                foreach (DeviceExp exp in onlineExps)
                 {
-                    DeviceExp exp = err;
                     if (AllExps.IndexOf(exp) == -1)  //未加入到AllExps,意味着这个异常是历史读取的，而且也已经解除了
                     {
                         exp.Finish(true);

@@ -216,26 +216,26 @@ namespace AppData.Part
 
         public PartNoData Clone()
         {
-            PartNoData rnd = new PartNoData();
-            rnd.PartID = this.PartID;
-            rnd.PartNo = this.PartNo;
-            rnd.Remark = this.Remark;
-            rnd.FlowCode = this.FlowCode;
-            rnd.Rev = this.Rev;
-            rnd.Customer = this.Customer;
-            rnd.PLCPart = this.PLCPart;
-            rnd.LastUpdTime = this.LastUpdTime;
-            rnd.UpdUser = this.UpdUser;
+            PartNoData copy = new PartNoData();
+            copy.PartID = this.PartID;
+            copy.PartNo = this.PartNo;
+            copy.Remark = this.Remark;
+            copy.FlowCode = this.FlowCode;
+            copy.Rev = this.Rev;
+            copy.Customer = this.Customer;
+            copy.PLCPart = this.PLCPart;
+            copy.LastUpdTime = this.LastUpdTime;
+            copy.UpdUser = this.UpdUser;
             // Values are matched by config ID, so parameters the source lacks keep their defaults.
-            foreach (PartParamData pd in rnd.PartParams)
+            foreach (PartParamData pd in copy.PartParams)
             {
-                PartParamData pd1 = this.GetPartParamByParamID(pd.Config.ID);
-                if (pd1 != null)
+                PartParamData source = this.GetPartParamByParamID(pd.Config.ID);
+                if (source != null)
                 {
-                    pd.LocalValue = pd1.LocalValue;
-                }//end if (pd1!=null)
+                    pd.LocalValue = source.LocalValue;
+                }//end if (source!=null)
             }//end foreach (PartParamData pd in PartParams)
-            return rnd;
+            return copy;
         }
 
         /// <summary>

@@ -450,9 +450,9 @@ namespace AppComm.PLC
                 int index = 9;
                 foreach (byte b in d)
                 {
-                    var replay = Convert.ToString(b, 16).ToUpper().PadLeft(2, '0');
-                    send[index + 1] = (byte)replay[0];
-                    send[index + 2] = (byte)replay[1];
+                    var hex = Convert.ToString(b, 16).ToUpper().PadLeft(2, '0');
+                    send[index + 1] = (byte)hex[0];
+                    send[index + 2] = (byte)hex[1];
                     index += 2;
                 }
                 MelCommon.FillMelCheck(send);

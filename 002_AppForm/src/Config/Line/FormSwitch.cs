@@ -116,12 +116,12 @@ namespace AppForm.Config.Line
 
             if (_devType.PLCBlock == null) return;
 
-            String LplcBlk = null;
-            int Nbit = 0;
+            String addr = null;
+            int bit = 0;
             // The PLC bit comes from the device index; if no address can be resolved, the click is
             // ignored and no message is shown.
-            if (!configStatus.BlockSubItem.GetBitAddr(dev.Index, out LplcBlk, out Nbit)) return;
-            bool isSucc = _devType.PLCBlock.PLC.TrigBit(configStatus.Name, LplcBlk, Nbit, false, 1000);
+            if (!configStatus.BlockSubItem.GetBitAddr(dev.Index, out addr, out bit)) return;
+            bool isSucc = _devType.PLCBlock.PLC.TrigBit(configStatus.Name, addr, bit, false, 1000);
 
             // Shown for 1 second, but it is only hidden on a timer tick, so with the 300 ms
             // interval it stays visible for 1.0 to about 1.3 seconds.

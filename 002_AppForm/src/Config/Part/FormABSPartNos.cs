@@ -33,11 +33,11 @@ namespace AppForm.Config.Part
             set { _CurrUser = value; }
         }
 
-        bool ae;
+        bool _isFront;
         public bool IsFront
         {
-            set { ae = value; }
-            get { return ae; }
+            set { _isFront = value; }
+            get { return _isFront; }
         }
 
         #endregion

@@ -332,11 +332,11 @@ namespace AppForm.Config.Part
                 foreach (TankData t2 in group2.Tanks)
                 {
                     VirtualTank vt2 = RouteMgr.Line.GetTank(t2.Index);
-                    List<VirtualTrolley> lstGuis = RouteMgr.Line.GetPossibleTrolleys(vt1, vt2);
-                    if (lstGuis.Count == 0)
+                    List<VirtualTrolley> trolleys = RouteMgr.Line.GetPossibleTrolleys(vt1, vt2);
+                    if (trolleys.Count == 0)
                     {
-                        VirtualExchange ve = RouteMgr.Line.GetExchange(vt1, vt2);
-                        if (ve == null)
+                        VirtualExchange exchange = RouteMgr.Line.GetExchange(vt1, vt2);
+                        if (exchange == null)
                         {
                             Msg = string.Format("从[{0}]到[{1}]无可用天车", t1, group2);
                             return false;

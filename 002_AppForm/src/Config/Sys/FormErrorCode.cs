@@ -245,11 +245,11 @@ namespace AppForm.Config.Sys
                     // Device is set only for 1..Devs.Count. Text with no '-' or no numeric prefix
                     // (the device title the grid and export show) is looked up by name, as the
                     // loader does for a code without devindex.
-                    int a2 = config.ErrorDev.IndexOf('-');
-                    if (a2 >= 0)
+                    int dashIndex = config.ErrorDev.IndexOf('-');
+                    if (dashIndex >= 0)
                     {
                         int id;
-                        if (int.TryParse(config.ErrorDev.Substring(0, a2), out id))
+                        if (int.TryParse(config.ErrorDev.Substring(0, dashIndex), out id))
                         {
                             config.DevIndex = id;
                             if (id > 0 && id <= config.ErrDevType.DevType.Devs.Count)
@@ -268,14 +268,14 @@ namespace AppForm.Config.Sys
                     // This reverses the "{TankID}-{TankName}" display format and splits at the
                     // first '-', so "3-A-1" gives TankID 3 and TankName "A-1". Text with no '-' or
                     // a non-numeric prefix leaves the tank unset.
-                    int a2 = tankValue.IndexOf('-');
-                    if (a2 >= 0)
+                    int dashIndex = tankValue.IndexOf('-');
+                    if (dashIndex >= 0)
                     {
                         int id;
-                        if (int.TryParse(tankValue.Substring(0, a2), out id))
+                        if (int.TryParse(tankValue.Substring(0, dashIndex), out id))
                         {
                             config.TankID = id;
-                            config.TankName = tankValue.Substring(a2 + 1);
+                            config.TankName = tankValue.Substring(dashIndex + 1);
                         }
                     }
                 }

@@ -249,12 +249,12 @@ namespace AppForm.Query.Rpt
                         {
                             string cfgCycle = row["CfgCycleTime"].ToString();
                             string actCycle = row["ActualCycleTime"].ToString();
-                            string pgID = row["program"].ToString();
+                            string program = row["program"].ToString();
                             // An empty program or "0" counts as no program, so the raw value is
                             // shown with no tooltip.
-                            bool lim = !string.IsNullOrEmpty(pgID) && pgID != "0";
-                            cell.Value = lim ? "程式" + pgID : pgID;
-                            cell.ToolTipText = lim ? String.Format("设定周期[{0}],实际周期[{1}]", cfgCycle, actCycle) : "";
+                            bool hasProgram = !string.IsNullOrEmpty(program) && program != "0";
+                            cell.Value = hasProgram ? "程式" + program : program;
+                            cell.ToolTipText = hasProgram ? String.Format("设定周期[{0}],实际周期[{1}]", cfgCycle, actCycle) : "";
                         }
                         else if ("timediff".Equals(colCfg.DataType, StringComparison.OrdinalIgnoreCase))
                         {
