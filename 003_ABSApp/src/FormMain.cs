@@ -273,7 +273,7 @@ namespace ABSApp
         #region state area
 
         private int _refreshinterval = 0;
-        private bool oldConneced = false;
+        private bool oldConnected = false;
 
         /// <summary>
         /// Runs every 200 ms. The open screen is refreshed through a public parameterless
@@ -289,10 +289,10 @@ namespace ABSApp
                     MethodInfo refreshMethod = MainFormFunc.CurrForm.GetType().GetMethod("RefreshForm");
                     if (refreshMethod != null)
                     {
-                        bool IsFront = true;
-                        PropertyInfo pf = MainFormFunc.CurrForm.GetType().GetProperty("IsFront");
-                        if (pf != null) IsFront = (bool)pf.GetValue(MainFormFunc.CurrForm, null);
-                        if (IsFront) refreshMethod.Invoke(MainFormFunc.CurrForm, new object[] { });
+                        bool isFront = true;
+                        PropertyInfo isFrontProperty = MainFormFunc.CurrForm.GetType().GetProperty("IsFront");
+                        if (isFrontProperty != null) isFront = (bool)isFrontProperty.GetValue(MainFormFunc.CurrForm, null);
+                        if (isFront) refreshMethod.Invoke(MainFormFunc.CurrForm, new object[] { });
                     }
                 }
                 // Reached only if the screen refresh returned normally, so a screen that keeps
@@ -326,12 +326,12 @@ namespace ABSApp
             helpLeft += 2;
             if (helpLeft + helpWidth1 + helpWidth2 >= labelMain.Width) helpLeft = 0;
             bool connected = AppData.Line.PLCMgr.PLC != null && AppData.Line.PLCMgr.PLC.Connected;
-            // isfirst forces the label to be set on the first call, because oldConneced already
+            // isfirst forces the label to be set on the first call, because oldConnected already
             // starts out equal to a disconnected state.
-            if (isfirst || oldConneced != connected)
+            if (isfirst || oldConnected != connected)
             {
                 isfirst = false;
-                oldConneced = connected;
+                oldConnected = connected;
                 if (connected)
                 {
                     labelStatus.Image = global::ABSApp.Properties.Resources.connected_s;
@@ -349,7 +349,7 @@ namespace ABSApp
             }
             // interval is reset only when the connection drops. The icon stays on disconnect1 for
             // the call that sees the drop and then alternates on every call.
-            if (!oldConneced)
+            if (!oldConnected)
             {
                 interval++;
                 if (interval >= 2)

@@ -503,7 +503,7 @@ namespace AppForm.Line
         /// The devices are read back from the cell Tags set in ShowCurrentListItem, so the pairing
         /// fixed at load is kept.
         /// </summary>
-        private void RefreshRecitifierGrid()
+        private void RefreshRectifierGrid()
         {
             foreach (DataGridViewRow row in grdCurrent.Rows)
             {
@@ -603,7 +603,7 @@ namespace AppForm.Line
             {
                 RefreshTankGrid();
                 RefreshTrolleyGrid();
-                RefreshRecitifierGrid();
+                RefreshRectifierGrid();
                 RefreshExpGrid();
 
                 GridConfig.RefreshPanelArea(LeftBottomCtls);

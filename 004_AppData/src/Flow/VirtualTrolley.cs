@@ -147,7 +147,7 @@ namespace AppData.Flow
         {
             logger.Debug(string.Format("Do task[{0}]", task));
 
-            bool IsSucess = false;
+            bool succeeded = false;
 
             IsBusy = true;
 
@@ -161,24 +161,24 @@ namespace AppData.Flow
                         // reach its safe tank.
                         if (CheckNeighborTrolleys(task, 120, out Msg))
                         {
-                            IsSucess = ComeToTankProc(task);
+                            succeeded = ComeToTankProc(task);
                         }
                         break;
                     case "move":
                         if (CheckNeighborTrolleys(task, 120, out Msg))
                         {
-                            IsSucess = MoveFiebarToTankProc(task);
+                            succeeded = MoveFiebarToTankProc(task);
                         }
                         break;
                     default:
                         return false;
                 }
 
-                logger.Debug(string.Format("Task[{0}]finish {1}.", task, IsSucess ? "Success" : "Fail"));
+                logger.Debug(string.Format("Task[{0}]finish {1}.", task, succeeded ? "Success" : "Fail"));
             }
             catch (Exception ex)
             {
-                IsSucess = false;
+                succeeded = false;
                 logger.Debug(ex.ToString());
             }
 
@@ -186,13 +186,13 @@ namespace AppData.Flow
 
             // Only move tasks carry a TankStep. Come tasks and empty-bar tasks have none, so a
             // failure in those does not touch the next step.
-            if (!IsSucess && task.TankStep != null)
+            if (!succeeded && task.TankStep != null)
                 task.TankStep.NextTrolleyStep.ClearTrolley();
 
             // The trolley lock is released after every handled task, whether it succeeded or
             // failed.
             this.Line.UnlockTrolley(this);
-            return IsSucess;
+            return succeeded;
         }
 
         public bool ComeToTank(VirtualTank tank, VirtualTrolley avoidTrolley)
@@ -358,7 +358,7 @@ namespace AppData.Flow
             }
 
             this._CurrTask = task;
-            bool IsSucess = true;
+            bool succeeded = true;
             string addr = this.PLCItemCmd.GetAddr();
 
             // The tank index is turned into decimal digits and those digits are read back as hex,
@@ -413,12 +413,12 @@ namespace AppData.Flow
             this._CurrTask = null;
 
             logger.Debug(string.Format("Trolley[{0}]move to tank[{1}]finish.", _Trolley.Title, task.DestTank.Tank));
-            return IsSucess;
+            return succeeded;
         }
 
         private bool TestComeToTankProc(TrolleyTask task)
         {
-            bool IsSucess = true;
+            bool succeeded = true;
 
             try
             {
@@ -430,12 +430,12 @@ namespace AppData.Flow
                 string addr = DevMgr.Trolley.TrolleyCurrAction.GetAddr(this._Trolley.Index);
                 // Because of the && chain, once one write fails the later writes in the chain are
                 // skipped.
-                IsSucess = IsSucess && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
+                succeeded = succeeded && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
 
                 //设置目标槽位
                 value = DevMgr.Trolley.Block_Trolley.GetPLCValue((ushort)task.DestTank.Tank.Index);
                 addr = DevMgr.Trolley.TrolleyDestPos.GetAddr(this._Trolley.Index);
-                IsSucess = IsSucess && PLCMgr.PLC.WriteUInt16("DestPos", addr, value);
+                succeeded = succeeded && PLCMgr.PLC.WriteUInt16("DestPos", addr, value);
                 logger.Debug(string.Format("Set DestPos:{0}", value));
 
                 //行车路线运行时间
@@ -461,17 +461,17 @@ namespace AppData.Flow
                 //行车动作为停止
                 value = DevMgr.Trolley.Block_Trolley.GetPLCValue(5);
                 addr = DevMgr.Trolley.TrolleyCurrAction.GetAddr(this._Trolley.Index);
-                IsSucess = IsSucess && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
+                succeeded = succeeded && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
 
                 logger.Debug("Stop Trolley");
             }
             catch (Exception ex)
             {
                 logger.Debug(ex.ToString());
-                IsSucess = false;
+                succeeded = false;
             }
 
-            return IsSucess;
+            return succeeded;
         }
 
         /// <summary>
@@ -485,7 +485,7 @@ namespace AppData.Flow
 
             this._CurrTask = task;
 
-            bool IsSucess = true;
+            bool succeeded = true;
 
             string addr = this.PLCItemCmd.GetAddr();
             ushort[] value = new ushort[10] { (ushort)(0x3000 + Convert.ToInt16(task.SrcTank.Tank.Index.ToString(), 16)),  
@@ -651,13 +651,13 @@ namespace AppData.Flow
                     _Trolley.Title,  task.MoveFiebar == null ? "null" : task.MoveFiebar.FiebarNo.ToString(), 
                     task.SrcTank.Tank, task.DestTank.Tank));
 
-            return IsSucess;
+            return succeeded;
         }
 
         private bool TestMoveFiebarToTankProc(TrolleyTask task)
         {
             //标识执行成功
-            bool IsSucess = true;
+            bool succeeded = true;
 
             try
             {
@@ -672,12 +672,12 @@ namespace AppData.Flow
                     //行车动作为移动
                     value = DevMgr.Trolley.Block_Trolley.GetPLCValue(3);
                     addr = DevMgr.Trolley.TrolleyCurrAction.GetAddr(this._Trolley.Index);
-                    IsSucess = IsSucess && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
+                    succeeded = succeeded && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
 
                     //设置目标槽位为飞钯所在的槽位
                     value = DevMgr.Trolley.Block_Trolley.GetPLCValue((ushort)task.SrcTank.Tank.Index);
                     addr = DevMgr.Trolley.TrolleyDestPos.GetAddr(this._Trolley.Index);
-                    IsSucess = IsSucess && PLCMgr.PLC.WriteUInt16("DestPos", addr, value);
+                    succeeded = succeeded && PLCMgr.PLC.WriteUInt16("DestPos", addr, value);
                     logger.Debug(string.Format("Task[{0}]:Set DestPos[{1}]", task.Seq, value));
 
                     //行车路线run时间
@@ -708,7 +708,7 @@ namespace AppData.Flow
                 //行车动作为停止
                 value = DevMgr.Trolley.Block_Trolley.GetPLCValue(5);
                 addr = DevMgr.Trolley.TrolleyCurrAction.GetAddr(this._Trolley.Index);
-                IsSucess = IsSucess && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
+                succeeded = succeeded && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
                 logger.Debug(string.Format("Task[{0}]:Trolley Stop", task.Seq));
 
                 #endregion
@@ -730,13 +730,13 @@ namespace AppData.Flow
                     return false;
 
                 //清空当前槽位的装挂载数据
-                IsSucess = LoadFormFunc.WriteLoadData(0, true,null,0, task.SrcTank.Tank.Index);
+                succeeded = LoadFormFunc.WriteLoadData(0, true,null,0, task.SrcTank.Tank.Index);
                 logger.Debug(string.Format("Task[{0}]:Clear[{1}]Fiebar[{2}]", 
                     task.Seq, task.SrcTank.Tank, task.MoveFiebar == null ? "null" : task.MoveFiebar.Fiebar.FiebarNo.ToString()));
 
                 value = DevMgr.Trolley.Block_Trolley.GetPLCValue(1);
                 addr = DevMgr.Trolley.TrolleyCurrAction.GetAddr(this._Trolley.Index);
-                IsSucess = IsSucess && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
+                succeeded = succeeded && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
                 logger.Debug(string.Format("Task[{0}]:Trolley Up", task.Seq));
 
                 Thread.Sleep(RouteTime.UpTime);
@@ -750,12 +750,12 @@ namespace AppData.Flow
                 //行车动作为移动
                 value = DevMgr.Trolley.Block_Trolley.GetPLCValue(3);
                 addr = DevMgr.Trolley.TrolleyCurrAction.GetAddr(this._Trolley.Index);
-                IsSucess = IsSucess && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
+                succeeded = succeeded && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
 
                 //设置目标槽位
                 value = DevMgr.Trolley.Block_Trolley.GetPLCValue((ushort)task.DestTank.Tank.Index);
                 addr = DevMgr.Trolley.TrolleyDestPos.GetAddr(this._Trolley.Index);
-                IsSucess = IsSucess && PLCMgr.PLC.WriteUInt16("DestPos", addr, value);
+                succeeded = succeeded && PLCMgr.PLC.WriteUInt16("DestPos", addr, value);
                 logger.Debug(string.Format("Task[{0}]:Set DestPos[{1}]", task.Seq, value));
 
                 //行车路线run时间
@@ -783,7 +783,7 @@ namespace AppData.Flow
                 logger.Debug(string.Format("Task[{0}]:Arrive[{1}]", task.Seq, this._Trolley.CurrPos));
                 value = DevMgr.Trolley.Block_Trolley.GetPLCValue(2);
                 addr = DevMgr.Trolley.TrolleyCurrAction.GetAddr(this._Trolley.Index);
-                IsSucess = IsSucess && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
+                succeeded = succeeded && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
                 logger.Debug(string.Format("Task[{0}]:Trolley Down", task.Seq));
 
                 Thread.Sleep(RouteTime.DownTime);
@@ -801,17 +801,17 @@ namespace AppData.Flow
                 //行车动作为停止
                 value = DevMgr.Trolley.Block_Trolley.GetPLCValue(5);
                 addr = DevMgr.Trolley.TrolleyCurrAction.GetAddr(this._Trolley.Index);
-                IsSucess = IsSucess && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
+                succeeded = succeeded && PLCMgr.PLC.WriteUInt16("CurrAct", addr, value);
 
                 #endregion
             }
             catch (Exception ex)
             {
                 logger.Debug(ex.ToString());
-                IsSucess = false;
+                succeeded = false;
             }
 
-            return IsSucess;
+            return succeeded;
         }
 
         /// <summary>

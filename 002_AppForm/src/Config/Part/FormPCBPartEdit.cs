@@ -75,7 +75,7 @@ namespace AppForm.Config.Part
             this.logger = LogFactory.GetLog(LogFactory.DEFAULT_LOG, "FormPartEdit2");
         }
 
-        private void FormPartEdit2_Load(object sender, EventArgs e)
+        private void FormPCBPartEdit_Load(object sender, EventArgs e)
         {
             this.ActiveControl = this.txtPartNo;
         }
@@ -85,7 +85,7 @@ namespace AppForm.Config.Part
             this.Close();
         }
 
-        private void FormPartEdit2_KeyDown(object sender, KeyEventArgs e)
+        private void FormPCBPartEdit_KeyDown(object sender, KeyEventArgs e)
         {
             // The designer sets KeyPreview, so Escape closes the dialog even while a text box or
             // grid has focus. _clickok stays false, so ShowForm returns null.
@@ -165,11 +165,11 @@ namespace AppForm.Config.Part
             // The lock flag is taken before _allowEdit is set. An existing part therefore first
             // shows its parameters locked. Every later redraw sees _allowEdit as true and shows
             // them editable.
-            var flag = !_empty && !_allowEdit;
+            var locked = !_empty && !_allowEdit;
             this.btnEditParam.Visible = checkEdit;
             if (checkEdit)
                 _allowEdit = true;
-            PCBPartNoFunc.ShowPartParamGrid(this.grdParams, data, checkEdit ? flag : false);
+            PCBPartNoFunc.ShowPartParamGrid(this.grdParams, data, checkEdit ? locked : false);
         }
 
         /// <summary>
@@ -325,7 +325,6 @@ namespace AppForm.Config.Part
             if (col.ReadOnly) return;
             var row = this.grdParams.Rows[e.RowIndex];
             var cell = row.Cells[e.ColumnIndex];
-            var tmp = this._tmpData;
             var tag = row.Tag as PartParamData;
             if (tag == null) return;
             // A cleared cell gets the stored value back instead of being treated as an error.
@@ -335,29 +334,29 @@ namespace AppForm.Config.Part
             }
             else
             {
-                bool flag = false;
+                bool rejected = false;
                 double value;
-                bool flag2 = !_empty && !_allowEdit && checkEdit;
+                bool locked = !_empty && !_allowEdit && checkEdit;
                 if (!double.TryParse(cell.Value.ToString(), out value))
                 {
                     MessageBox.Show(string.Format("{0}必须是数字", col.HeaderText));
-                    flag = true;
+                    rejected = true;
                     //_editData没变化
                 }
-                else if (!flag && tag.Config.Min > 0 && value < tag.Config.Min)
+                else if (!rejected && tag.Config.Min > 0 && value < tag.Config.Min)
                 {
                     MessageBox.Show(string.Format("[{0}]输入值[{1}]小于配置最小值[{2}]", col.HeaderText, value, tag.Config.Min));
-                    flag = true;
+                    rejected = true;
                 }
-                else if (!flag && tag.Config.Max > 0 && value > tag.Config.Max)
+                else if (!rejected && tag.Config.Max > 0 && value > tag.Config.Max)
                 {
                     MessageBox.Show(string.Format("[{0}]输入值[{1}]大于配置最大值[{2}]", col.HeaderText, value, tag.Config.Max));
-                    flag = true;
+                    rejected = true;
                     //_editData没变化
                 }
                 // Rejected or unchanged input falls to the else branch, which redraws the row from
                 // its tag and so puts the previous value back.
-                if (!flag && tag.LocalValue != value)
+                if (!rejected && tag.LocalValue != value)
                 {
                     tag.LocalValue = value;
                     // One value can appear both in an outer row and in a twin-tank row. All rows
@@ -367,13 +366,13 @@ namespace AppForm.Config.Part
                     foreach (DataGridViewRow dataGridViewRow in this.grdParams.Rows)
                     {
                         PartParamData tmpdata = dataGridViewRow.Tag as PartParamData;
-                        PCBPartNoFunc.ShowParamItem(dataGridViewRow, tmpdata, flag2);
+                        PCBPartNoFunc.ShowParamItem(dataGridViewRow, tmpdata, locked);
                     }
-                    this.ShowCoffientEdit(tmp);
+                    this.ShowCoffientEdit(this._tmpData);
                 }
                 else
                 {
-                    PCBPartNoFunc.ShowParamItem(row,tag ,flag2);
+                    PCBPartNoFunc.ShowParamItem(row,tag ,locked);
                 }
             }
         }
@@ -383,11 +382,11 @@ namespace AppForm.Config.Part
             // Set before computing the flag, so the flag is always false here and every row
             // becomes editable.
             this._allowEdit = true;
-            var flag = !_empty && !_allowEdit && checkEdit;
+            var locked = !_empty && !_allowEdit && checkEdit;
             foreach (DataGridViewRow row in this.grdParams.Rows)
             {
                 var tag = row.Tag as PartParamData;
-                PCBPartNoFunc.ShowParamItem(row, tag, flag);
+                PCBPartNoFunc.ShowParamItem(row, tag, locked);
             }
         }
         private void btnCofficient_Click(object sender, EventArgs e)
@@ -404,30 +403,30 @@ namespace AppForm.Config.Part
 
         private void ShowTwice()
         {
-            FormPCBCofficient2 fy = new FormPCBCofficient2();
+            FormPCBCofficient2 form = new FormPCBCofficient2();
             // The twin-tank dialog receives the working copy itself. Only rows whose names start
             // with "cofficient" refresh their parents, and the grid is redrawn only if such a row
             // exists.
-            if (fy.ShowForm(this._tmpData))
+            if (form.ShowForm(this._tmpData))
             {
-                bool flag2 = false;
+                bool refreshed = false;
                 foreach (DataGridViewRow dataGridViewRow in this.grdParams.Rows)
                 {
                     PartParamData tag = dataGridViewRow.Tag as PartParamData;
                     if (tag.Config.ParamName.StartsWith("cofficient"))
                     {
                         tag.RefreshParentExtParams();
-                        flag2 = true;
+                        refreshed = true;
                     }
                 }
-                if (flag2)
+                if (refreshed)
                 {
                     //如双槽外面的一列及里面双槽一列都有显示,所以需要刷新
-                    var flag = !_empty && !_allowEdit && checkEdit;
+                    var locked = !_empty && !_allowEdit && checkEdit;
                     foreach (DataGridViewRow dataGridViewRow in this.grdParams.Rows)
                     {
                         var tag = dataGridViewRow.Tag as PartParamData;
-                        PCBPartNoFunc.ShowParamItem(dataGridViewRow, tag, flag);
+                        PCBPartNoFunc.ShowParamItem(dataGridViewRow, tag, locked);
                     }
                     ShowCoffientEdit(this._tmpData);
                 }
@@ -436,13 +435,13 @@ namespace AppForm.Config.Part
 
         private void ShowSingle()
         {
-            FormPCBCofficient fz = new FormPCBCofficient();
+            FormPCBCofficient form = new FormPCBCofficient();
             // A part without a number (a new part) starts the dialog at 1 rather than at its
             // stored coefficient.
             double cofficient = string.IsNullOrEmpty(this._tmpData.PartNo) ? 1 : this._tmpData.Cofficient;
-            if (fz.ShowForm(ref cofficient))
+            if (form.ShowForm(ref cofficient))
             {
-                bool flag = false;
+                bool updated = false;
                 foreach (DataGridViewRow dataGridViewRow in this.grdParams.Rows)
                 {
                     var tag = dataGridViewRow.Tag as PartParamData;
@@ -452,18 +451,18 @@ namespace AppForm.Config.Part
                     {
                         tag.LocalValue = cofficient;
                         tag.RefreshParentExtParams();
-                        flag = true;
+                        updated = true;
                         break;
                     }
                 }
-                if (flag)
+                if (updated)
                 {
-                    var flag2 = !_empty && !_allowEdit && checkEdit;
+                    var locked = !_empty && !_allowEdit && checkEdit;
                     //如双槽外面的一列及里面双槽一列都有显示,所以需要刷新
                     foreach (DataGridViewRow dataGridViewRow in this.grdParams.Rows)
                     {
                         var tag = dataGridViewRow.Tag as PartParamData;
-                        PCBPartNoFunc.ShowParamItem(dataGridViewRow, tag, flag2);
+                        PCBPartNoFunc.ShowParamItem(dataGridViewRow, tag, locked);
                     }
                     ShowCoffientEdit(this._tmpData);
                 }
@@ -819,8 +818,8 @@ namespace AppForm.Config.Part
             this.Name = "FormPCBPartEdit";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "料号编辑";
-            this.Load += new System.EventHandler(this.FormPartEdit2_Load);
-            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.FormPartEdit2_KeyDown);
+            this.Load += new System.EventHandler(this.FormPCBPartEdit_Load);
+            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.FormPCBPartEdit_KeyDown);
             ((System.ComponentModel.ISupportInitialize)(this.grdParams)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
