@@ -206,13 +206,13 @@ namespace ClientUtil.Comm
             {
                 if (Char.IsNumber(strList[count], 0) || strList[count].Length > 1)
                 {
-                    parenthesesValueList.Add(strList[count].ToString());
+                    parenthesesValueList.Add(strList[count]);
                 }
                 else
                 {
-                    operand2 = (double)Convert.ToDouble(parenthesesValueList[parenthesesValueList.Count - 1]);
+                    operand2 = Convert.ToDouble(parenthesesValueList[parenthesesValueList.Count - 1]);
                     parenthesesValueList.RemoveAt(parenthesesValueList.Count - 1);
-                    operand1 = (double)Convert.ToDouble(parenthesesValueList[parenthesesValueList.Count - 1]);
+                    operand1 = Convert.ToDouble(parenthesesValueList[parenthesesValueList.Count - 1]);
                     parenthesesValueList.RemoveAt(parenthesesValueList.Count - 1);
                     parenthesesValueList.Add(calculate(operand1, operand2, strList[count]).ToString());
                 }

@@ -73,12 +73,12 @@ namespace AppForm.Line
         public void DBClickImageItem(object sender, ImageLayoutItem item)
         {
 
-            String SubUnitID = item.Config.Args["tankid"];
-            int TankID;
+            String tankIdText = item.Config.Args["tankid"];
+            int tankId;
             // A missing or non-numeric tankid, or an id with no matching tank, makes the
             // double-click do nothing.
-            if (!int.TryParse(SubUnitID, out TankID)) return;
-            TankData td = LineMgr.GetTank(TankID);
+            if (!int.TryParse(tankIdText, out tankId)) return;
+            TankData td = LineMgr.GetTank(tankId);
             if (td == null) return;
             // A tank without a carrier bar goes to the main form's "load" action with the tank
             // under the "tank" key. A tank with a bar opens a new detail window on every
@@ -150,11 +150,11 @@ namespace AppForm.Line
             }
             foreach (ImageLayoutItem item in imglayout.LayoutItems )
             {
-                string istanke = item.Config.Args["tankid"];
+                string tankIdText = item.Config.Args["tankid"];
                 int tankid;
                 // Layout items without a numeric tankid, or whose tank is not found, keep whatever
                 // state they already had.
-                if(String.IsNullOrEmpty(istanke)||!int.TryParse(istanke,out tankid)) continue;
+                if(String.IsNullOrEmpty(tankIdText)||!int.TryParse(tankIdText,out tankid)) continue;
                 TankData td = LineMgr.GetTank(tankid);
                 if (td == null)
                 {
@@ -251,8 +251,7 @@ namespace AppForm.Line
             if(string.IsNullOrEmpty(tankid)|| !int.TryParse(tankid,out id)){
                 return null;
             }
-            TankData td = LineMgr.GetTank(id);
-            return td;
+            return LineMgr.GetTank(id);
         }
      
 

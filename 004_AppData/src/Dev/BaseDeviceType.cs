@@ -628,10 +628,10 @@ namespace AppData.Dev
                 this.CurrProgID = (int)this.SubItemCurrProgram.GetLocalDoubleValue();
                 this.CurrProgram = this.ProgDict[this.CurrProgID];
                 this.CurrActualTime = this.SubItemActualTime.GetLocalDoubleValue();
-                GloableVars.SetVariable("currprogram", this.CurrProgID);
+                GloableVars.SetVariable(GloableVars.VarName_CurrProgram, this.CurrProgID);
                 // When CurrProgram is null, configprogtime is published as 0.
-                GloableVars.SetVariable("configprogtime", this.CurrProgram == null ? 0 : this.CurrProgram.ConfigTime);
-                GloableVars.SetVariable("actualprogtime", this.CurrActualTime);
+                GloableVars.SetVariable(GloableVars.VarName_ConfigPeriodTime, this.CurrProgram == null ? 0 : this.CurrProgram.ConfigTime);
+                GloableVars.SetVariable(GloableVars.VarName_ActualPeriodTime, this.CurrActualTime);
             }
 
             // Actual is handled before Setting. When both blocks are new in the same cycle,
