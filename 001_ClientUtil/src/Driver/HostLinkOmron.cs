@@ -231,8 +231,7 @@ namespace ClientUtil.Driver
             byte[] SendData_Byte = Encoding.Default.GetBytes(data);
             UInt16 FCS_UInt = CrcCheck_Omron_read_comm(SendData_Byte);
             sbyte FCS_Int = (sbyte)FCS_UInt;
-            string FCS_Re = FCS_TRANS(FCS_Int);
-            return FCS_Re;
+            return FCS_TRANS(FCS_Int);
         }
 
         public static string FCS_TRANS(System.SByte FCS)

@@ -142,8 +142,7 @@ namespace ClientUtil.Driver
             UInt16[] buf = new UInt16[values.Length];
             for (int i = 0; i < values.Length; ++i)
                 buf[i] = (UInt16)((values[i] >> 8 & 0xff) | ((values[i] & 0xFF) << 8));
-            byte[] output = ClientUtil.Comm.ByteUtils.UInt16ArrayToBytes(buf);
-            return output;
+            return ClientUtil.Comm.ByteUtils.UInt16ArrayToBytes(buf);
         }
         public virtual void SetUInt16ToBytes(byte[] data, int index, UInt16[] values)
         {
@@ -241,8 +240,7 @@ namespace ClientUtil.Driver
                 buf[3] = tmp;
                 objs[i] = (float)ClientUtil.Comm.ByteUtils.BytesToObject(buf, typeof(float));
             }
-            byte[] output = ClientUtil.Comm.ByteUtils.ObjectArrayToBytes(objs);
-            return output;
+            return ClientUtil.Comm.ByteUtils.ObjectArrayToBytes(objs);
         }
         public virtual void SetFloatToBytes(byte[] data, int index, float[] values)
         {

@@ -95,8 +95,7 @@ namespace ClientUtil.Tcp
                     fs.Close();
                 }
             }
-            BizResponse r = item.Biz.SendFileToRemote(Cmd, files, Args);
-            return r;
+            return item.Biz.SendFileToRemote(Cmd, files, Args);
         }
 
         public static BizResponse GetFileFromRemote(string name, string clientId, string remoteFile, string localFile, string UID)
@@ -164,8 +163,7 @@ namespace ClientUtil.Tcp
                 return new BizResponse() { ErrorCode = BizResponses.ServerIsNotExist, ReturnMessage = string.Format("Not find Server[{0}]", name) };
 
             BizRequest req = item.CreateBizRequest(clientId, cmd, entityId, parameters, UID, xml);
-            BizResponse r = item.Biz.Run(req.CmdName, req);
-            return r;
+            return item.Biz.Run(req.CmdName, req);
         }
         #endregion
     }

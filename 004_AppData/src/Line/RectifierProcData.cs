@@ -123,8 +123,7 @@ namespace AppData.Line
             {
                 Directory.CreateDirectory(folder);
             }
-            string file = string.Format("{0}\\Therm{1}_{2}.dat", folder, _Rectifier.Index.ToString().PadLeft(2,'0'), time.ToString("dd"));
-            return file;
+            return string.Format("{0}\\Therm{1}_{2}.dat", folder, _Rectifier.Index.ToString().PadLeft(2,'0'), time.ToString("dd"));
         }
 
         /// <summary>

@@ -118,8 +118,7 @@ namespace AppData.Line
             {
                 Directory.CreateDirectory(rootPath);
             }
-            string fileName = String.Format("{0}\\Temp{1}_{2}.dat", rootPath, _Thermostate.Index.ToString().PadLeft(2, '0'), time.ToString("dd"));
-            return fileName;
+            return String.Format("{0}\\Temp{1}_{2}.dat", rootPath, _Thermostate.Index.ToString().PadLeft(2, '0'), time.ToString("dd"));
         }
         public List<TemperatureValue> GetHisData(DateTime sTime, DateTime eTime)
         {

@@ -185,8 +185,7 @@ namespace AppData.Part
                     Array.Copy(cfgdata.PLCSubItem.Datas, 0, PLCBlock.Datas, cfgdata.PLCSubItem.ByteIndex, cfgdata.PLCSubItem.Datas.Length);
                 }
 
-                bool b = PLCBlock.PLC.WriteBytes("Part" + Index.ToString(), PLCBlock.StartAddr, PLCBlock.Datas);
-                return b;
+                return PLCBlock.PLC.WriteBytes("Part" + Index.ToString(), PLCBlock.StartAddr, PLCBlock.Datas);
             }
             catch (Exception err)
             {

@@ -231,8 +231,7 @@ namespace AppComm.Comm
                         {
                             byte[] data = new byte[ulength];
                             fs.Read(data, 0, data.Length);
-                            var bytes = ByteUtils.DeCompressData(data);
-                            return bytes;
+                            return ByteUtils.DeCompressData(data);
                         }
                         result = fs.ReadByte();
                         sb = new StringBuilder();

@@ -61,8 +61,7 @@ namespace AppComm.Config
 
         public string GetUserDesc()
         {
-            string desc = "";
-            return desc;
+            return "";
         }
 
         /// <summary>
