@@ -201,7 +201,7 @@ namespace AppForm.Config.Sys
                 return;
             }
 
-            List<ErrorCodeConfig> lstHistory = new List<ErrorCodeConfig>();
+            List<ErrorCodeConfig> imported = new List<ErrorCodeConfig>();
             errMsg = "";
             // The row numbers in messages are the position in the list returned by ReadExcel plus
             // one, not necessarily the sheet's row numbers.
@@ -298,7 +298,7 @@ namespace AppForm.Config.Sys
 
                 config.Description = CommUtils.GetStringValueFromDict(dict, "Description");
 
-                lstHistory.Add(config);
+                imported.Add(config);
             }
 
             // Any row error aborts the whole import before the configuration is touched, so a file
@@ -309,30 +309,29 @@ namespace AppForm.Config.Sys
                 return;
             }
 
-            if (lstHistory.Count == 0) return;
+            if (imported.Count == 0) return;
 
             // Codes are matched by ErrCode. An existing entry is updated field by field in place
             // rather than replaced, so the object stays the same one.
-            foreach (ErrorCodeConfig config in lstHistory)
+            foreach (ErrorCodeConfig config in imported)
             {
-                ErrorCodeConfig cItem = config;
-                ErrorCodeConfig errCode = WarningConfig.GetErrorCode(cItem.ErrCode);
+                ErrorCodeConfig errCode = WarningConfig.GetErrorCode(config.ErrCode);
                 if (errCode == null)
                 {
-                    WarningConfig.AddErrorCode(cItem);
+                    WarningConfig.AddErrorCode(config);
                 }
                 else
                 {
-                    errCode.ErrName = cItem.ErrName;
-                    errCode.ErrDevType = cItem.ErrDevType;
-                    errCode.Device = cItem.Device;
-                    errCode.DevIndex = cItem.DevIndex;
-                    errCode.ErrorDev = cItem.ErrorDev;
-                    errCode.TankID = cItem.TankID;
-                    errCode.TankName = cItem.TankName;
-                    errCode.WordIndex = cItem.WordIndex;
-                    errCode.BitIndex = cItem.BitIndex;
-                    errCode.Description = cItem.Description;
+                    errCode.ErrName = config.ErrName;
+                    errCode.ErrDevType = config.ErrDevType;
+                    errCode.Device = config.Device;
+                    errCode.DevIndex = config.DevIndex;
+                    errCode.ErrorDev = config.ErrorDev;
+                    errCode.TankID = config.TankID;
+                    errCode.TankName = config.TankName;
+                    errCode.WordIndex = config.WordIndex;
+                    errCode.BitIndex = config.BitIndex;
+                    errCode.Description = config.Description;
                 }
             }
             WarningConfig.SaveToXml();

@@ -422,7 +422,6 @@ namespace AppForm.Query.Rpt
                 bool exception = !string.IsNullOrEmpty(row["ExpID"].ToString()) && row["ExpID"].ToString() != "0";
                 if (exception) dgvrow.DefaultCellStyle.BackColor = Color.Red;
 
-                string modsum = null;
                 string showtank = string.Format("{0}-{1}", row["TankID"].ToString(), row["TankName"].ToString());
 
                 // TankID must be numeric here; int.Parse throws otherwise.
