@@ -611,19 +611,19 @@ namespace ClientUtil.Comm
         /// </summary>
         public static Boolean WordToHtml(String wordfile, String htmlfile)
         {
-            Type WordTeyp = null;
-            Microsoft.Office.Interop.Word.ApplicationClass WordC = null;
+            Type wordType = null;
+            Microsoft.Office.Interop.Word.ApplicationClass word = null;
             try
             {
-                WordC = new Microsoft.Office.Interop.Word.ApplicationClass();
-                WordTeyp = WordC.GetType();
-                var thisDocument = WordC.Documents;
-                Type typeDocuments = thisDocument.GetType();
-                object typeDocument = typeDocuments.InvokeMember("Open", BindingFlags.InvokeMethod,
-                  null, thisDocument, new object[] { wordfile, true, true });
-                Type type3 = typeDocument.GetType();
-                type3.InvokeMember("SaveAs", BindingFlags.InvokeMethod,
-                  null, typeDocument, new object[] { htmlfile, Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatHTML });
+                word = new Microsoft.Office.Interop.Word.ApplicationClass();
+                wordType = word.GetType();
+                var documents = word.Documents;
+                Type documentsType = documents.GetType();
+                object document = documentsType.InvokeMember("Open", BindingFlags.InvokeMethod,
+                  null, documents, new object[] { wordfile, true, true });
+                Type documentType = document.GetType();
+                documentType.InvokeMember("SaveAs", BindingFlags.InvokeMethod,
+                  null, document, new object[] { htmlfile, Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatHTML });
             }
             catch (Exception)
             {
@@ -633,8 +633,8 @@ namespace ClientUtil.Comm
             {
                 // Word is quit on every path once it has started, which also closes the opened
                 // document.
-                if (WordTeyp != null && WordC != null)
-                    WordTeyp.InvokeMember("Quit", System.Reflection.BindingFlags.InvokeMethod, null, WordC, null);
+                if (wordType != null && word != null)
+                    wordType.InvokeMember("Quit", System.Reflection.BindingFlags.InvokeMethod, null, word, null);
             }
             return true;
         }

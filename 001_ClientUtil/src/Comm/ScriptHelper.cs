@@ -28,11 +28,11 @@ namespace ClientUtil.Comm
 			}
 			Directory.CreateDirectory(TempDir);
 		}
-		private static string[] LoadRefrences(string[] refrences)
+		private static string[] LoadReferences(string[] references)
 		{
 			List<string> refList = new List<string>();
 
-			foreach (string item in refrences)
+			foreach (string item in references)
 			{
 				// Paths keep their case: only Windows finds a file by its lower-cased name.
 				if (!refList.Exists(r => r.Equals(item, StringComparison.OrdinalIgnoreCase)))
@@ -45,8 +45,8 @@ namespace ClientUtil.Comm
 				if (!refList.Exists(r => r.Equals(item, StringComparison.OrdinalIgnoreCase)))
 					refList.Add(item);
 			}
-			string[] DevDlls = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.exe");
-			foreach (string item in DevDlls)
+			string[] exes = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.exe");
+			foreach (string item in exes)
 			{
 				if (!refList.Exists(r => r.Equals(item, StringComparison.OrdinalIgnoreCase)))
 					refList.Add(item);
@@ -66,12 +66,12 @@ namespace ClientUtil.Comm
 
         public static Assembly LoadScript(string[] References, params string[] sources)
         {
-            CompilerParameters parametres = new CompilerParameters();
-            parametres.ReferencedAssemblies.AddRange(LoadRefrences(References));
-            parametres.GenerateInMemory = true;
+            CompilerParameters parameters = new CompilerParameters();
+            parameters.ReferencedAssemblies.AddRange(LoadReferences(References));
+            parameters.GenerateInMemory = true;
 
             CodeDomProvider provider = new CSharpCodeProvider(new Dictionary<string, string>() { { "CompilerVersion", "v3.5" } });
-            CompilerResults results = provider.CompileAssemblyFromFile(parametres, sources);
+            CompilerResults results = provider.CompileAssemblyFromFile(parameters, sources);
             if (results.Errors.HasErrors)
             {
                 StringBuilder errors = new StringBuilder();
