@@ -149,14 +149,14 @@ namespace ClientUtil.Printer
         /// </summary>
         /// <param name="szPrinterName"></param>
         /// <param name="szString"></param>
+        /// <param name="coding">编码，为null时用系统ANSI代码页</param>
         /// <returns></returns>
-        public static bool SendStringToPrinter(string szPrinterName, string szString)
+        public static bool SendStringToPrinter(string szPrinterName, string szString, Encoding coding)
         {
-            IntPtr pBytes;
-            Int32 dwCount;
-            dwCount = Encoding.Default.GetByteCount(szString);
-            pBytes = Marshal.StringToCoTaskMemAnsi(szString);
-            bool success = SendBytesToPrinter(szPrinterName, pBytes, dwCount);
+            byte[] bytes = (coding ?? Encoding.Default).GetBytes(szString);
+            IntPtr pBytes = Marshal.AllocCoTaskMem(bytes.Length);
+            Marshal.Copy(bytes, 0, pBytes, bytes.Length);
+            bool success = SendBytesToPrinter(szPrinterName, pBytes, bytes.Length);
             Marshal.FreeCoTaskMem(pBytes);
             return success;
         }

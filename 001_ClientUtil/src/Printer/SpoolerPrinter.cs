@@ -15,15 +15,7 @@ namespace ClientUtil.Printer
         }
         public override bool DoPrint(string content, Encoding coding)
         {
-            if (coding == null)
-                return SpoolHelper.SendStringToPrinter(_name, content);
-            // The coding argument is used, as in the other printers.
-            byte[] data = coding.GetBytes(content);
-            IntPtr pBytes = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(data.Length);
-            System.Runtime.InteropServices.Marshal.Copy(data, 0, pBytes, data.Length);
-            bool success = SpoolHelper.SendBytesToPrinter(_name, pBytes, data.Length);
-            System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pBytes);
-            return success;
+            return SpoolHelper.SendStringToPrinter(_name, content, coding);
         }
 
         public override bool Connect()
