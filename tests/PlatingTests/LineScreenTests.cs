@@ -86,7 +86,8 @@ namespace PlatingTests
             try
             {
                 PutBar(3, 2, 4, bar);
-                Assert.True(WaitFor(() => tank.Fiebar != null && tank.Fiebar.FiebarNo == bar));
+                // The scan sets the tank's fiebarno variable after its Fiebar, and the monitor shows the variable.
+                Assert.True(WaitFor(() => tank.Fiebar != null && tank.Fiebar.FiebarNo == bar && bar.ToString().Equals(tank.GetVariable("fiebarno"))));
                 using (var mon = new FormMonitor())
                 {
                     mon.Show();
@@ -112,7 +113,7 @@ namespace PlatingTests
                     Assert.Same(layout, Field(mon, "imglayout"));
                     Assert.Equal(panelControls, Ctl<Panel>(mon, "pnlMonitor").Controls.Count);
                     PutBar(3, 2, 4, bar + 1);
-                    Assert.True(WaitFor(() => tank.Fiebar != null && tank.Fiebar.FiebarNo == bar + 1));
+                    Assert.True(WaitFor(() => tank.Fiebar != null && tank.Fiebar.FiebarNo == bar + 1 && (bar + 1).ToString().Equals(tank.GetVariable("fiebarno"))));
                     mon.RefreshForm();
                     Assert.Equal((bar + 1).ToString(), item.GetVariable("fiebarno"));
                 }
