@@ -201,6 +201,36 @@ namespace PlatingTests
             Assert.Null(WarningConfig.GetErrorCode("T012"));
         }
 
+        [Fact]
+        public void WarningConfigKeepsMixedCaseTypeAndTankThroughSaveAndReload()
+        {
+            string shipped = System.IO.File.ReadAllText(WarningFile), bak = WarningFile + ".bak";
+            try
+            {
+                // A device type named in mixed case.
+                System.IO.File.WriteAllText(WarningFile, shipped.Replace("\"trolley\" desc=\"天车\" plcblockitem=\"trolley\"", "\"Trolley\" desc=\"天车\" plcblockitem=\"Trolley\"").Replace("devtype=\"trolley\"", "devtype=\"Trolley\""));
+                WarningConfig.LoadPLCWarningCfg();
+                ErrorCodeConfig t1 = WarningConfig.GetErrorCode("T001");
+                Assert.Equal("Trolley", t1.ErrDevType.Name);
+                // A code on the trolley's third tank keeps that tank.
+                t1.TankID = 3;
+                t1.TankName = LineMgr.GetTank(3).Name;
+                WarningConfig.SaveToXml();
+                WarningConfig.LoadPLCWarningCfg();
+                Assert.Equal(3, WarningConfig.GetErrorCode("T001").TankID);
+                // A save that cannot be written is reported.
+                System.IO.File.Delete(bak);
+                Directory.CreateDirectory(bak);
+                Assert.ThrowsAny<Exception>(() => WarningConfig.SaveToXml());
+            }
+            finally
+            {
+                if (Directory.Exists(bak)) Directory.Delete(bak);
+                System.IO.File.WriteAllText(WarningFile, shipped);
+                WarningConfig.LoadPLCWarningCfg();
+            }
+        }
+
         static Func<Form, bool> Login(string id, string pwd)
         {
             return Answers.Fill<WndLogin>(f =>

@@ -448,7 +448,7 @@ namespace AppData.Config
                     if (index < 0 || index >= Values16.Length) return false;
                     // The decimal digits are reinterpreted as hex, the reverse of the BCD read:
                     // 1234 becomes 0x1234.
-                    string sValue = value.ToString();
+                    string sValue = ((ushort)value).ToString();
                     value = (ushort)CommUtils.GetHexStringValue(sValue);
 
                     Values16[index] = (ushort)value;
@@ -580,7 +580,7 @@ namespace AppData.Config
                     // Device types bind to sub items of the first item of ExpMgr.Block_Exp, so
                     // that block must be loaded first. An unknown plcblockitem aborts the whole
                     // load.
-                    aErrDevType.PLCItem = ExpMgr.Block_Exp.Items[0].SubItemDict[pItemNam];
+                    aErrDevType.PLCItem = ExpMgr.Block_Exp.Items[0].SubItemDict[pItemNam.ToLower()];
                     if (aErrDevType.PLCItem == null)
                     {
                         throw new Exception(string.Format("异常设备类型[{0}]PLC块[{1}]不存在", aErrDevType.Name, pItemNam));
@@ -606,7 +606,7 @@ namespace AppData.Config
                         string devTypeName = CommUtils.GetNodeAttr(node, "devtype");
                         // A code whose devtype matches no loaded type is logged and skipped, not
                         // added. The continue also bypasses AddErrorCode.
-                        aErrorCode.ErrDevType = ErrDevTypeDict[devTypeName];
+                        aErrorCode.ErrDevType = ErrDevTypeDict[devTypeName.ToLower()];
                         if (aErrorCode.ErrDevType == null)
                         {
                             
@@ -638,7 +638,7 @@ namespace AppData.Config
                         aErrorCode.TankName = CommUtils.GetNodeAttr(node, "tankname");
                         
                         // tankid 0 means the tank comes from the device's first tank. SaveToXml
-                        // omits tankid in that case for the same reason.
+                        // omits tankid only when no tank is set.
                         if (aErrorCode.TankID == 0 && aErrorCode.Device != null && aErrorCode.Device.Tanks.Count > 0)
                         {
                             aErrorCode.TankID = aErrorCode.Device.Tanks[0].Index;
@@ -716,7 +716,7 @@ namespace AppData.Config
                     }
                     nodeErrorCode.SetAttribute("errordev", aErrCode.ErrorDev);
 
-                    if (aErrCode.TankID > 0 && (aErrCode.Device == null || aErrCode.Device.Tanks.Count == 0))
+                    if (aErrCode.TankID > 0)
                     {    
                         nodeErrorCode.SetAttribute("tankid", aErrCode.TankID.ToString());
                         nodeErrorCode.SetAttribute("tankname", aErrCode.TankName);

@@ -718,20 +718,16 @@ namespace AppComm.Comm
 
         public static void SaveXmlDocument(XmlDocument doc, string file)
         {
-            try
+            if (File.Exists(file))
             {
-                if (File.Exists(file))
-                {
-                    // When the file exists, the new document is written to the .bak file first and
-                    // then to the file itself. The .bak file does not keep the previous contents.
-                    // All errors are ignored.
-                    string filebak = file + ".bak";
-                    if (File.Exists(filebak)) File.Delete(filebak);
-                    doc.Save(filebak);
-                }
-                doc.Save(file);
+                // When the file exists, the new document is written to the .bak file first and
+                // then to the file itself. The .bak file does not keep the previous contents.
+                // Errors go to the caller.
+                string filebak = file + ".bak";
+                if (File.Exists(filebak)) File.Delete(filebak);
+                doc.Save(filebak);
             }
-            catch { }
+            doc.Save(file);
         }
 
         public static void ShowChart(WebBrowser wbPage, ChartData data)
