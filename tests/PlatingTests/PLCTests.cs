@@ -1,6 +1,8 @@
 using System;
+using System.Reflection;
 using AppComm.Config;
 using AppComm.PLC;
+using AppData.Config;
 using AppData.Line;
 using Xunit;
 
@@ -39,6 +41,27 @@ namespace PlatingTests
             byte[] m;
             Assert.True(PLCMgr.PLC.ReadBytes("t", "M0", 4, false, out m));
             Assert.Equal(new byte[] { 0x08, 0, 0, 0 }, m);
+            // Y numbers are octal: Y20 and Y21 are the first two bits of the second word, and setting Y21 keeps Y20.
+            Assert.True(PLCMgr.PLC.WriteBytes("t", "Y0", new byte[4]));
+            Assert.True(PLCMgr.PLC.WriteBit("t", "Y20", true));
+            Assert.True(PLCMgr.PLC.WriteBit("t", "Y21", true));
+            Assert.True(PLCMgr.PLC.ReadBytes("t", "Y0", 4, false, out m));
+            Assert.Equal(new byte[] { 0, 0, 0x03, 0 }, m);
+        }
+
+        [Fact]
+        public void BlockConfigSkipsCommentsAndFinishKeepsTheReadAsPrior()
+        {
+            var doc = new System.Xml.XmlDocument();
+            doc.LoadXml("<block name=\"t\" addr=\"D5100\" datatype=\"uint16\"><!-- 两项 --><item name=\"a\" index=\"1\"/><item name=\"b\" index=\"2\"/></block>");
+            var block = (PLCDataBlock)typeof(PLCConfig).GetMethod("ReadPLCBlockConfig", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, doc.DocumentElement });
+            block.Init(1);
+            Assert.Equal(4, block.ItemBytes);
+            for (int i = 0; i < 30 && !PLCMgr.PLC.Connected; i++) System.Threading.Thread.Sleep(100);
+            Assert.True(PLCMgr.PLC.WriteUInt16Array("t", "D5100", new ushort[] { 7, 9 }));
+            Assert.True(block.ReadPLC(false));
+            block.FinishProcess();
+            Assert.Equal(block.Datas, block.prevDatas);
         }
 
         [Fact]

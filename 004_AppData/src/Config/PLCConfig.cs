@@ -46,7 +46,7 @@ namespace AppData.Config
                 //根节点
                 ReadBlocks.Clear();
                 AllBlockDict.Clear();
-                foreach (XmlNode node in blocksNode.ChildNodes)
+                foreach (XmlNode node in blocksNode.SelectNodes("*"))
                 {
                     // Only load="0" skips a node. A missing attribute means the node is loaded.
                     bool load = CommUtils.GetNodeAttr(node, "load") != "0";
@@ -151,9 +151,8 @@ namespace AppData.Config
             block.Min = CommUtils.GetDoubleNodeAttr(cfgRoot, "min");
             
             PLCDataBlockSubItemConfig subItem;
-            // ChildNodes also counts XML comments, so a comment inside a block sends it to the
-            // else branch.
-            if (cfgRoot.ChildNodes.Count == 0)
+            // Only element children are sub items, so comments inside a block are skipped.
+            if (cfgRoot.SelectNodes("*").Count == 0)
             {//无子节件点
                 subItem = new PLCDataBlockSubItemConfig();
                 subItem.Name = "default";
@@ -174,7 +173,7 @@ namespace AppData.Config
             }
             else
             {
-                foreach (XmlNode subNode in cfgRoot.ChildNodes)
+                foreach (XmlNode subNode in cfgRoot.SelectNodes("*"))
                 {
                     subItem = new PLCDataBlockSubItemConfig();
                     subItem.Name = CommUtils.GetNodeAttr(subNode, "name");
@@ -518,6 +517,7 @@ namespace AppData.Config
         /// </summary>
         public void FinishProcess()
         {
+            if (this.prevDatas == null) this.prevDatas = new byte[this.Datas.Length];
             System.Array.Copy(this.Datas, this.prevDatas, this.ByteLength);
             isNewRead = false;
             ReadSucc = false;

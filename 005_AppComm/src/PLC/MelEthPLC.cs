@@ -671,7 +671,8 @@ namespace AppComm.PLC
             }
 
             Byte[] buf;
-            if (!ReadBytes(name, "Y" + addr.ToString(), 2, true, out buf))
+            // ReadBytes takes Y as a byte address, so the word number is doubled, as for M.
+            if (!ReadBytes(name, "Y" + (byteIndex * 2).ToString(), 2, true, out buf))
             {
                 return false;
             }
