@@ -41,6 +41,19 @@ namespace PlatingTests
         }
 
         [Fact]
+        public void DictionaryToXmlReadsBackEverySection()
+        {
+            var util = new CommUtils();
+            var values = new DictionaryEx<string, DictionaryEx<string, object>>();
+            values["line"] = new DictionaryEx<string, object> { { "run", true }, { "count", 3 } };
+            values["tank"] = new DictionaryEx<string, object> { { "name", "水洗1" } };
+            var back = util.XmlToDictionary(util.DictionaryToXml(values).OuterXml);
+            Assert.Equal(true, back["line"]["run"]);
+            Assert.Equal(3, back["line"]["count"]);
+            Assert.Equal("水洗1", back["tank"]["name"]);
+        }
+
+        [Fact]
         public void CalcExpressionEvaluatesPartFormula()
         {
             var vars = new Dictionary<string, double> { { "面积", 2.5 }, { "电流密度", 4 } };
@@ -56,6 +69,8 @@ namespace PlatingTests
             vars["偏差"] = -3;
             Assert.True(CalcExpression.Calculate("面积-偏差", vars, out names, out r, out err), err);
             Assert.Equal(5.5, r, 6);
+            Assert.True(CalcExpression.Calculate("-电流密度+面积", vars, out names, out r, out err), err);
+            Assert.Equal(-1.5, r, 6);
             Assert.False(CalcExpression.Calculate("面积*未知", vars, out names, out r, out err));
             Assert.NotEmpty(err);
         }

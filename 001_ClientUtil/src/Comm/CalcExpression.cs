@@ -142,6 +142,8 @@ namespace ClientUtil.Comm
                 if (Expression.Length > 0 && IsOperat(Expression[0]))
                 {
                     c = Expression[0].ToString();
+                    // A leading minus has no left operand, so 0 is output before it: "-5+3" is "0-5+3".
+                    if (c == "-" && WillReturnExpression == "") WillReturnExpression = "0|";
 
                     if (parenthesesCharList.Count > 0)
                     {

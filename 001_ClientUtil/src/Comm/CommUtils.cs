@@ -870,7 +870,7 @@ namespace ClientUtil.Comm
             try
             {
                 doc.LoadXml(xml);
-                foreach (XmlNode n in doc.ChildNodes)
+                foreach (XmlNode n in doc.DocumentElement.ChildNodes)
                 {
                     DictionaryEx<string, object> vs = new DictionaryEx<string, object>();
                     foreach (XmlNode cn in n.ChildNodes)
@@ -916,11 +916,14 @@ namespace ClientUtil.Comm
         public XmlDocument DictionaryToXml(DictionaryEx<string, DictionaryEx<string, object>> Values)
         {
             XmlDocument doc = new XmlDocument();
+            // A document has one root, so each outer key becomes an element under it.
+            XmlElement root = doc.CreateElement("root");
+            doc.AppendChild(root);
 
             foreach (string key1 in Values.Keys)
             {
                 XmlElement ele1 = doc.CreateElement(key1);
-                doc.AppendChild(ele1);
+                root.AppendChild(ele1);
 
                 DictionaryEx<string, object> vs = Values[key1];
                 foreach (string key2 in vs.Keys)
