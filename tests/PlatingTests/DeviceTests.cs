@@ -260,5 +260,16 @@ namespace PlatingTests
             }
             finally { Write("D290", 0); Write("D291", 0); }
         }
+
+        [Fact]
+        public void DryerTakesReadyOutAndOutTanksFromTheirAttributes()
+        {
+            var doc = new System.Xml.XmlDocument();
+            doc.LoadXml("<dry><devs><item index=\"1\" title=\"烘干\" readyenter=\"1\" enter=\"2\" readyout=\"5\" out=\"6\"/></devs></dry>");
+            var dry = new DryDevType();
+            dry.Init(doc.DocumentElement);
+            Assert.Equal(5, dry.Dry.ReadyOut.Index);
+            Assert.Equal(6, dry.Dry.OutPos.Index);
+        }
     }
 }

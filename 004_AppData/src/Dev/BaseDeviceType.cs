@@ -474,9 +474,9 @@ namespace AppData.Dev
                 ind = CommUtils.GetIntNodeAttr(xn, "enter");
                 dev.EnterPos = LineMgr.GetTank(ind);
                 ind = CommUtils.GetIntNodeAttr(xn, "readyout");
-                dev.OutPos = LineMgr.GetTank(ind);
-                ind = CommUtils.GetIntNodeAttr(xn, "out");
                 dev.ReadyOut = LineMgr.GetTank(ind);
+                ind = CommUtils.GetIntNodeAttr(xn, "out");
+                dev.OutPos = LineMgr.GetTank(ind);
 
                 dev.Index = CommUtils.GetIntNodeAttr(xn, "index");
                 dev.Title = CommUtils.GetNodeAttr(xn, "title");
