@@ -50,5 +50,28 @@ namespace PlatingTests
             Assert.NotNull(ThemeMgr.GetImageFile(name));
             Assert.Null(ThemeMgr.GetImageFile("no-such-image"));
         }
+
+        [Fact]
+        public void RunningHotRegionIsDrawnInItsRunColour()
+        {
+            using (var bk = new Bitmap(40, 40))
+            {
+                using (Graphics g = Graphics.FromImage(bk)) g.Clear(Color.Gray);
+                bk.Save(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Img", "hottest.png"));
+            }
+            var cfg = new ImageLayoutConfig { BKImage = "hottest", Width = 40, Height = 40 };
+            cfg.HotItemCfgs.Add(new ImageHotItemConfig { Action = "a", OldArray = new[] { new Point(0, 0), new Point(39, 0), new Point(39, 39) } });
+            var layout = new SampleImageLayout(new System.Windows.Forms.Panel(), cfg);
+            layout.Init();
+            layout.HotItems[0].State = VCPState.RUN;
+            using (var shown = new Bitmap(40, 40))
+            using (Graphics g = Graphics.FromImage(shown))
+            {
+                typeof(SampleImageLayout).GetMethod("RootPanel_Paint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(layout, new object[] { null, new System.Windows.Forms.PaintEventArgs(g, new Rectangle(0, 0, 40, 40)) });
+                Assert.Equal(Color.Gray.ToArgb(), shown.GetPixel(5, 35).ToArgb());
+                Assert.True(shown.GetPixel(30, 10).G > shown.GetPixel(30, 10).R);
+            }
+        }
     }
 }

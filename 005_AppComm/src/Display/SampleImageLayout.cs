@@ -146,9 +146,11 @@ namespace AppComm.Display
         {
             try
             {
-                // The order sets the layering: background, then lines and text, then item images
-                // on top. PaintBG also sets ImageRate, which the later steps use.
+                // The order sets the layering: background, then hot regions, then lines and text,
+                // then item images on top. PaintBG also sets ImageRate, which the later steps use.
                 this.PaintBG(e.Graphics);
+
+                this.PaintHotItems(e.Graphics);
 
                 this.PaintShapes(e.Graphics);
 
