@@ -50,11 +50,12 @@ namespace PlatingTests
         }
 
         [Fact]
-        public void BlockConfigSkipsCommentsAndFinishKeepsTheReadAsPrior()
+        public void BlockConfigSkipsCommentsKeepsTheReadAsPriorAndSetsBcdDigits()
         {
             var doc = new System.Xml.XmlDocument();
             doc.LoadXml("<block name=\"t\" addr=\"D5100\" datatype=\"uint16\"><!-- 两项 --><item name=\"a\" index=\"1\"/><item name=\"b\" index=\"2\"/></block>");
-            var block = (PLCDataBlock)typeof(PLCConfig).GetMethod("ReadPLCBlockConfig", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, doc.DocumentElement });
+            MethodInfo read = typeof(PLCConfig).GetMethod("ReadPLCBlockConfig", BindingFlags.NonPublic | BindingFlags.Static);
+            var block = (PLCDataBlock)read.Invoke(null, new object[] { null, doc.DocumentElement });
             block.Init(1);
             Assert.Equal(4, block.ItemBytes);
             for (int i = 0; i < 30 && !PLCMgr.PLC.Connected; i++) System.Threading.Thread.Sleep(100);
@@ -62,6 +63,14 @@ namespace PlatingTests
             Assert.True(block.ReadPLC(false));
             block.FinishProcess();
             Assert.Equal(block.Datas, block.prevDatas);
+
+            // A BCD value is set from its whole scaled digits: 12.34 at point 1 is 0x123, cut as for UInt16.
+            doc.LoadXml("<block name=\"b\" addr=\"D5110\" datatype=\"bcd\" point=\"1\"/>");
+            var bcd = (PLCDataBlock)read.Invoke(null, new object[] { null, doc.DocumentElement });
+            bcd.Init(1);
+            Assert.True(bcd.ReadPLC(false));
+            Assert.True(bcd.Items[0].SubItems[0].SetLocalDoubleValue(12.34));
+            Assert.Equal(0x123, bcd.Items[0].SubItems[0].Values16[0]);
         }
 
         [Fact]
