@@ -58,7 +58,7 @@ namespace PlatingTests
             var block = (PLCDataBlock)read.Invoke(null, new object[] { null, doc.DocumentElement });
             block.Init(1);
             Assert.Equal(4, block.ItemBytes);
-            for (int i = 0; i < 30 && !PLCMgr.PLC.Connected; i++) System.Threading.Thread.Sleep(100);
+            LineTest.WaitFor(() => PLCMgr.PLC.Connected, pump: false);
             Assert.True(PLCMgr.PLC.WriteUInt16Array("t", "D5100", new ushort[] { 7, 9 }));
             Assert.True(block.ReadPLC(false));
             block.FinishProcess();
